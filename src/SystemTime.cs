@@ -1,0 +1,27 @@
+using System;
+using UnityEngine;
+
+public static class SystemTime
+{
+	/// <summary>
+	/// Set when SystemTime is first initialised, which may follow launch.
+	/// </summary>
+	private static double _timeAtLaunch = SystemTime.time;
+
+	public static double time
+	{
+		get
+		{
+			long ticks = DateTime.Now.Ticks;
+			return (double)ticks * 1E-07;
+		}
+	}
+
+	public static double timeSinceLaunch
+	{
+		get
+		{
+			return SystemTime.time - SystemTime._timeAtLaunch;
+		}
+	}
+}
