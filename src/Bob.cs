@@ -1108,7 +1108,7 @@ public class Bob : MonoBehaviour
                 switch (itemObject.GetItemType())
                 {
                     case ItemObject.ItemType.GameCoin:
-                        if (_currentTransportObject != null && _currentTransportObject.GetTransportType() == Transport.TransportType.Balloon)
+                        if (_currentTransportObject != null && _currentTransportObject.GetTransportType() == Transport.TransportType.Balloons)
                             PlayerProfile.Instance.NumOfCoinsWithBalloon++;
                         // The pirate costume gets an upward boost from coins, at most once every
                         // 0.05 s. The boost adds 5 but never goes past the larger of the current
@@ -1795,7 +1795,7 @@ public class Bob : MonoBehaviour
             PlaySessionData.Instance.EnemiesJumped++;
         }
 
-        if (_currentTransportObject != null &&  _currentTransportObject.GetTransportType() == Transport.TransportType.Balloon)
+        if (_currentTransportObject != null &&  _currentTransportObject.GetTransportType() == Transport.TransportType.Balloons)
         {
             PlayerProfile.Instance.NumOfEnemiesKilledByBalloons++;
         }
@@ -1851,7 +1851,7 @@ public class Bob : MonoBehaviour
         PlayerProfile.Instance.SetTutorialFlag(PlayerProfile.TutorialFlags.Tutorial_FirstPowerup_ReceiveFirstPowerup);
 
         if (obj != null) {
-            if (obj.GetTransportType() == Transport.TransportType.Balloon)
+            if (obj.GetTransportType() == Transport.TransportType.Balloons)
             {
                 GameManager.sInstance.StatUseBalloonFlight = 1;
             }

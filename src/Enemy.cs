@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SellariaCore.ExtensionMethods;
 
 /// <summary>
 /// Sea enemy with health, hit shake, death effects and sounds; it returns to its spawn state

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using SellariaMiniJSON;
-using SellariaCore.ExtensionMethods;
 
 /// <summary>
 /// Base inventory entry; the stored type name lets a loader pick which subclass to deserialise

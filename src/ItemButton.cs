@@ -1,4 +1,3 @@
-using SellariaCore.ExtensionMethods;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Extensions;
 
 /// <summary>
 /// Spawns one random object from Prefabs at its own position on the first Update after creation or

@@ -70,7 +70,7 @@ public class PlayerProfile : MonoBehaviour
     }
 
     private GameTheme _selectedTheme = GameTheme.Undefined;
-    private Bob.Costumes _selectedCostume = Bob.Costumes.Bob_DefaultCostume;
+    private Bob.Costumes _selectedCostume = Bob.Costumes.Default;
 
     private static bool _resetTutorial = false;
     
@@ -1662,7 +1662,7 @@ public class PlayerProfile : MonoBehaviour
         }
 
         _virtualCurrency = PlayerPrefs.GetInt(kPlayerDataVirtualCurrenyKey, 0);
-        _selectedCostume = (Bob.Costumes)PlayerPrefs.GetInt(kPlayerDataSelectedCostumeKey, (int)Bob.Costumes.Bob_DefaultCostume);
+        _selectedCostume = (Bob.Costumes)PlayerPrefs.GetInt(kPlayerDataSelectedCostumeKey, (int)Bob.Costumes.Default);
         string itemData = PlayerPrefs.GetString(kPlayerDataItemInventoryKey, string.Empty);
         if (!string.IsNullOrEmpty(itemData))
         {

@@ -1,8 +1,5 @@
 using UnityEngine;
-using E3;
-using SojaExiles;
 using System.Collections.Generic;
-using SellariaLocalization;
 
 public class StoreManager : MonoBehaviour
 {
@@ -116,7 +113,7 @@ public class StoreManager : MonoBehaviour
 						item.ItemName = Extensions.ToEnum<StoreData.StoreItemEnum>(DBStore.ItemTypeEnum);
 
 						PlayerProfile.Instance.AddItemToInventory(item);
-						if (item.ItemName == E3.StoreData.StoreItemEnum.CoinBundle_CoinDoubler)
+						if (item.ItemName == StoreData.StoreItemEnum.CoinBundle_CoinDoubler)
 						{
 							CoinDoublerBtn.isEnabled = false;
 						}
@@ -126,7 +123,7 @@ public class StoreManager : MonoBehaviour
 				{
 					if (DBStore.Price != 0 && !Claim)
 					{
-						PlayerProfile.Instance.AddVirtualCurrency(DBStore.Price);
+						PlayerProfile.Instance.AddVirtualCurrency(DBStore.Price, false);
 					}
 				}
 			}
@@ -177,7 +174,7 @@ public class StoreManager : MonoBehaviour
 
 		Visible = true;
 
-		CoinDoublerBtn.isEnabled = (PlayerProfile.Instance.NumberOfOwnedItems(E3.StoreData.StoreItemEnum.CoinBundle_CoinDoubler) <= 0);
+		CoinDoublerBtn.isEnabled = (PlayerProfile.Instance.NumberOfOwnedItems(StoreData.StoreItemEnum.CoinBundle_CoinDoubler) <= 0);
 
 		MenuManager.Instance.HideCurrentMenu(true);
 		SpringPanel.Begin(ScrollPanelObject, new Vector3(0f, 0f, 0f), 1000f);
@@ -220,7 +217,7 @@ public class StoreManager : MonoBehaviour
 		{
 			_isPurchasing = true;
 
-			E3.StoreData.StoreItemData DBStore = DB.Instance.StoreData.GetStoreItemData(_currentPotentialBuyInfo);
+			StoreData.StoreItemData DBStore = DB.Instance.StoreData.GetStoreItemData(_currentPotentialBuyInfo);
 			if (!string.IsNullOrEmpty(DBStore.ServerKey))
 			{
 				StoreItem item = InAppPurchasesManager.Instance.GetItemInfo(DBStore.ServerKey);
@@ -305,15 +302,15 @@ public class StoreManager : MonoBehaviour
 				ConsumableItem item = new ConsumableItem();
 				item.ItemName = Extensions.ToEnum<StoreData.StoreItemEnum>(_currentPotentialBuyInfo);
 				PlayerProfile.Instance.AddItemToInventory(item);
-				if (item.ItemName == E3.StoreData.StoreItemEnum.Consumable_KrabbyPatty)
+				if (item.ItemName == StoreData.StoreItemEnum.Consumable_KrabbyPatty)
 				{
 					PlayerProfile.Instance.LifetimeKrabbyPattyBought++;
 				}
-				if (item.ItemName == E3.StoreData.StoreItemEnum.Consumable_Shield)
+				if (item.ItemName == StoreData.StoreItemEnum.Consumable_Shield)
 				{
 					PlayerProfile.Instance.LifetimeShieldBought++;
 				}
-				if (item.ItemName == E3.StoreData.StoreItemEnum.Consumable_HeadStart)
+				if (item.ItemName == StoreData.StoreItemEnum.Consumable_HeadStart)
 				{
 					PlayerProfile.Instance.LifetimeHeadStartBought++;
 				}
@@ -404,7 +401,7 @@ public class StoreManager : MonoBehaviour
 
 	public void ClickDebugFreeCoin()
 	{
-		PlayerProfile.Instance.AddVirtualCurrency(10000);
+		PlayerProfile.Instance.AddVirtualCurrency(10000, false);
 	}
 
 	public void ClickBack()

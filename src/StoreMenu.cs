@@ -1,5 +1,4 @@
 using UnityEngine;
-using SellariaLocalization;
 
 public class StoreMenu : Menu {
 	

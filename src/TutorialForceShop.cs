@@ -63,7 +63,7 @@ public class TutorialForceShop : TutorialSingleBase
 
         // ReadMoney grants the patty's price so the player can afford it; CheckMoney moves on once
         // spending drops the balance below the recorded total.
-        AddStateStep(CheckMoney, ReadMoney);
+        AddStateStep(CheckMoney, ReadMoney, null);
 
         AddArrowStep("Shop_KrabbyPatty", false);
         // Locks the patty button so only one forced purchase happens.
@@ -108,7 +108,7 @@ public class TutorialForceShop : TutorialSingleBase
         AddStep_Inner(null, () => {
             StoreManager.Instance.OpenConsumables();
             NextStep();
-        });
+        }, null, 0, null, 0f, false, null);
     }
 
     public static void TutorialNextStep()

@@ -1,7 +1,4 @@
 using UnityEngine;
-using E3;
-using SojaExiles;
-using SellariaLocalization;
 
 public class UpgradeGroup : MonoBehaviour {
 	public UpgradeItem TemplateButton;
@@ -9,7 +6,7 @@ public class UpgradeGroup : MonoBehaviour {
 	[System.Serializable]
 	public class UpgradeInfo
 	{
-		[StringEnumAttribute(typeof(E3.StoreData.StoreItemEnum))]
+		[StringEnumAttribute(typeof(StoreData.StoreItemEnum))]
 		public string ItemTypeEnum;
 
 		UpgradeItem _button;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using E3;
 
 public class UpgradeItem : MonoBehaviour {
     
