@@ -1,0 +1,223 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+using UnityEngine;
+
+namespace Host
+{
+	/// <summary>
+	/// Plays the game in a terminal: builds the scene, runs the frames, takes the player's commands
+	/// from standard input and prints what the screen shows after each one.
+	/// </summary>
+	public static class Program
+	{
+		public const float FrameTime = 1f / 30f;
+		const float SettleTime = 0.5f;
+
+		public static int Main(string[] args)
+		{
+			string prefsPath = "playerprefs.json";
+			for (int i = 0; i + 1 < args.Length; ++i)
+			{
+				if (args[i] == "--prefs")
+				{
+					prefsPath = args[i + 1];
+				}
+			}
+
+			Start(prefsPath);
+			Console.WriteLine("Commands: tap NAME, tilt X, touch [X], back, wait SECONDS, look, quit");
+			Console.Write(ShowScreen());
+
+			string line;
+			while ((line = Console.ReadLine()) != null)
+			{
+				line = line.Trim();
+				if (line.Length == 0)
+				{
+					continue;
+				}
+				if (line == "quit" || EngineLoop.QuitRequested)
+				{
+					break;
+				}
+				Console.WriteLine("> " + line);
+				Console.WriteLine(Command(line));
+				Console.Write(ShowScreen());
+				if (EngineLoop.QuitRequested)
+				{
+					break;
+				}
+			}
+
+			EngineLoop.Quit();
+			return 0;
+		}
+
+		/// <summary>
+		/// Loads the player's data, builds the scene and runs the first second of the game.
+		/// </summary>
+		public static void Start(string prefsPath)
+		{
+			EngineLoop.Reset();
+			PlayerPrefs.FilePath = prefsPath;
+			Scene.Build();
+			Wait(1f);
+		}
+
+		public static void Wait(float seconds)
+		{
+			for (float t = 0f; t < seconds - FrameTime / 2f; t += FrameTime)
+			{
+				EngineLoop.RunFrame(FrameTime);
+			}
+		}
+
+		/// <summary>
+		/// Runs one command and the frames after it; returns what happened, in a line.
+		/// </summary>
+		public static string Command(string line)
+		{
+			string verb = line.Split(' ')[0];
+			string rest = line.Substring(verb.Length).Trim();
+			float value;
+			bool hasValue = float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
+
+			switch (verb)
+			{
+				case "tap":
+					GameObject button = FindButton(rest);
+					if (button == null)
+					{
+						return "There is no button " + rest + " to tap.";
+					}
+					button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+					Wait(SettleTime);
+					return "Tapped " + rest + ".";
+				case "tilt":
+					if (!hasValue)
+					{
+						return "tilt needs a number between -1 and 1.";
+					}
+					Input.SetAcceleration(new Vector3(value, 0f, 0f));
+					Wait(SettleTime);
+					return "Tilted to " + value.ToString(CultureInfo.InvariantCulture) + ".";
+				case "touch":
+					float x = hasValue ? value : 0.5f;
+					Input.SetTouches(new Vector2(x * UnityEngine.Screen.width, UnityEngine.Screen.height * 0.5f));
+					EngineLoop.RunFrame(FrameTime);
+					Input.SetTouches();
+					Wait(SettleTime);
+					return "Touched the screen.";
+				case "back":
+					Input.PressKey(KeyCode.Escape);
+					Wait(SettleTime);
+					return "Pressed back.";
+				case "wait":
+					if (!hasValue || value < 0f)
+					{
+						return "wait needs a number of seconds.";
+					}
+					Wait(value);
+					return "Waited " + value.ToString(CultureInfo.InvariantCulture) + " s.";
+				case "look":
+					return string.Empty;
+				default:
+					return "Unknown command " + verb + ".";
+			}
+		}
+
+		/// <summary>
+		/// Tappable: an active object with an enabled button message, whose button and collider, if
+		/// any, are enabled. With several of the same name, the one made last is on top.
+		/// </summary>
+		public static GameObject FindButton(string name)
+		{
+			GameObject found = null;
+			foreach (GameObject go in Buttons())
+			{
+				if (string.Equals(go.name, name, StringComparison.OrdinalIgnoreCase))
+				{
+					found = go;
+				}
+			}
+			return found;
+		}
+
+		public static List<GameObject> Buttons()
+		{
+			List<GameObject> buttons = new List<GameObject>();
+			foreach (GameObject go in SceneObjects())
+			{
+				UIButtonMessage message = go.GetComponent<UIButtonMessage>();
+				UIButton button = go.GetComponent<UIButton>();
+				BoxCollider box = go.GetComponent<BoxCollider>();
+				if (message != null && message.enabled && (button == null || button.isEnabled) && (box == null || box.enabled))
+				{
+					buttons.Add(go);
+				}
+			}
+			return buttons;
+		}
+
+		/// <summary>
+		/// Every active object of the scene, parents before their children.
+		/// </summary>
+		public static List<GameObject> SceneObjects()
+		{
+			List<GameObject> objects = new List<GameObject>();
+			foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+			{
+				if (t.parent == null)
+				{
+					AddActive(t, objects);
+				}
+			}
+			return objects;
+		}
+
+		static void AddActive(Transform t, List<GameObject> objects)
+		{
+			if (!t.gameObject.activeSelf)
+			{
+				return;
+			}
+			objects.Add(t.gameObject);
+			for (int i = 0; i < t.childCount; ++i)
+			{
+				AddActive(t.GetChild(i), objects);
+			}
+		}
+
+		/// <summary>
+		/// The open menu, the text of every shown label, and the buttons that can be tapped.
+		/// </summary>
+		public static string ShowScreen()
+		{
+			StringBuilder text = new StringBuilder();
+			string menu = MenuManager.Instance != null ? MenuManager.Instance.CurrentMenuName : string.Empty;
+			if (StoreManager.Instance != null && StoreManager.Instance.Visible)
+			{
+				menu = "Store";
+			}
+			text.AppendLine("== " + menu + " ==");
+			foreach (GameObject go in SceneObjects())
+			{
+				UILabel label = go.GetComponent<UILabel>();
+				if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
+				{
+					text.AppendLine("  " + go.name + ": " + label.text.Replace("\n", " / "));
+				}
+			}
+			List<string> names = new List<string>();
+			foreach (GameObject go in Buttons())
+			{
+				names.Add("[" + go.name + "]");
+			}
+			text.AppendLine("  buttons: " + string.Join(" ", names));
+			return text.ToString();
+		}
+	}
+}
