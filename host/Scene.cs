@@ -104,7 +104,8 @@ namespace Host
 				levelButton.BackgroundLocked = Add<UISprite>(Child(button, "BackgroundLocked"));
 				levelButton.LevelTheme = LevelTheme(level).ToString();
 				levelButton.EndLevel = level > 0 && level <= 40 && level % 10 == 0;
-				Label(button, "Level", level == 9999 ? "Tutorial" : level == 0 ? "Endless" : level > 100 ? "World " + (level - 99) : level.ToString());
+				// The level's label is its display, shown only while the level is open.
+				Label(button, "Open", level == 9999 ? "Tutorial" : level == 0 ? "Endless" : level > 100 ? "World " + (level - 99) : "Level " + level);
 			}
 			menu.DubloonsLabel = Label(go, "Coins", string.Empty);
 			Button(go, "Back", menu, "OnBack");

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -5,17 +6,29 @@ namespace Game.Tests
 	public class MenuTests
 	{
 		[Fact]
-		public void BootShowsTheMainMenuAndItsButtonsOpenTheirMenus()
+		public void BootShowsTheMainMenuAndEachButtonOpensItsMenuAndBackReturns()
 		{
 			using (Play play = new Play())
 			{
 				Assert.StartsWith("== MainMenu ==", play.Screen);
-				Assert.Contains("[Story]", play.Screen);
+				Assert.Contains("Coins: 0", play.Screen);
 
-				Assert.StartsWith("== LevelSelect ==", play.Do("tap Story"));
+				string map = play.Do("tap Story");
+				Assert.StartsWith("== LevelSelect ==", map);
+				Assert.Contains("Open: Tutorial", map);
+				Assert.DoesNotContain("Open: Level 1", map);
+				Assert.StartsWith("== MainMenu ==", play.Do("back"));
+				Assert.StartsWith("== Store ==", play.Do("tap Store"));
+				Assert.StartsWith("== MainMenu ==", play.Do("back"));
+				Assert.StartsWith("== ScoresAchivements ==", play.Do("tap Achievements"));
 				Assert.StartsWith("== MainMenu ==", play.Do("back"));
 				Assert.StartsWith("== Options ==", play.Do("tap Options"));
 				Assert.StartsWith("== MainMenu ==", play.Do("tap Back"));
+
+				PlayerProfile.Instance.AddVirtualCurrency(500, false);
+				play.Do("wait 0.1");
+				play.Restart();
+				Assert.Contains("Coins: 500", play.Screen);
 			}
 		}
 	}
