@@ -138,7 +138,7 @@ namespace Host
 			GameObject found = null;
 			foreach (GameObject go in Buttons())
 			{
-				if (string.Equals(go.name, name, StringComparison.OrdinalIgnoreCase))
+				if (string.Equals(Scene.ButtonName(go), name, StringComparison.OrdinalIgnoreCase))
 				{
 					found = go;
 				}
@@ -214,7 +214,7 @@ namespace Host
 			List<string> names = new List<string>();
 			foreach (GameObject go in Buttons())
 			{
-				names.Add("[" + go.name + "]");
+				names.Add("[" + Scene.ButtonName(go) + "]");
 			}
 			text.AppendLine("  buttons: " + string.Join(" ", names));
 			return text.ToString();

@@ -135,11 +135,18 @@ namespace Host
 			menu.BoostButtonKrabby = Button(go, "KrabbyPatty", menu, "OnBoostKrabbyClick");
 			menu.BoostButtonShield = Button(go, "Shield", menu, "OnBoostShieldClick");
 			menu.BoostButtonHeadstart = Button(go, "HeadStart", menu, "OnBoostHeadStartClick");
-			Label(menu.BoostButtonKrabby, "Owned", string.Empty);
-			Label(menu.BoostButtonShield, "Owned", string.Empty);
-			Label(menu.BoostButtonHeadstart, "Owned", string.Empty);
-			menu.BoostBuyGroup = BuildShopItemButton(Child(go, "BoostBuy"), StoreData.StoreItemEnum.Consumable_KrabbyPatty);
-			menu.CostumesCarrousel = BuildCostumeCarrousel(Child(go, "Costumes"), menu);
+			Label(menu.BoostButtonKrabby, "KrabbyPatties", string.Empty);
+			Label(menu.BoostButtonShield, "Shields", string.Empty);
+			Label(menu.BoostButtonHeadstart, "HeadStarts", string.Empty);
+			menu.BoostBuyGroup = BuildShopItemButton(Child(go, "BoostBuy"), StoreData.StoreItemEnum.Consumable_KrabbyPatty, "Owned", "Buy");
+			GameObject costumes = Child(go, "Costumes");
+			ShopItemButton costume = BuildShopItemButton(Child(go, "Costume"), StoreData.StoreItemEnum.Costume_Default, "Owned", "BuyCostume");
+			costume.BoughtCallbackTarget = go;
+			costume.BoughtCallbackFunction = "OnCostumeBought";
+			menu.CostumesCarrousel = BuildCostumeCarrousel(costumes, costume, menu);
+			Add<Dubloons>(Label(go, "Coins", string.Empty).gameObject);
+			// The coin icon opens the store's coin packs; its target, the store, is built later.
+			Button(go, "BuyCoins", null, "ClickCoinIcon");
 			Button(go, "Play", menu, "OnPlayBtnClick");
 			Button(go, "Back", menu, "OnBack");
 		}

@@ -282,6 +282,7 @@ public class CarrouselGroup : MonoBehaviour
 	public void MainSendClickButton(int index)
 	{
 		CurrentSelected = index;
+		Slider = index;
 	}
 
 	void OnCarrouselIndexUpdate()
