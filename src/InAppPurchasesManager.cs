@@ -12,6 +12,7 @@ public class InAppPurchasesManager : MonoBehaviour
     private static InAppPurchasesManager _instance;
     private readonly Dictionary<string, StoreItem> _fetchedItems = new Dictionary<string, StoreItem>();
     [NonSerialized] public List<string> Purchases = new List<string>();
+    private string _purchasingItemId;
 
     public delegate void OnGetItemsFailedHandler();
     public delegate void OnGetItemsSucceededHandler(Dictionary<string, StoreItem> items);
@@ -140,6 +141,7 @@ public class InAppPurchasesManager : MonoBehaviour
     {        
         Debug.Log("InAppPurchasesManager:PurchaseItem:" + itemId);
 
+        _purchasingItemId = itemId;
         GoogleIAB.purchaseProduct(itemId);
     }
 
@@ -286,9 +288,9 @@ public class InAppPurchasesManager : MonoBehaviour
     void purchaseFailedEvent(string error)
     {
         Debug.Log("InAppPurchasesManager:purchaseFailedEvent:" + error);
-        // Subscribers receive the plugin's error text as the itemId argument.
+        // The plugin's event carries only the error text; subscribers get the id being bought.
         if (OnPurchaseFailed != null)
-            OnPurchaseFailed(error);
+            OnPurchaseFailed(_purchasingItemId);
     }
 
     void consumePurchaseSucceededEvent(GooglePurchase purchase)
