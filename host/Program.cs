@@ -211,6 +211,7 @@ namespace Host
 					text.AppendLine("  " + go.name + ": " + label.text.Replace("\n", " / "));
 				}
 			}
+			text.Append(Field.Show());
 			List<string> names = new List<string>();
 			foreach (GameObject go in Buttons())
 			{

@@ -37,6 +37,15 @@ namespace Host
 			hud.BubbleGroup = Child(hud.KrabbyPatty, "Bubbles");
 			hud.BubbleTemplate = Add<SellariaUISpriteAnimationCustom>(Child(hud.BubbleGroup, "Bubble"));
 			Add<UISprite>(hud.BubbleTemplate.gameObject);
+			// The bubbles pop once: the countdown ends when the big one's pop has played.
+			foreach (SellariaUISpriteAnimationCustom bubble in new SellariaUISpriteAnimationCustom[] { hud.KrabbyPattyBubbleAnimation, hud.BubbleTemplate })
+			{
+				bubble.Loop = false;
+				for (int i = 1; i <= 6; ++i)
+				{
+					bubble.SpriteNames.Add("bubble_pop_0" + i);
+				}
+			}
 
 			hud.TallySubMenu = Child(go, "Results");
 			hud.Win = Child(hud.TallySubMenu, "Win");

@@ -40,6 +40,7 @@ public class CollisionBoxBehaviour : MonoBehaviour
     }
 
     private bool _firstUpdate = true;
+    private bool _placed = false;
 
     private void Awake()
     {
@@ -71,6 +72,7 @@ public class CollisionBoxBehaviour : MonoBehaviour
 
     void OnEnable()
     {
+        _placed = false;
         // Skips reactivation before the first Update, which turns the box on itself.
         if (Box != null && !_firstUpdate)
         {
@@ -117,8 +119,10 @@ public class CollisionBoxBehaviour : MonoBehaviour
             UpdateBoxShape();
         if (positionNeedsUpdating)
             UpdateBoxPosition();
-        // Frame movement of the box; zero when nothing moved or FollowParent is off.
-        Box.MovingVector = Box.Position - oldPos;
+        // Frame movement of the box; zero when nothing moved or FollowParent is off, and on the
+        // first update after the box is switched on, which places it rather than moves it.
+        Box.MovingVector = _placed ? Box.Position - oldPos : Vector2.zero;
+        _placed = true;
     }
 
     private void UpdateBoxShape()

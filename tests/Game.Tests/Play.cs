@@ -16,8 +16,15 @@ namespace Game.Tests
 	{
 		public readonly string PrefsPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".json");
 
-		public Play()
+		/// <summary>
+		/// With prefs, the game starts on that PlayerPrefs file content.
+		/// </summary>
+		public Play(string prefs = null)
 		{
+			if (prefs != null)
+			{
+				File.WriteAllText(PrefsPath, prefs);
+			}
 			Program.Start(PrefsPath);
 		}
 
