@@ -40,7 +40,6 @@ namespace Host
 			GameManager manager = Add<GameManager>(Child(engine, "GameManager"));
 			manager.GameData = Resources.Load<GameData>("GameData");
 			manager.BobPrefab = BuildHero();
-			manager.MainCamera = cameraObject.transform;
 			manager.Gravity = -19.2f;
 
 			// One theme a PlayerProfile.GameTheme, in its order.

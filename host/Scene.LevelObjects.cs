@@ -168,7 +168,6 @@ namespace Host
 			chest.ChestIconBig = Child(go, "ChestIconBig");
 			chest.ChestCoinsSmallFxPrefab = FxPrefab("ChestCoinsSmall");
 			chest.ChestCoinsBigFxPrefab = FxPrefab("ChestCoinsBig");
-			chest.EndingFxPrefab = FxPrefab("Fireworks");
 			chest.ImmuneToProjectiles = true;
 			RegisterLevelObject(chest);
 		}

@@ -61,7 +61,7 @@ namespace Game.Tests
 				Assert.Contains("FailText", screen);
 				Assert.DoesNotContain("WinText", screen);
 				Assert.Equal(Regex.Match(screen, @"  Score: (\d+)").Groups[1].Value, Regex.Match(screen, @"FinalScore: (\d+)").Groups[1].Value);
-				Assert.DoesNotContain("Open: Level 2", play.Do("tap Continue"));
+				Assert.DoesNotContain("Open: Level 2", play.Do("tap Continue", "wait 1"));
 			}
 		}
 
@@ -97,7 +97,7 @@ namespace Game.Tests
 					}
 					float t = (speed + (float)Math.Sqrt(speed * speed + 2f * Gravity * (feet - top))) / Gravity;
 					float offset = Wrap((left + right) / 2f - x);
-					float margin = Math.Abs(Drift(smoothed, Math.Sign(offset), t)) - Math.Abs(offset) + (right - left) / 2f;
+					float margin = Math.Abs(Drift(smoothed, Math.Sign(offset), t, out _)) - Math.Abs(offset) + (right - left) / 2f;
 					if (margin > 0.3f ? top > bestTop || bestMargin <= 0.3f : margin > bestMargin && bestMargin <= 0.3f)
 					{
 						bestTop = top;
@@ -109,7 +109,7 @@ namespace Game.Tests
 				float tilt = 0f;
 				for (float a = -1f; a <= 1f; a += 0.05f)
 				{
-					tilt = Math.Abs(Drift(smoothed, a, time) - dx) < Math.Abs(Drift(smoothed, tilt, time) - dx) ? a : tilt;
+					tilt = Math.Abs(Drift(smoothed, a, time, out _) - dx) < Math.Abs(Drift(smoothed, tilt, time, out _) - dx) ? a : tilt;
 				}
 				Drift(smoothed, tilt, 0.5f, out smoothed);
 				screen = play.Do("tilt " + tilt.ToString("0.00", CultureInfo.InvariantCulture));
@@ -121,11 +121,6 @@ namespace Game.Tests
 		/// How far the hero moves sideways in that time with that tilt held: his tilt reading is
 		/// smoothed each frame by 0.16 of the new value.
 		/// </summary>
-		static float Drift(float smoothed, float tilt, float time)
-		{
-			return Drift(smoothed, tilt, time, out smoothed);
-		}
-
 		static float Drift(float smoothed, float tilt, float time, out float smoothedAfter)
 		{
 			float x = 0f;
