@@ -25,6 +25,8 @@ namespace Game.Tests
 			{
 				File.WriteAllText(PrefsPath, prefs);
 			}
+			// The same draws on every run, so a test meets the same level each time.
+			UnityEngine.Random.seed = 1;
 			Program.Start(PrefsPath);
 		}
 
