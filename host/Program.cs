@@ -211,6 +211,10 @@ namespace Host
 					text.AppendLine("  " + go.name + ": " + label.text.Replace("\n", " / "));
 				}
 			}
+			if (TutorialManager.Instance != null && TutorialManager.Instance.HelperArrow.gameObject.activeInHierarchy)
+			{
+				text.AppendLine("  arrow: " + TutorialManager.Instance.HelperArrow.parent.name);
+			}
 			List<string> names = new List<string>();
 			foreach (GameObject go in Buttons())
 			{

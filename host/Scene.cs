@@ -35,6 +35,7 @@ namespace Host
 			Add<Crashlytics>(Child(managers, "Crashlytics"));
 			Add<QuitOnHome>(Child(managers, "QuitOnHome"));
 			Fill(Add<TutorialManager>(Child(managers, "TutorialManager")));
+			BuildTutorials(Child(managers, "Tutorials"));
 
 			GameObject uiCamera = Child(Root, "UICamera");
 			UICamera = Add<Camera>(uiCamera);
@@ -52,6 +53,8 @@ namespace Host
 			Button(Child(menus, "About"), "Back", MenuOf<AboutMenu>(menus.transform.Find("About").gameObject, "About"), "OnBack");
 			BuildScores(Child(menus, "ScoresAchivements"));
 			BuildStoreMenu(Child(menus, "StoreMenu"));
+			KeyButtons(menus);
+			menus.GetComponent<MenuManager>().StartTutorials.AddRange(new string[] { "FirstLevelTutorial", "FailTutorial", "PowerupTutorial", "ForceShopTutorial" });
 
 			BuildStore(Child(ui, "Store"));
 			BuildPopups(Child(ui, "Popups"));
@@ -212,8 +215,13 @@ namespace Host
 			cutscene.TextBubble = Child(go, "TextBubble");
 			cutscene.TextLabel = Label(cutscene.TextBubble, "Text", string.Empty);
 			Add<SellariaLocalize>(cutscene.TextLabel.gameObject);
-			Add<BoxCollider>(Child(go, "Skip"));
-			Fill(cutscene);
+			Button(go, "Next", cutscene, "Skip");
+			string[] characters = System.Enum.GetNames(typeof(TutorialSingleBase.Script.CharImage));
+			cutscene.SpriteList = new GameObject[characters.Length];
+			for (int i = 1; i < characters.Length; ++i)
+			{
+				cutscene.SpriteList[i] = Label(go, "Speaker", characters[i]).gameObject;
+			}
 		}
 
 		// ---------------------------------------------------------------------------------------

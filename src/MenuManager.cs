@@ -11,6 +11,11 @@ public class MenuManager : MonoBehaviour
 {
 	public static MenuManager Instance;
 
+	/// <summary>
+	/// Tutorials started with the menus; each waits for its own cue (a button, a flag, a death).
+	/// </summary>
+	public List<string> StartTutorials = new List<string>();
+
 	private List<Menu> _menus = new List<Menu>();
 	private List<string> _history = new List<string>();
 	private Menu _currentMenu;
@@ -69,6 +74,11 @@ public class MenuManager : MonoBehaviour
 		if (firstMenu != null)
 		{
 			ShowMenu(firstMenu, null);
+		}
+
+		foreach (string tutorial in StartTutorials)
+		{
+			TutorialManager.Instance.StartTutorial(tutorial, null);
 		}
 	}
 
@@ -165,8 +175,9 @@ public class MenuManager : MonoBehaviour
 		_isMoviePlaying = true;
 		_onMovieFinished = onFinished;
 
+		// The movie ships in the package's assets, which the player reads through a jar: path.
 		SellariaMoviePlayer.Instance.OnMovieDidFinished += OnMovieFinished;
-		SellariaMoviePlayer.Instance.PlayMovie(path, 1f);
+		SellariaMoviePlayer.Instance.PlayMovie("jar:" + path, 1f);
 	}
 
 	private void OnMovieFinished()

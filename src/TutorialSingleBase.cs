@@ -235,7 +235,7 @@ public abstract class TutorialSingleBase : MonoBehaviour
         );
 	}
 
-	public void AddFonctionStep(OnCallback ToCall, bool AutoNextStep = true)
+	public void AddFonctionStep(OnCallback ToCall, bool AutoNextStep = false)
 	{
 		AddStep_Inner(null,	FonctionStep,			null,
             0,//TimeInState
@@ -669,9 +669,9 @@ public abstract class TutorialSingleBase : MonoBehaviour
 				{
 					count ++;
 					TutorialCutscene.OnCloseImage closeCB = null;
-					// count starts at 1, so both of the last two lines get the close callback, and
-					// a single-line script gets it too. An empty script never advances.
-					if( count >= currentScriptList.Length - 1)
+					// Only the last line gets the close callback, so the step ends once, when the
+					// whole script has been read. An empty script never advances.
+					if( count == currentScriptList.Length)
 					{
 						closeCB = CutsceneDisplayEnd;
 					}

@@ -1,8 +1,10 @@
 // Stand-in for the Unity engine's UnityEngine.Application, Screen, SystemInfo and Debug, with the small
 // enums and constants around them, the Android Java bridge (AndroidJavaObject, AndroidJavaClass: there is
-// no Java here, calls are printed) and WWW (local files only: there is no network).
+// no Java here; a Java class that has a C# stand-in of the same full name in stubs/ is called through it,
+// as JNI would, and other calls are printed) and WWW (local files only: there is no network).
 using System;
 using System.IO;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text;
@@ -140,13 +142,22 @@ namespace UnityEngine
 	{
 		private readonly string _className;
 
-		internal AndroidJavaObject(string className)
+		protected internal AndroidJavaObject(string className)
 		{
 			_className = className;
 		}
 
+		/// <summary>
+		/// On a Java class stand-in, calls its public method of that name; otherwise prints the call.
+		/// </summary>
 		public void Call(string methodName, params object[] args)
 		{
+			MethodInfo method = GetType().GetMethod(methodName);
+			if (GetType() != typeof(AndroidJavaObject) && method != null)
+			{
+				method.Invoke(this, args);
+				return;
+			}
 			Print(methodName, args);
 		}
 
@@ -161,6 +172,14 @@ namespace UnityEngine
 		public FieldType GetStatic<FieldType>(string fieldName)
 		{
 			Console.Error.WriteLine("AndroidJava: " + _className + "." + fieldName + " read");
+			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type standIn = assembly.GetType(_className);
+				if (standIn != null && standIn.GetField(fieldName) != null)
+				{
+					return (FieldType)standIn.GetField(fieldName).GetValue(null);
+				}
+			}
 			if (typeof(FieldType) == typeof(AndroidJavaObject))
 			{
 				return (FieldType)(object)new AndroidJavaObject(_className + "." + fieldName);

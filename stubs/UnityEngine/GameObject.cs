@@ -40,6 +40,14 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>
+		/// The first active object of the scene with that name, or null.
+		/// </summary>
+		public static GameObject Find(string name)
+		{
+			return EngineLoop.ActiveSceneObjects().Find(g => g._name == name);
+		}
+
 		public Transform transform { get { return _transform; } }
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return _activeSelf; } }
