@@ -212,6 +212,10 @@ namespace Host
 				}
 			}
 			text.Append(Field.Show());
+			if (TutorialManager.Instance != null && TutorialManager.Instance.HelperArrow.gameObject.activeInHierarchy)
+			{
+				text.AppendLine("  arrow: " + TutorialManager.Instance.HelperArrow.parent.name);
+			}
 			List<string> names = new List<string>();
 			foreach (GameObject go in Buttons())
 			{
