@@ -8,11 +8,11 @@ namespace Game.Tests
 	public class PlayLevelTests
 	{
 		/// <summary>
-		/// A player who has seen the first-boot tutorial: level 1 is open.
+		/// A player who has seen the first-boot and first-death tutorials: level 1 is open.
 		/// </summary>
 		static Play NewPlayer()
 		{
-			return new Play("{\"ints\":{\"PlayerProfile.TutorialData.TutorialFlags\":1},\"floats\":{},\"strings\":{}}");
+			return new Play("{\"ints\":{\"PlayerProfile.TutorialData.TutorialFlags\":131073},\"floats\":{},\"strings\":{}}");
 		}
 
 		[Fact]
