@@ -16,8 +16,17 @@ namespace Game.Tests
 	{
 		public readonly string PrefsPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".json");
 
-		public Play()
+		/// <summary>
+		/// With prefs, the game starts on that PlayerPrefs file content.
+		/// </summary>
+		public Play(string prefs = null)
 		{
+			if (prefs != null)
+			{
+				File.WriteAllText(PrefsPath, prefs);
+			}
+			// The same draws on every run, so a test meets the same level each time.
+			UnityEngine.Random.seed = 1;
 			Program.Start(PrefsPath);
 		}
 
