@@ -20,15 +20,21 @@ namespace Host
 			GameObject scroll = store.ScrollPanelObject = Child(store.Shop, "Scroll");
 
 			// The upgrade tapped is bought by a ShopItemButton that takes its name from the group.
+			// Nothing reads PowerUp_ShootEmUp, and the tutorials know six upgrades: Pogo and Lock1-5.
 			UpgradeGroup upgrades = Add<UpgradeGroup>(Child(scroll, "PowerUps"));
 			upgrades.TemplateButton = BuildUpgradeTemplate(5);
 			upgrades.TemplateButtonSingle = BuildUpgradeTemplate(1);
 			List<UpgradeGroup.UpgradeInfo> powerUps = new List<UpgradeGroup.UpgradeInfo>();
+			int locks = 0;
 			foreach (string item in StoreItems("PowerUp"))
 			{
-				UpgradeGroup.UpgradeInfo info = new UpgradeGroup.UpgradeInfo();
-				info.ItemTypeEnum = item;
-				powerUps.Add(info);
+				if (item != "PowerUp_ShootEmUp")
+				{
+					UpgradeGroup.UpgradeInfo info = new UpgradeGroup.UpgradeInfo();
+					info.ItemTypeEnum = item;
+					info.TutorialKey = item == "Powerup_PogoStick" ? "Pogo" : "Lock" + ++locks;
+					powerUps.Add(info);
+				}
 			}
 			upgrades.AllUpgrade = powerUps.ToArray();
 			upgrades.ScrollMenu = true;
@@ -38,31 +44,34 @@ namespace Host
 			Add<ShopItemButton>(upgrades.target).ShopItemName = StoreData.StoreItemEnum.PowerUp_Taxi;
 
 			GameObject costumes = Child(scroll, "Costumes");
-			BuildCostumeCarrousel(costumes, BuildShopItemButton(Child(scroll, "Costume"), StoreData.StoreItemEnum.Costume_Default, "Owned", "BuyCostume"), null);
+			ShopItemButton costume = BuildShopItemButton(Child(scroll, "Costume"), StoreData.StoreItemEnum.Costume_Default, "Owned", "BuyCostume");
+			Key(costume.BuyButton, "Shop_Costume");
+			BuildCostumeCarrousel(costumes, costume, null);
 
 			IconButtonReq iconTemplate = BuildIconTemplate("Item");
 			foreach (string item in StoreItems("Consumable"))
 			{
-				BuildShopBox(scroll, item, iconTemplate, false);
+				BuildShopBox(scroll, item, "Shop_" + item.Substring("Consumable_".Length), iconTemplate, false);
 			}
 
 			// Coin packs are sold for real money; their buttons need the billing service. The _D1/_D2
 			// entries of the catalogue are larger packs that nothing in the code offers.
 			GameObject coins = Child(scroll, "CoinPacks");
-			foreach (string item in new string[] { "CoinBundle_BagOfCoin", "CoinBundle_SackOfCoin", "CoinBundle_BoxOfCoin", "CoinBundle_ChestOfCoin", "CoinBundle_PirateBooty" })
+			string[] packs = { "CoinBundle_BagOfCoin", "CoinBundle_SackOfCoin", "CoinBundle_BoxOfCoin", "CoinBundle_ChestOfCoin", "CoinBundle_PirateBooty" };
+			for (int i = 0; i < packs.Length; ++i)
 			{
-				BuildShopBox(coins, item, iconTemplate, true);
+				BuildShopBox(coins, packs[i], i < 4 ? "Shop_Coins" + (i + 1) : "Shop_PirateBooty", iconTemplate, true);
 			}
 			ActivateItemOnConnect onConnect = Add<ActivateItemOnConnect>(Child(coins, "OnConnect"));
 			onConnect.NeedConnection = Child(onConnect.gameObject, "Sellable");
 			ShopItemButton doubler = BuildShopItemButton(Child(onConnect.NeedConnection, "CoinDoubler"), StoreData.StoreItemEnum.CoinBundle_CoinDoubler, null, "CoinDoubler");
-			store.CoinDoublerBtn = doubler.BuyButton.GetComponent<UIButton>();
+			store.CoinDoublerBtn = Key(doubler.BuyButton, "Shop_CoinDoubler").GetComponent<UIButton>();
 			Button(onConnect.NeedConnection, "Restore", store, "RestorePurchases");
 			Button(onConnect.NeedConnection, "Claim", store, "OnClickClaim");
 
-			Button(store.Shop, "Back", store, "ClickBack");
+			Key(Button(store.Shop, "Back", store, "ClickBack"), "StoreBack");
 			Fill(store);
-			Root.transform.Find("UI/Menus/ItemSelect/BuyCoins").GetComponent<UIButtonMessage>().target = go;
+			Key(Root.transform.Find("UI/Menus/ItemSelect/BuyCoins").gameObject, "CoinBuy").GetComponent<UIButtonMessage>().target = go;
 		}
 
 		/// <summary>
@@ -114,13 +123,14 @@ namespace Host
 		/// A buy box whose button is made by an IconButtonGroup of one item, which sends its click
 		/// to the box.
 		/// </summary>
-		static void BuildShopBox(GameObject parent, string item, IconButtonReq template, bool needsServer)
+		static void BuildShopBox(GameObject parent, string item, string tutorialKey, IconButtonReq template, bool needsServer)
 		{
 			GameObject box = Child(parent, item);
 			IconButtonGroup group = Add<IconButtonGroup>(Child(box, "Button"));
 			group.TemplateButton = template;
 			IconButtonGroup.ButtonInfo info = new IconButtonGroup.ButtonInfo();
 			info.ItemTypeEnum = item;
+			info.TutorialKey = tutorialKey;
 			info.BoolData = needsServer;
 			group.AllButton = new IconButtonGroup.ButtonInfo[] { info };
 			group.target = box;
@@ -139,6 +149,7 @@ namespace Host
 			Add<BoxCollider>(go);
 			Add<UIButton>(go);
 			Add<UIButtonMessage>(go);
+			Add<TutorialItem>(go);
 			IconButtonReq req = Add<IconButtonReq>(go);
 			req.Label = Label(go, name, string.Empty);
 			Add<SellariaLocalize>(req.Label.gameObject);
@@ -154,6 +165,7 @@ namespace Host
 		static UpgradeItem BuildUpgradeTemplate(int tiers)
 		{
 			GameObject go = NewPrefab("PowerUp");
+			Add<TutorialItem>(go);
 			UpgradeItem item = Add<UpgradeItem>(go);
 			item.LabelTitle = Label(go, "PowerUp", string.Empty).gameObject;
 			Add<SellariaLocalize>(item.LabelTitle);
