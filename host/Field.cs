@@ -25,7 +25,7 @@ namespace Host
 			Bob bob = manager.Bob;
 			Vector3 hero = bob.CachedTransform.position;
 			string state = bob.Killed ? "dead" : bob.Falling ? "falling off" : (bob.Velocity.y > 0f ? "rising " : "dropping ") + Number(Mathf.Abs(bob.Velocity.y)) + "/s";
-			lines.Add(new KeyValuePair<float, string>(hero.y, "Hero " + Number(hero.x) + " " + state));
+			lines.Add(new KeyValuePair<float, string>(hero.y, "Hero " + Number(hero.x) + " " + state + Scene.CostumeShown(bob)));
 			foreach (VisualLevelObject levelObject in Object.FindObjectsOfType<VisualLevelObject>())
 			{
 				if (!levelObject.gameObject.activeInHierarchy || levelObject.CachedTransform.parent != Level.sInstance.CachedTransform

@@ -214,6 +214,23 @@ namespace Host
 		}
 
 		/// <summary>
+		/// ", in the X costume" when the hero's animation comes from the costume folder of X, where
+		/// Bob.LoadCostume looks it up (blank art: the costume is told by the asset loaded).
+		/// </summary>
+		public static string CostumeShown(Bob bob)
+		{
+			RuntimeAnimatorController shown = bob.BobSpriteTransform.GetComponent<Animator>().runtimeAnimatorController;
+			foreach (string costume in System.Enum.GetNames(typeof(Bob.Costumes)))
+			{
+				if (shown != null && shown == Resources.Load<RuntimeAnimatorController>("Costumes/" + costume + "/" + shown.name))
+				{
+					return ", in the " + costume + " costume";
+				}
+			}
+			return string.Empty;
+		}
+
+		/// <summary>
 		/// The name a player taps a button by. The store's groups make their buttons as copies of
 		/// one template, which all carry its name; as the popup names its buttons by their text, a
 		/// button of such a copy goes by the copy's title.

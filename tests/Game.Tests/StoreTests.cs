@@ -80,15 +80,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void OnlyAnOwnedCostumeInFrontIsPutOn()
+		public void OnlyAnOwnedCostumeInFrontIsPutOnAndTheHeroWearsItInTheRun()
 		{
-			using (Play play = new Play())
+			// A player past the first-boot and first-death tutorials.
+			using (Play play = new Play("{\"ints\":{\"PlayerProfile.TutorialData.TutorialFlags\":131073},\"floats\":{},\"strings\":{}}"))
 			{
 				PlayerProfile.Instance.UnlockItem(StoreData.StoreItemEnum.Costume_Underwear);
-				play.Do("tap Story", "tap 9999", "tap Tuxedo");
+				play.Do("tap Story", "tap 1", "tap Tuxedo");
 				Assert.Equal(Bob.Costumes.Default, PlayerProfile.Instance.SelectedCostume);
 				play.Do("tap Underwear");
 				Assert.Equal(Bob.Costumes.Underwear, PlayerProfile.Instance.SelectedCostume);
+				Assert.Contains(", in the Underwear costume", play.Do("tap Play"));
 			}
 		}
 	}
