@@ -203,6 +203,10 @@ namespace Host
 				menu = "Store";
 			}
 			text.AppendLine("== " + menu + " ==");
+			if (MenuManager.Instance != null && MenuManager.Instance.IsMoviePlaying)
+			{
+				text.AppendLine("  (a movie is playing: back or touch skips it)");
+			}
 			foreach (GameObject go in SceneObjects())
 			{
 				UILabel label = go.GetComponent<UILabel>();

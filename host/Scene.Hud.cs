@@ -65,6 +65,10 @@ namespace Host
 			Button(hud.TallySubMenu, "TryAgain", hud, "OnTryAgainBtnClicked");
 			Button(hud.TallySubMenu, "Menu", hud, "OnMenuBtnClicked");
 
+			// The sub-screens are shown by the HUD when their time comes.
+			hud.PauseSubMenu.SetActive(false);
+			hud.KrabbyPatty.SetActive(false);
+			hud.TallySubMenu.SetActive(false);
 			hud.ShellGame = BuildShellGame(Child(go, "ShellGame"), hud);
 			hud.ScoreMarkPrefab = BuildScoreMarkPrefab();
 		}

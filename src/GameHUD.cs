@@ -592,6 +592,7 @@ public class GameHUD : Menu
     {
         _canPause = false;
 
+        TutorialImmortal.TutorialNextStep();
         ShowKrabbyScreen();
     }
 

@@ -24,6 +24,7 @@ namespace UnityEngine
 		private static readonly List<PendingInvoke> _invokes = new List<PendingInvoke>();
 		private static readonly List<Object> _pendingDestroys = new List<Object>();
 		private static bool _inFrame;
+		private static readonly Dictionary<FieldInfo, object> _firstStaticValues = new Dictionary<FieldInfo, object>();
 
 		/// <summary>
 		/// Set when the game calls Application.Quit().
@@ -102,6 +103,50 @@ namespace UnityEngine
 			Time.ResetState();
 			Input.ResetState();
 			PlayerPrefs.ResetState();
+			ReloadScripts();
+		}
+
+		/// <summary>
+		/// As the engine reloads the script domain on each start: the static fields of the assemblies
+		/// that hold scripts (MonoBehaviours) get back the values they had at the first start (an empty
+		/// collection as a new empty one); readonly and constant fields keep theirs, and the engine's
+		/// own are left.
+		/// </summary>
+		private static void ReloadScripts()
+		{
+			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type[] types = assembly.IsDynamic ? new Type[0] : assembly.GetTypes();
+				if (!Array.Exists(types, t => t.IsSubclassOf(typeof(MonoBehaviour)) && t.Namespace != "UnityEngine"))
+				{
+					continue;
+				}
+				foreach (Type type in types)
+				{
+					if (type.Namespace == "UnityEngine" || type.ContainsGenericParameters)
+					{
+						continue;
+					}
+					foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						object first;
+						if (field.IsLiteral || field.IsInitOnly)
+						{
+							continue;
+						}
+						if (!_firstStaticValues.TryGetValue(field, out first))
+						{
+							_firstStaticValues[field] = field.GetValue(null);
+						}
+						else
+						{
+							ICollection collection = first as ICollection;
+							bool empty = collection != null && collection.Count == 0 && !(first is Array);
+							field.SetValue(null, empty ? Activator.CreateInstance(first.GetType()) : first);
+						}
+					}
+				}
+			}
 		}
 
 		/// <summary>
