@@ -25,6 +25,17 @@ namespace Host
 			Bob bob = manager.Bob;
 			Vector3 hero = bob.CachedTransform.position;
 			string state = bob.Killed ? "dead" : bob.Falling ? "falling off" : (bob.Velocity.y > 0f ? "rising " : "dropping ") + Number(Mathf.Abs(bob.Velocity.y)) + "/s";
+			if (bob.IsShieldActivated())
+			{
+				state += ", shielded";
+			}
+			foreach (TransportObject transport in Object.FindObjectsOfType<TransportObject>())
+			{
+				if (transport.AttachedToBob)
+				{
+					state += ", riding " + transport.Type;
+				}
+			}
 			lines.Add(new KeyValuePair<float, string>(hero.y, "Hero " + Number(hero.x) + " " + state));
 			foreach (VisualLevelObject levelObject in Object.FindObjectsOfType<VisualLevelObject>())
 			{
@@ -35,6 +46,15 @@ namespace Host
 				}
 				lines.Add(new KeyValuePair<float, string>(levelObject.GetAbsoluteVisualTop(),
 					(levelObject is Projectile ? "Projectile" : levelObject.Type.ToString()) + " " + Number(levelObject.GetAbsoluteVisualLeft()) + ".." + Number(levelObject.GetAbsoluteVisualRight())));
+			}
+			// A rival's score mark, at the height where the HUD shows it over the field.
+			foreach (ScoreMark mark in Object.FindObjectsOfType<ScoreMark>())
+			{
+				if (mark.gameObject.activeInHierarchy)
+				{
+					float height = camera.UnityCamera.ScreenToWorldPoint(GameHUD.Instance.UnityCamera.WorldToScreenPoint(mark.CachedTransform.position)).y;
+					lines.Add(new KeyValuePair<float, string>(height, "ScoreMark " + mark.ScoreLabel.text));
+				}
 			}
 			lines.Sort((a, b) => b.Key.CompareTo(a.Key));
 

@@ -124,6 +124,13 @@ namespace Host
 					return "Waited " + value.ToString(CultureInfo.InvariantCulture) + " s.";
 				case "look":
 					return string.Empty;
+				case "home":
+					// The phone's home key, then back to the game: the engine pauses the application
+					// and resumes it.
+					EngineLoop.SendApplicationPause(true);
+					EngineLoop.SendApplicationPause(false);
+					Wait(SettleTime);
+					return "Left the game and came back.";
 				default:
 					return "Unknown command " + verb + ".";
 			}

@@ -67,7 +67,7 @@ namespace Host
 		static GameObject BuildScoreMarkPrefab()
 		{
 			GameObject mark = NewPrefab("ScoreMark");
-			Add<ScoreMark>(mark).ScoreLabel = Label(mark, "Score", string.Empty);
+			Add<ScoreMark>(mark).ScoreLabel = Label(mark, "ScoreMark", string.Empty);
 			Resources.Register("UI/ScoreMark", mark);
 			return mark;
 		}

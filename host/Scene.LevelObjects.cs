@@ -41,6 +41,7 @@ namespace Host
 			RegisterLevelObject(stretching);
 
 			BuildLevelFinish();
+			BuildTransportTaxi();
 		}
 
 		/// <summary>
@@ -152,6 +153,21 @@ namespace Host
 			Add<FXBase>(fx);
 			Resources.Register("FX/" + name, fx);
 			return fx;
+		}
+
+		/// <summary>
+		/// The taxi that a head start rides from the start of a run (Bob.ActivateStartItems): the
+		/// hero sits on its anchor, half a unit above it, while it carries him up.
+		/// </summary>
+		static void BuildTransportTaxi()
+		{
+			TransportTaxi taxi = NewLevelObject<TransportTaxi>(LevelObject.ObjectType.TransportTaxi, 1.4f, 0.6f);
+			taxi.TransportType = Transport.TransportType.Taxi.ToString();
+			taxi.TaxiObject = Child(taxi.gameObject, "Taxi");
+			taxi.BobAnchor = Child(taxi.gameObject, "BobAnchor").transform;
+			taxi.BobAnchor.localPosition = new Vector3(0f, 0.5f, 0f);
+			taxi.ImmuneToProjectiles = true;
+			RegisterLevelObject(taxi);
 		}
 
 		/// <summary>

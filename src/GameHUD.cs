@@ -297,6 +297,8 @@ public class GameHUD : Menu
     }
     void OnMenuBtnClicked()
     {
+        // Leaving from the pause menu restarts game time, or the next run would start frozen.
+        UnpauseGame();
         _menuManager.ClearHistory();
         _menuManager.ChangeMenu("MainMenu", null, true, true);
     }

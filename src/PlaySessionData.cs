@@ -95,8 +95,6 @@ public class PlaySessionData
     /// </summary>
     public void Reset()
     {
-        WasLevelSuccessful = false;
-        UsedResurrect = false;
         CurrentLevel = 0;
         CurrentGameMode = GameModes.None;
         ResetStats();
@@ -104,6 +102,9 @@ public class PlaySessionData
 
     public void ResetStats()
     {
+        // A retried run starts neither won nor continued.
+        WasLevelSuccessful = false;
+        UsedResurrect = false;
         EnemiesJumped = 0;
         EnemiesPassed = 0;
         // Max values are cleared before the current ones; setting those currents to 0 also writes

@@ -363,7 +363,10 @@ public class ScoresAchievementsMenu : Menu
 	private void PopulateLocalScoreList()
 	{
 		ClearScoreGrid();
-		List<LocalScore> scores = PlayerProfile.Instance.GetLocalLeaderboard("High Score").Scores;
+		// Runs without a continue are kept on their own board: the list shows both, best first.
+		List<LocalScore> scores = new List<LocalScore>(PlayerProfile.Instance.GetLocalLeaderboard("High Score").Scores);
+		scores.AddRange(PlayerProfile.Instance.GetLocalLeaderboard("High Score without Continues").Scores);
+		scores.Sort((LocalScore s1, LocalScore s2) => s2.Score.CompareTo(s1.Score));
 		for (int i = 0; i < scores.Count; i++)
 		{
 			GameObject tileClone = Instantiate(ScoreLinePrefab) as GameObject;
