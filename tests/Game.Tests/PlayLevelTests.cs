@@ -66,15 +66,15 @@ namespace Game.Tests
 		}
 
 		/// <summary>
-		/// Plays as someone watching the field would: tilts so as to be over the highest platform
+		/// Plays, until done (by default until a popup or cutscene shows), as someone watching the field would: tilts so as to be over the highest platform
 		/// (or the chest) that the jump reaches in time, knowing how the hero answers a tilt (his
 		/// speed follows it smoothly, at 15 units/s for a full tilt).
 		/// </summary>
-		static string Climb(Play play, string screen)
+		internal static string Climb(Play play, string screen, Func<string, bool> done = null)
 		{
 			const float Gravity = 19.2f;
 			float smoothed = 0f;
-			for (int step = 0; step < 600 && !screen.Contains("Text: "); ++step)
+			for (int step = 0; step < 600 && !(done ?? (shown => shown.Contains("Text: ")))(screen); ++step)
 			{
 				Match hero = Regex.Match(screen, @"    (\S+) Hero (\S+) (rising|dropping) (\S+)/s");
 				if (!hero.Success)
