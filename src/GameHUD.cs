@@ -594,6 +594,7 @@ public class GameHUD : Menu
     {
         _canPause = false;
 
+        TutorialImmortal.TutorialNextStep();
         ShowKrabbyScreen();
     }
 
