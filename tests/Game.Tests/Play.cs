@@ -27,18 +27,6 @@ namespace Game.Tests
 			}
 			// The same draws on every run, so a test meets the same level each time.
 			UnityEngine.Random.seed = 1;
-			Start();
-		}
-
-		/// <summary>
-		/// As a new process would: the game's clock runs, whatever the last run left it at.
-		/// </summary>
-		void Start()
-		{
-			while (GameTime.Paused)
-			{
-				GameTime.UnPause();
-			}
 			Program.Start(PrefsPath);
 		}
 
@@ -62,7 +50,7 @@ namespace Game.Tests
 		public void Restart()
 		{
 			EngineLoop.Quit();
-			Start();
+			Program.Start(PrefsPath);
 		}
 
 		public void Dispose()
