@@ -28,7 +28,7 @@ namespace Host
 			}
 
 			Start(prefsPath);
-			Console.WriteLine("Commands: tap NAME, tilt X, touch [X], back, wait SECONDS, look, quit");
+			Console.WriteLine("Commands: tap NAME, tilt X, touch [X], back, wait SECONDS, look, reward NAME, quit");
 			Console.Write(ShowScreen());
 
 			string line;
@@ -93,9 +93,10 @@ namespace Host
 					{
 						return "There is no button " + rest + " to tap.";
 					}
+					string page = WebViewManager.Instance.LastUrl;
 					button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 					Wait(SettleTime);
-					return "Tapped " + rest + ".";
+					return "Tapped " + rest + "." + (WebViewManager.Instance.LastUrl != page ? " The web view shows " + WebViewManager.Instance.LastUrl : string.Empty);
 				case "tilt":
 					if (!hasValue)
 					{
@@ -124,6 +125,11 @@ namespace Host
 					return "Waited " + value.ToString(CultureInfo.InvariantCulture) + " s.";
 				case "look":
 					return string.Empty;
+				case "reward":
+					// The ad network's part: it grants the named reward (e.g. outfit_cowboy).
+					UpsightManager.DeliverReward(rest);
+					Wait(SettleTime);
+					return "The ad network grants " + rest + ".";
 				default:
 					return "Unknown command " + verb + ".";
 			}
@@ -208,7 +214,12 @@ namespace Host
 				UILabel label = go.GetComponent<UILabel>();
 				if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
 				{
-					text.AppendLine("  " + go.name + ": " + label.text.Replace("\n", " / "));
+					text.AppendLine("  " + go.name + ": " + label.text.Replace("\n", " / ") + ColourName(label.color));
+				}
+				UISlider slider = go.GetComponent<UISlider>();
+				if (slider != null && slider.enabled)
+				{
+					text.AppendLine("  " + go.name + ": " + Mathf.RoundToInt(slider.value * 100f) + "%");
 				}
 			}
 			List<string> names = new List<string>();
@@ -218,6 +229,34 @@ namespace Host
 			}
 			text.AppendLine("  buttons: " + string.Join(" ", names));
 			return text.ToString();
+		}
+
+		static readonly string[] ColourNames = { "black", "red", "green", "blue", "yellow", "grey" };
+		static readonly Color[] Colours = { new Color(0f, 0f, 0f), new Color(1f, 0f, 0f), new Color(0f, 1f, 0f), new Color(0f, 0f, 1f), new Color(1f, 1f, 0f), new Color(0.5f, 0.5f, 0.5f) };
+
+		/// <summary>
+		/// Nothing for white text; else the nearest plain colour, as the player would name it.
+		/// </summary>
+		static string ColourName(Color colour)
+		{
+			if (colour.r == 1f && colour.g == 1f && colour.b == 1f)
+			{
+				return string.Empty;
+			}
+			int nearest = 0;
+			for (int i = 1; i < Colours.Length; ++i)
+			{
+				if (Distance(colour, Colours[i]) < Distance(colour, Colours[nearest]))
+				{
+					nearest = i;
+				}
+			}
+			return " (" + ColourNames[nearest] + ")";
+		}
+
+		static float Distance(Color a, Color b)
+		{
+			return (a.r - b.r) * (a.r - b.r) + (a.g - b.g) * (a.g - b.g) + (a.b - b.b) * (a.b - b.b);
 		}
 	}
 }

@@ -50,6 +50,7 @@ namespace Host
 			BuildGameHUD(Child(menus, "GameHUD"));
 			BuildOptions(Child(menus, "Options"));
 			Button(Child(menus, "About"), "Back", MenuOf<AboutMenu>(menus.transform.Find("About").gameObject, "About"), "OnBack");
+			Add<Version>(Label(menus.transform.Find("About").gameObject, "Version", string.Empty).gameObject);
 			BuildScores(Child(menus, "ScoresAchivements"));
 			BuildStoreMenu(Child(menus, "StoreMenu"));
 

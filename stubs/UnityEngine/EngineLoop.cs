@@ -105,7 +105,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// What the engine does when the application closes: OnApplicationQuit, then PlayerPrefs saved.
+		/// What the engine does when the application closes: OnApplicationQuit, then the scene is
+		/// unloaded (OnDisable, OnDestroy), then PlayerPrefs saved.
 		/// </summary>
 		public static void Quit()
 		{
@@ -114,6 +115,13 @@ namespace UnityEngine
 				if (behaviour._awoken && !behaviour._destroyed && behaviour._gameObject.activeInHierarchy)
 				{
 					Call(behaviour, behaviour.Script.OnApplicationQuit, null);
+				}
+			}
+			foreach (GameObject gameObject in _scene.ToArray())
+			{
+				if ((object)gameObject._transform._parent == null)
+				{
+					Object.DestroyNow(gameObject);
 				}
 			}
 			PlayerPrefs.Save();

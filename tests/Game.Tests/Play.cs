@@ -46,6 +46,7 @@ namespace Game.Tests
 
 		public void Dispose()
 		{
+			EngineLoop.Quit();
 			File.Delete(PrefsPath);
 		}
 	}

@@ -1,0 +1,76 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class OptionsTests
+	{
+		[Fact]
+		public void OptionChoicesShowInTheirLabelsAndAreKeptAndAppliedAfterARestart()
+		{
+			using (Play play = new Play())
+			{
+				play.Do("tap Options", "tap Music", "tap Sound", "tilt 0.3", "tap CalibrateManual", "tap Calibrate", "tilt 0", "tap MarkersFriends", "tap SubmitOff");
+				play.Restart();
+				Assert.Contains("AudioObjectEvent_Option_SetMusicVolumeOff", SellariaAudioManager.RecentEvents);
+				Assert.Contains("AudioObjectEvent_Option_SetSFXVolumeOff", SellariaAudioManager.RecentEvents);
+				Assert.Equal(-0.3f, PlayerProfile.Instance.ManualCalibration, 3);
+
+				string options = play.Do("tap Options");
+				Assert.Contains("SoundState: Off (blue)", options);
+				Assert.Contains("MusicState: Off (blue)", options);
+				Assert.Contains("CalibrateManualState: Manual (yellow)", options);
+				Assert.Contains("CalibrateAutoState: Auto (blue)", options);
+				Assert.Contains("MarkersFriendsState: Friends (yellow)", options);
+				Assert.Contains("MarkersLocalState: Local (blue)", options);
+				Assert.Contains("SubmitOffState: Off (yellow)", options);
+				Assert.StartsWith("== About ==", play.Do("tap About"));
+			}
+		}
+
+		[Fact]
+		public void ResetAsksFirstThenClearsTheStatsAndLocalScores()
+		{
+			using (Play play = new Play())
+			{
+				PlayerProfile.Instance.SetStatLastScore(1234f, true);
+				PlayerProfile.Instance.ReportScore("High Score", new LocalScore("Player", 1234, 27f, DateTime.UtcNow));
+				string popup = play.Do("tap Options", "tap Reset");
+				Assert.Contains("Reset your stats and local scores?", popup);
+				play.Do("tap No");
+				Assert.Equal(1, PlayerProfile.Instance.TotalGamesPlayed);
+
+				play.Do("tap Reset", "tap Yes");
+				play.Restart();
+				Assert.Equal(0, PlayerProfile.Instance.TotalGamesPlayed);
+				Assert.Equal(0f, PlayerProfile.Instance.HighestScore);
+				Assert.Empty(PlayerProfile.Instance.GetLocalLeaderboard("High Score").Scores);
+			}
+		}
+
+		[Fact]
+		public void PrivacyAndEulaOpenTheirPageInTheWebView()
+		{
+			using (Play play = new Play())
+			{
+				play.Do("tap Privacy");
+				Assert.Equal("http://www.kids-network.example/legal.html", WebViewManager.Instance.LastUrl);
+				play.Do("tap Options", "tap EULA");
+				Assert.Equal("http://www.kids-network.example/info/eula.html", WebViewManager.Instance.LastUrl);
+			}
+		}
+
+		[Fact]
+		public void AnAdRewardUnlocksItsItemOnce()
+		{
+			using (Play play = new Play())
+			{
+				play.Do("reward outfit_cowboy", "reward outfit_cowboy", "reward single_coin");
+				play.Restart();
+				Assert.Equal(1, PlayerProfile.Instance.NumberOfOwnedItems(StoreData.StoreItemEnum.Costume_Cowboy));
+				Assert.Contains("Coins: 1", play.Screen);
+			}
+		}
+	}
+}
