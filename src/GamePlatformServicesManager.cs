@@ -59,11 +59,11 @@ public class GamePlatformServicesManager : MonoBehaviour
 	{
 		get
 		{
-			string playerName = null;
+			string playerName = IsLogged ? GameServices.PlayerName : null;
 			
 	        if (playerName == null)
 	        {
-				// Always the localized name, because the local is null at the check.
+				// Signed out, the localized name.
 				playerName = SellariaLocalization.Instance.GetValue("PLAYER_NAME");
 			}
 
@@ -105,10 +105,19 @@ public class GamePlatformServicesManager : MonoBehaviour
 	
 	public void AuthenticatePlayer()
 	{
+		// Once signed in, the boards the in-run score markers read are loaded.
+		GameServices.Authenticate((signedIn) =>
+		{
+			if (signedIn)
+			{
+				RetrieveAllLeaderboardScores();
+			}
+		});
 	}
 	
 	public void SignOut()
 	{
+		GameServices.SignOut();
 	}
 	
 	#region Update
@@ -185,10 +194,8 @@ public class GamePlatformServicesManager : MonoBehaviour
 		// Player name
 		if (Time.time > _nextPlayerChangedCheck)
 		{
-			string newPlayerID = string.Empty;
+			string newPlayerID = GameServices.PlayerId;
 
-			// The fresh id is always empty here, so _playerID stays empty and IsLogged stays
-			// false.
 			if (newPlayerID != _playerID)
 			{
 				string oldPlayerID = _playerID;
@@ -253,6 +260,11 @@ public class GamePlatformServicesManager : MonoBehaviour
 	
 	void DoRetrievePlayerProfile()
 	{
+		// The service has no player until one signs in: it is asked again after a while.
+		if (string.IsNullOrEmpty(GameServices.PlayerId))
+		{
+			_askPlayerProfileTime = Time.time + _kScoresRetryTime;
+		}
 	}
 
 	#endregion
@@ -296,6 +308,25 @@ public class GamePlatformServicesManager : MonoBehaviour
 	{
 		string id;
 		GetLeaderboardInfoFromType(type, out id);
+		GameServices.LoadScores(id, scope == LeaderboardScopes.Friends, (loadedScores) =>
+		{
+			GamePlatformLeaderboard leaderboard = GetLeaderboardById(id);
+			List<GamePlatformScore> scores = (scope == LeaderboardScopes.Friends) ? leaderboard.FriendsScore : leaderboard.Scores;
+			scores.Clear();
+			foreach (GameServices.Score loaded in loadedScores)
+			{
+				GamePlatformScore score = new GamePlatformScore();
+				score.Value = loaded.Value;
+				score.FormattedValue = loaded.Value.ToString();
+				score.PlayerId = loaded.PlayerId;
+				score.Alias = loaded.PlayerName;
+				score.Rank = loaded.Rank;
+				score.Date = loaded.Date;
+				score.IsFriend = (scope == LeaderboardScopes.Friends);
+				scores.Add(score);
+			}
+			OnRetrieveScoresSuccessCallback();
+		}, OnRetrieveScoresFailedCallback);
 	}
 	
 	// Get from what services we know
@@ -402,7 +433,11 @@ public class GamePlatformServicesManager : MonoBehaviour
 	{
 		if (IsLogged)
 		{
-			// Pending scores are dropped once signed in.
+			// Pending scores are posted once signed in.
+			foreach (KeyValuePair<string, long> score in _scoresToPost)
+			{
+				GameServices.SubmitScore(score.Key, score.Value);
+			}
 			_scoresToPost.Clear();
 		}
 		else
@@ -417,6 +452,7 @@ public class GamePlatformServicesManager : MonoBehaviour
 	{
 		string id;
 		GetLeaderboardInfoFromType(type, out id);
+		GameServices.ShowLeaderboard(id);
 	}
 	
 	// Report means that the current value will only be replaced if the new one is higher.
@@ -490,6 +526,22 @@ public class GamePlatformServicesManager : MonoBehaviour
 	
 	void DoRetrieveAchievementDescriptions()
 	{
+		GameServices.LoadAchievements((loadedAchievements) =>
+		{
+			_achievements.Clear();
+			foreach (GameServices.Achievement loaded in loadedAchievements)
+			{
+				GamePlatformAchievement achievement = new GamePlatformAchievement();
+				achievement.Identifier = loaded.Id;
+				achievement.Title = loaded.Title;
+				achievement.UnachievedDescription = loaded.Description;
+				achievement.AchievedDescription = loaded.Description;
+				achievement.CompletionStepsTotal = loaded.TotalSteps;
+				achievement.PointValue = loaded.Points;
+				_achievements.Add(achievement);
+			}
+			OnRetrieveAchievementDescriptionsSuccessCallback();
+		}, OnRetrieveAchievementDescriptionsFailedCallback);
 	}
 	
 	public void RetrieveAchievementProgression()
@@ -505,12 +557,41 @@ public class GamePlatformServicesManager : MonoBehaviour
 	
 	void DoRetrieveAchievementProgression()
 	{
+		GameServices.LoadAchievements((loadedAchievements) =>
+		{
+			foreach (GameServices.Achievement loaded in loadedAchievements)
+			{
+				GamePlatformAchievement achievement = GetAchievement(loaded.Id);
+				// Progress reported here and not yet sent is kept.
+				if (achievement != null && loaded.CurrentSteps >= achievement.CompletionSteps)
+				{
+					SetProgress(achievement, loaded.CurrentSteps, loaded.LastUpdated);
+				}
+			}
+			OnRetrieveAchievementProgressSuccessCallback();
+		}, OnRetrieveAchievementProgressFailedCallback);
+	}
+
+	void SetProgress(GamePlatformAchievement achievement, int steps, DateTime date)
+	{
+		achievement.CompletionSteps = steps;
+		achievement.CompletionRatio = (double)steps / achievement.CompletionStepsTotal;
+		achievement.IsUnlocked = steps >= achievement.CompletionStepsTotal;
+		achievement.LastReportedDate = date;
+		achievement.UnlockedDate = achievement.IsUnlocked ? date : DateTime.MinValue;
 	}
 	
 	public void SendAchievements()
 	{
 		if (IsLogged)
 		{
+			foreach (GamePlatformAchievement item in _achievements)
+			{
+				if (item.CompletionSteps > 0)
+				{
+					GameServices.SetStepsAtLeast(item.Identifier, item.CompletionSteps);
+				}
+			}
 		}
 		else// we're not logged, no achievement posted yet
 		{
@@ -536,6 +617,7 @@ public class GamePlatformServicesManager : MonoBehaviour
 	
 	public void ShowAchievementsScreen()
 	{
+		GameServices.ShowAchievements();
 	}
 	
 	public void ReportAchievementCounter(string type, int progressCounter)
@@ -544,9 +626,11 @@ public class GamePlatformServicesManager : MonoBehaviour
 		int progressCounters;
 		GetAchievementInfoFromType(type, out id, out progressCounters);
 
-		if (!string.IsNullOrEmpty(id))
+		// Kept on the achievement until SendAchievements posts it; a lower count changes nothing.
+		GamePlatformAchievement achievement = GetAchievement(id);
+		if (!string.IsNullOrEmpty(id) && achievement != null && progressCounter > achievement.CompletionSteps)
 		{
-
+			SetProgress(achievement, Mathf.Min(progressCounter, progressCounters), DateTime.UtcNow);
 		}
 	}
 	

@@ -72,5 +72,18 @@ namespace Game.Tests
 				Assert.Contains("Coins: 1", play.Screen);
 			}
 		}
+
+		[Fact]
+		public void GoingHomeAndBackKeepsTheGameOnItsMenuWithTheCameraOn()
+		{
+			using (Play play = new Play())
+			{
+				EngineLoop.SendApplicationPause(true);
+				EngineLoop.SendApplicationPause(false);
+				Assert.False(EngineLoop.QuitRequested);
+				Assert.True(Host.Scene.UICamera.enabled);
+				Assert.StartsWith("== Options ==", play.Do("tap Options"));
+			}
+		}
 	}
 }

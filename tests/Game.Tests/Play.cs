@@ -48,6 +48,7 @@ namespace Game.Tests
 		{
 			EngineLoop.Quit();
 			File.Delete(PrefsPath);
+			File.Delete(Path.ChangeExtension(PrefsPath, ".gameservices.json"));
 		}
 	}
 }
