@@ -36,16 +36,17 @@ namespace Game.Tests
 			{
 				PlayerProfile.Instance.SetStatLastScore(1234f, true);
 				PlayerProfile.Instance.ReportScore("High Score", new LocalScore("Player", 1234, 27f, DateTime.UtcNow));
-				string popup = play.Do("tap Options", "tap Reset");
-				Assert.Contains("Reset your stats and local scores?", popup);
-				play.Do("tap No");
-				Assert.Equal(1, PlayerProfile.Instance.TotalGamesPlayed);
+				Assert.Contains("Score: 1234", play.Do("tap Achievements"));
+				Assert.Contains("TotalGamesPlayed: 1", play.Do("tap StatsTab"));
+				Assert.Contains("Body: Reset your stats and local scores?", play.Do("back", "tap Options", "tap Reset"));
+				Assert.Contains("TotalGamesPlayed: 1", play.Do("tap No", "back", "tap Achievements", "tap StatsTab"));
 
-				play.Do("tap Reset", "tap Yes");
+				play.Do("back", "tap Options", "tap Reset", "tap Yes");
 				play.Restart();
-				Assert.Equal(0, PlayerProfile.Instance.TotalGamesPlayed);
-				Assert.Equal(0f, PlayerProfile.Instance.HighestScore);
-				Assert.Empty(PlayerProfile.Instance.GetLocalLeaderboard("High Score").Scores);
+				Assert.DoesNotContain("Score: 1234", play.Do("tap Achievements"));
+				string stats = play.Do("tap StatsTab");
+				Assert.Contains("TotalGamesPlayed: 0", stats);
+				Assert.Contains("HighestScore: 0", stats);
 			}
 		}
 
