@@ -209,6 +209,10 @@ namespace Host
 				menu = "Store";
 			}
 			text.AppendLine("== " + menu + " ==");
+			if (MenuManager.Instance != null && MenuManager.Instance.IsMoviePlaying)
+			{
+				text.AppendLine("  (a movie is playing: back or touch skips it)");
+			}
 			foreach (GameObject go in SceneObjects())
 			{
 				UILabel label = go.GetComponent<UILabel>();
@@ -221,6 +225,11 @@ namespace Host
 				{
 					text.AppendLine("  " + go.name + ": " + Mathf.RoundToInt(slider.value * 100f) + "%");
 				}
+			}
+			text.Append(Field.Show());
+			if (TutorialManager.Instance != null && TutorialManager.Instance.HelperArrow.gameObject.activeInHierarchy)
+			{
+				text.AppendLine("  arrow: " + TutorialManager.Instance.HelperArrow.parent.name);
 			}
 			List<string> names = new List<string>();
 			foreach (GameObject go in Buttons())

@@ -37,6 +37,15 @@ namespace Host
 			hud.BubbleGroup = Child(hud.KrabbyPatty, "Bubbles");
 			hud.BubbleTemplate = Add<SellariaUISpriteAnimationCustom>(Child(hud.BubbleGroup, "Bubble"));
 			Add<UISprite>(hud.BubbleTemplate.gameObject);
+			// The bubbles pop once: the countdown ends when the big one's pop has played.
+			foreach (SellariaUISpriteAnimationCustom bubble in new SellariaUISpriteAnimationCustom[] { hud.KrabbyPattyBubbleAnimation, hud.BubbleTemplate })
+			{
+				bubble.Loop = false;
+				for (int i = 1; i <= 6; ++i)
+				{
+					bubble.SpriteNames.Add("bubble_pop_0" + i);
+				}
+			}
 
 			hud.TallySubMenu = Child(go, "Results");
 			hud.Win = Child(hud.TallySubMenu, "Win");
@@ -56,6 +65,10 @@ namespace Host
 			Button(hud.TallySubMenu, "TryAgain", hud, "OnTryAgainBtnClicked");
 			Button(hud.TallySubMenu, "Menu", hud, "OnMenuBtnClicked");
 
+			// The sub-screens are shown by the HUD when their time comes.
+			hud.PauseSubMenu.SetActive(false);
+			hud.KrabbyPatty.SetActive(false);
+			hud.TallySubMenu.SetActive(false);
 			hud.ShellGame = BuildShellGame(Child(go, "ShellGame"), hud);
 			hud.ScoreMarkPrefab = BuildScoreMarkPrefab();
 		}
