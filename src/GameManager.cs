@@ -323,14 +323,19 @@ public class GameManager : MonoBehaviour
                 
                 if (Level.sInstance.LevelDescription.InfiniteMode)
                 {
-                    // Using a continue moves the run to the "High Score" board; runs without one
-                    // go on a separate board.
+                    // Every run goes on the "High Score" board; a run without a continue also goes
+                    // on a separate board.
                     string scoreName = PlaySessionData.Instance.UsedResurrect ? "High Score" : "High Score without Continues";
                     
                     PlayerProfile.Instance.ReportScore(scoreName, new LocalScore(GamePlatformServicesManager.Instance.PlayerName, (long)this.Bob.Score ,this.Bob.Apogee, DateTime.UtcNow));
+                    if (!PlaySessionData.Instance.UsedResurrect)
+                    {
+                        PlayerProfile.Instance.ReportScore("High Score", new LocalScore(GamePlatformServicesManager.Instance.PlayerName, (long)this.Bob.Score ,this.Bob.Apogee, DateTime.UtcNow));
+                    }
                     if (PlayerProfile.Instance.IsLeaderboardSubmissionAuto)
                     {
                         GamePlatformServicesManager.Instance.ReportScore(scoreName, (long)this.Bob.Score);
+                        GamePlatformServicesManager.Instance.ReportScore("High Score", (long)this.Bob.Score);
                         GamePlatformServicesManager.Instance.SendScores();
                     }
                 }

@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -53,21 +54,30 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PostedScoresAreLoadedBackOnTheGlobalAndFriendsBoards()
+		public void AnEndlessRunIsOnEveryBoardInTheStatsAndAchievementsAndItsMarkerShowsNextRun()
 		{
-			using (Play play = new Play())
+			using (Play play = new Play("{\"ints\":{\"PlayerProfile.TutorialData.TutorialFlags\":131073,\"PlayerProfile.Game.EndlessMode\":1,\"PlayerProfile.GameStats.LifetimePlatformsJumped\":499},\"floats\":{},\"strings\":{}}"))
 			{
-				GamePlatformServicesManager.Instance.ReportScore("High Score", 1200);
-				GamePlatformServicesManager.Instance.ReportScore("High Score", 3400);
-				GamePlatformServicesManager.Instance.SendScores();
+				string results = play.Do("tap Story", "tap 0", "tap Play", "wait 5", "tilt 0.5", "wait 20");
+				string score = Regex.Match(results, @"FinalScore: (\d+)").Groups[1].Value;
+				play.Do("tap Menu");
 				play.Restart();
 
-				string board = play.Do("tap Achievements", "tap Global");
-				Assert.Contains("Rank: 1.\n  Player: " + Environment.UserName + "\n  Score: 3400", board);
-				Assert.DoesNotContain("Score: 1200", board);
-				Assert.Contains("Score: 3400", play.Do("tap Friends"));
-				Assert.DoesNotContain("Score: 3400", play.Do("tap Local"));
+				Assert.Contains("Score: " + score, play.Do("tap Achievements"));
+				Assert.Contains("Player: " + Environment.UserName + "\n  Score: " + score, play.Do("tap Global"));
+				Assert.Contains("Score: " + score, play.Do("tap Friends"));
+				string stats = play.Do("tap StatsTab");
+				// The stats round the score that the boards cut.
+				Assert.Contains("TotalGamesPlayed: 1", stats);
+				Assert.InRange(int.Parse(Regex.Match(stats, @"HighestScore: (\d+)").Groups[1].Value) - int.Parse(score), 0, 1);
+
+				// 499 platforms jumped before this run: its jumps reach the first target.
+				Assert.Contains("Achievement: Love to Jump 1\n  Goal: Jump on 500 platforms.\n  Progress: 100%", play.Do("tap AchievementsTab"));
+				Assert.Contains("Coins: 100", play.Do("tap Claim", "tap Claim", "back"));
+
+				play.Do("tap Options", "tap MarkersFriends", "tap Back");
+				Assert.Contains(Environment.UserName + "(" + score + ")", play.Do("tap Story", "tap 0", "tap Play", "wait 1"));
 			}
 		}
-	}
+}
 }
