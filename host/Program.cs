@@ -28,7 +28,7 @@ namespace Host
 			}
 
 			Start(prefsPath);
-			Console.WriteLine("Commands: tap NAME, tilt X, touch [X], back, wait SECONDS, look, quit");
+			Console.WriteLine("Commands: tap NAME, slide NAME X, tilt X, touch [X], back, wait SECONDS, look, quit");
 			Console.Write(ShowScreen());
 
 			string line;
@@ -96,6 +96,19 @@ namespace Host
 					button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 					Wait(SettleTime);
 					return "Tapped " + rest + ".";
+				case "slide":
+					// A press at X along the slider (0 one end, 1 the other) sets its value there, as
+					// NGUI's slider does.
+					string[] parts = rest.Split(' ');
+					UISlider slider = FindSlider(parts[0]);
+					float at;
+					if (slider == null || parts.Length != 2 || !float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out at))
+					{
+						return "slide needs the name of a slider on screen and a place from 0 to 1.";
+					}
+					slider.value = at;
+					Wait(SettleTime);
+					return "Slid " + parts[0] + " to " + parts[1] + ".";
 				case "tilt":
 					if (!hasValue)
 					{
@@ -141,6 +154,20 @@ namespace Host
 				if (string.Equals(go.name, name, StringComparison.OrdinalIgnoreCase))
 				{
 					found = go;
+				}
+			}
+			return found;
+		}
+
+		public static UISlider FindSlider(string name)
+		{
+			UISlider found = null;
+			foreach (GameObject go in SceneObjects())
+			{
+				UISlider slider = go.GetComponent<UISlider>();
+				if (slider != null && string.Equals(go.name, name, StringComparison.OrdinalIgnoreCase))
+				{
+					found = slider;
 				}
 			}
 			return found;
@@ -222,6 +249,18 @@ namespace Host
 				names.Add("[" + go.name + "]");
 			}
 			text.AppendLine("  buttons: " + string.Join(" ", names));
+			List<string> sliders = new List<string>();
+			foreach (GameObject go in SceneObjects())
+			{
+				if (go.GetComponent<UISlider>() != null)
+				{
+					sliders.Add("[" + go.name + " " + go.GetComponent<UISlider>().value.ToString("0.00", CultureInfo.InvariantCulture) + "]");
+				}
+			}
+			if (sliders.Count > 0)
+			{
+				text.AppendLine("  sliders: " + string.Join(" ", sliders));
+			}
 			return text.ToString();
 		}
 	}

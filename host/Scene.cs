@@ -65,6 +65,7 @@ namespace Host
 			loadingPanel.SetActive(false);
 			BuildStaticImage(Child(ui, "StaticImage"));
 			BuildCutscene(Child(ui, "Cutscene"));
+			BuildDebugMenu(Child(ui, "DebugMenu"));
 
 			Root.SetActive(true);
 		}

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Reflection;
 
 public class DebugMenu : MonoBehaviour
 {
@@ -16,6 +17,44 @@ public class DebugMenu : MonoBehaviour
 	
 	private const int _kVerticalOffsetCat = -38;
 	private const int _kVerticalOffsetSlider = -60;
+
+	/// <summary>
+	/// Builds a table item for each debugged object from FirstListItem, with a slider row for each
+	/// of its public int, float and bool fields, and hides the template.
+	/// </summary>
+	void Awake()
+	{
+		_UITable = FirstListItem.transform.parent.GetComponent<UITable>();
+		foreach (GameObject debugObject in ObjectsToDebug)
+		{
+			GameObject item = (GameObject)Instantiate(FirstListItem);
+			item.name = debugObject.name;
+			item.transform.parent = _UITable.transform;
+			item.transform.Find(_kTitleLabel).GetComponent<UILabel>().text = debugObject.name;
+			Transform template = item.transform.Find(_kSliderName);
+			int offset = _kVerticalOffsetCat;
+			foreach (MonoBehaviour behaviour in debugObject.GetComponents<MonoBehaviour>())
+			{
+				foreach (FieldInfo field in behaviour.GetType().GetFields())
+				{
+					if (field.FieldType != typeof(int) && field.FieldType != typeof(float) && field.FieldType != typeof(bool))
+						continue;
+					GameObject row = (GameObject)Instantiate(template.gameObject);
+					row.name = field.Name;
+					row.transform.parent = template.parent;
+					row.transform.localPosition = new Vector3(template.localPosition.x, offset, template.localPosition.z);
+					offset += _kVerticalOffsetSlider;
+					row.transform.Find(_kDescLabel).GetComponent<UILabel>().text = field.Name;
+					DebugMenuFieldUpdate fieldUpdate = row.AddComponent<DebugMenuFieldUpdate>();
+					fieldUpdate.ValueLabel = row.transform.Find(_kValueLabel).GetComponent<UILabel>();
+					fieldUpdate.FieldToUpdate = field;
+					fieldUpdate.FieldInstance = behaviour;
+				}
+			}
+			Destroy(template.gameObject);
+		}
+		FirstListItem.SetActive(false);
+	}
 
     /// <summary>
     /// Restores normal time scale, paused by OnOpen.

@@ -1,5 +1,6 @@
 // Stand-in for NGUI's SpringPanel: moves a panel's GameObject towards a target local position,
-// quickly at first and slower as it gets close, then stops there.
+// quickly at first and slower as it gets close, then stops there. Like NGUI's, it runs on real
+// time, whatever Time.timeScale is.
 using UnityEngine;
 
 public class SpringPanel : MonoBehaviour
@@ -13,7 +14,7 @@ public class SpringPanel : MonoBehaviour
 
 	void Update()
 	{
-		float delta = Mathf.Min(Time.deltaTime, 1f);
+		float delta = Mathf.Min(Time.unscaledDeltaTime, 1f);
 		Transform myTransform = transform;
 		float step = 1f - Mathf.Exp(-_strength * delta);
 		Vector3 position = Vector3.Lerp(myTransform.localPosition, _target, step);

@@ -1,7 +1,7 @@
 // Stand-in for NGUI's UITweener: the base of the tweens. While enabled, a tween runs its value from
-// 'from' to 'to' (or back) over duration seconds of game time, one sample a frame in Update, after
-// waiting its delay on the first play (and the first after Reset). At the end it disables itself
-// and sends callWhenFinished to eventReceiver.
+// 'from' to 'to' (or back) over duration seconds of real time (NGUI's tweens ignore Time.timeScale
+// by default), one sample a frame in Update, after waiting its delay on the first play (and the
+// first after Reset). At the end it disables itself and sends callWhenFinished to eventReceiver.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
@@ -63,7 +63,7 @@ public abstract class UITweener : MonoBehaviour
 
 	void Update()
 	{
-		float delta = Time.deltaTime;
+		float delta = Time.unscaledDeltaTime;
 		if (!_playStarted)
 		{
 			_playStarted = true;
