@@ -205,6 +205,11 @@ namespace Host
 			text.AppendLine("== " + menu + " ==");
 			foreach (GameObject go in SceneObjects())
 			{
+				UITexture image = go.GetComponent<UITexture>();
+				if (image != null && image.mainTexture != null)
+				{
+					text.AppendLine("  " + go.name + ": " + image.mainTexture.name);
+				}
 				UILabel label = go.GetComponent<UILabel>();
 				if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
 				{

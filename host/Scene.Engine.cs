@@ -55,15 +55,6 @@ namespace Host
 			return engine;
 		}
 
-		static ShellGame BuildShellGame(GameObject go, GameHUD hud)
-		{
-			go.SetActive(false);
-			ShellGame shellGame = Add<ShellGame>(go);
-			shellGame.ShellObject = new Transform[0];
-			Fill(shellGame);
-			return shellGame;
-		}
-
 		static GameObject BuildScoreMarkPrefab()
 		{
 			GameObject mark = NewPrefab("ScoreMark");

@@ -203,9 +203,10 @@ namespace Host
 		static void BuildStaticImage(GameObject go)
 		{
 			Add<UIPanel>(go);
-			Add<StaticImageMenu>(go);
+			StaticImageMenu menu = Add<StaticImageMenu>(go);
 			Add<UITexture>(Child(go, "Image"));
-			Add<BoxCollider>(Child(go, "Skip"));
+			// Skippable images are dismissed with a tap on them.
+			Button(go, "Skip", menu, "Skip");
 		}
 
 		static void BuildCutscene(GameObject go)

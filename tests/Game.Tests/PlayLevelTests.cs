@@ -70,7 +70,7 @@ namespace Game.Tests
 		/// (or the chest) that the jump reaches in time, knowing how the hero answers a tilt (his
 		/// speed follows it smoothly, at 15 units/s for a full tilt).
 		/// </summary>
-		static string Climb(Play play, string screen)
+		internal static string Climb(Play play, string screen)
 		{
 			const float Gravity = 19.2f;
 			float smoothed = 0f;
