@@ -236,6 +236,11 @@ namespace Host
 			}
 			foreach (GameObject go in SceneObjects())
 			{
+				UITexture image = go.GetComponent<UITexture>();
+				if (image != null && image.mainTexture != null)
+				{
+					text.AppendLine("  " + go.name + ": " + image.mainTexture.name);
+				}
 				UILabel label = go.GetComponent<UILabel>();
 				if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
 				{
