@@ -66,6 +66,7 @@ namespace Host
 			loadingPanel.SetActive(false);
 			BuildStaticImage(Child(ui, "StaticImage"));
 			BuildCutscene(Child(ui, "Cutscene"));
+			BuildDebugMenu(Child(ui, "DebugMenu"));
 
 			Root.SetActive(true);
 		}
@@ -204,9 +205,10 @@ namespace Host
 		static void BuildStaticImage(GameObject go)
 		{
 			Add<UIPanel>(go);
-			Add<StaticImageMenu>(go);
+			StaticImageMenu menu = Add<StaticImageMenu>(go);
 			Add<UITexture>(Child(go, "Image"));
-			Add<BoxCollider>(Child(go, "Skip"));
+			// Skippable images are dismissed with a tap on them.
+			Button(go, "Skip", menu, "Skip");
 		}
 
 		static void BuildCutscene(GameObject go)
