@@ -35,7 +35,7 @@ namespace Host
 				layer.RandomSpacing = 4f;
 			}
 
-			Add<Level>(Child(engine, "Level"));
+			Add<Level>(Child(engine, "Level")).Patterns = BuildPatterns();
 
 			GameManager manager = Add<GameManager>(Child(engine, "GameManager"));
 			manager.GameData = Resources.Load<GameData>("GameData");

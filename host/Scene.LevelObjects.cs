@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
@@ -6,14 +7,15 @@ namespace Host
 	public static partial class Scene
 	{
 		/// <summary>
-		/// The level-object prefabs that Level loads from LevelObjects/&lt;type&gt;: the platforms and the
-		/// level finish. The helpers below build any level object (enemies, items, transports ...).
+		/// The level-object prefabs that Level loads from LevelObjects/&lt;type&gt;, one for each type:
+		/// platforms, items, jumpers, transports, enemies, the whirlpool and the level finish.
 		/// </summary>
 		static void BuildLevelObjects()
 		{
+			_fxPrefabs.Clear();
 			// Widths follow the crumble sizes the pattern reader tells apart (up to 0.9 small, 1.9
 			// normal, 3.1 big, wider large).
-			BuildPlatform(LevelObject.ObjectType.PlatformBase, 1.4f);
+			BuildPatternPlatform();
 			BuildPlatform(LevelObject.ObjectType.PlatformNormalTiny, 0.5f);
 			BuildPlatform(LevelObject.ObjectType.PlatformNormalSmall, 0.8f);
 			BuildPlatform(LevelObject.ObjectType.PlatformNormal, 1.4f);
@@ -41,6 +43,36 @@ namespace Host
 			RegisterLevelObject(stretching);
 
 			BuildLevelFinish();
+			BuildItems();
+			BuildJumpers();
+			BuildTransports();
+			BuildEnemies();
+			BuildAnimationEvents();
+
+			// The whirlpool draws in a hero who touches it.
+			Whirlpool whirlpool = NewLevelObject<Whirlpool>(LevelObject.ObjectType.Whirlpool, 1.6f, 1.6f);
+			whirlpool.ImmuneToProjectiles = true;
+			RegisterLevelObject(whirlpool);
+		}
+
+		/// <summary>
+		/// The platform of the patterns: it carries every behaviour a pattern may switch on, each off
+		/// until the pattern's data says otherwise.
+		/// </summary>
+		static void BuildPatternPlatform()
+		{
+			Platform platform = NewPlatform(LevelObject.ObjectType.PlatformBase, 1.4f, "Normal");
+			GameObject go = platform.gameObject;
+			Add<PlatformBehaviourBreakable>(go).enabled = false;
+			PlatformBehaviourHard hard = Add<PlatformBehaviourHard>(go);
+			hard.BreakFXPrefab = Fx("BlockBreak");
+			hard.enabled = false;
+			Add<PlatformBehaviourJittery>(go).enabled = false;
+			Add<PlatformBehaviourJumpingFlash>(go).enabled = false;
+			Add<PlatformBehaviourMoving>(go).enabled = false;
+			Add<PlatformBehaviourPath>(go).enabled = false;
+			Add<PlatformBehaviourRevolving>(go).enabled = false;
+			RegisterLevelObject(platform);
 		}
 
 		/// <summary>
@@ -139,6 +171,21 @@ namespace Host
 			return renderer;
 		}
 
+		static readonly Dictionary<string, GameObject> _fxPrefabs = new Dictionary<string, GameObject>();
+
+		/// <summary>
+		/// The effect prefab of that name, built the first time it is asked for.
+		/// </summary>
+		public static GameObject Fx(string name)
+		{
+			GameObject fx;
+			if (!_fxPrefabs.TryGetValue(name, out fx))
+			{
+				fx = _fxPrefabs[name] = FxPrefab(name);
+			}
+			return fx;
+		}
+
 		/// <summary>
 		/// An effect prefab (FXBase over a particle system that plays once, for a second, when told).
 		/// </summary>
@@ -156,7 +203,8 @@ namespace Host
 
 		/// <summary>
 		/// The finish of a story level: the token chest at LevelHeight, which opens when the hero
-		/// touches it and ends the level as won.
+		/// touches it and ends the level as won. The level spawns this one prefab; a boss level's
+		/// Plankton rides the boss (EnemyPlankton).
 		/// </summary>
 		static void BuildLevelFinish()
 		{
@@ -166,9 +214,15 @@ namespace Host
 			chest.LayoutOpenedObject = Child(go, "ChestOpened");
 			chest.ChestIconSmall = Child(go, "ChestIconSmall");
 			chest.ChestIconBig = Child(go, "ChestIconBig");
-			chest.ChestCoinsSmallFxPrefab = FxPrefab("ChestCoinsSmall");
-			chest.ChestCoinsBigFxPrefab = FxPrefab("ChestCoinsBig");
+			chest.ChestCoinsSmallFxPrefab = Fx("ChestCoinsSmall");
+			chest.ChestCoinsBigFxPrefab = Fx("ChestCoinsBig");
 			chest.ImmuneToProjectiles = true;
+			// The chest stands on the finish line, across the screen: a hero carried there by a
+			// transport is let go of at the finish.
+			GameObject line = Child(go, "FinishLine");
+			line.transform.localPosition = new Vector3(0f, -0.6f, 0f);
+			Box(line, 7f, 0.2f);
+			Add<FinishLine>(line).ImmuneToProjectiles = true;
 			RegisterLevelObject(chest);
 		}
 	}

@@ -38,8 +38,8 @@ public class PlatformBehaviourHard : PlatformBehaviour
         base.OnHitByProjectile(damage);
 
         // The guard makes later hits after breaking do nothing, so the effect and sound play once
-        // per reset.
-        if (!_broke)
+        // per reset; a disabled behaviour still receives hits through its subscription.
+        if (enabled && !_broke)
         {
             _broke = true;
             _renderer.enabled = false;
@@ -63,8 +63,9 @@ public class PlatformBehaviourHard : PlatformBehaviour
 
         _broke = false;
 
-        // Reset clears projectile immunity so a rebuilt block can be shot again.
-        this._platform.ImmuneToProjectiles = false;
+        // Reset clears projectile immunity so a rebuilt block can be shot again; a platform whose
+        // block behaviour is off lets shots through.
+        this._platform.ImmuneToProjectiles = !enabled;
 
         foreach (CollisionBoxBehaviour cb in _platform.CollisionObjects)
         {

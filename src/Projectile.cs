@@ -202,7 +202,8 @@ public class Projectile : VisualLevelObject
             foreach (var contact in _tempContacts)
             {
                 var contactTag = contact.OtherObject.Tag as ColliderTag;
-                if (!contactTag.LevelObject.ImmuneToProjectiles)
+                // The hero's box has no tag: he finds enemy shots in his own moves.
+                if (contactTag != null && !contactTag.LevelObject.ImmuneToProjectiles)
                 {
                     if (contactInfo.HasValue)
                     {

@@ -40,6 +40,8 @@ public class VisualLevelObject : LevelObject
 
 	protected List<CollisionBoxBehaviour> _collisionObjects = new List<CollisionBoxBehaviour>();
 
+	private Animator _animator;
+
 	/// <summary>
 	/// Visual bounds relative to the object's position, e.g. a 2x1 box centred on the object gives
 	/// xMin -1, xMax 1, yMin -0.5, yMax 0.5.
@@ -69,11 +71,13 @@ public class VisualLevelObject : LevelObject
 		base.Awake();
 		_collisionObjects = GameManager.sInstance.RegisterColliders(CachedGameObject, this);
 		_localRect = ComputeLocalRect();
+		_animator = CachedGameObject.GetComponentInChildren<Animator>();
 	}
 
 	/// <summary>
 	/// The art is sized to the collision boxes, so the visual rect is the union of the boxes, scaled
-	/// by the object's scale; an object without boxes has an empty rect at its position.
+	/// by the object's scale; an object without boxes has an empty rect at its position. The box of a
+	/// level object held inside this one is that object's own.
 	/// </summary>
 	private Rect ComputeLocalRect()
 	{
@@ -82,6 +86,11 @@ public class VisualLevelObject : LevelObject
 		Vector3 scale = CachedTransform.localScale;
 		foreach (CollisionBoxBehaviour box in _collisionObjects)
 		{
+			VisualLevelObject owner = box.GetComponent<VisualLevelObject>();
+			if (owner != null && owner != this)
+			{
+				continue;
+			}
 			Vector3 offset = box.transform.position - CachedTransform.position;
 			float centerX = offset.x + box.Center.x * Mathf.Abs(scale.x);
 			float centerY = offset.y + box.Center.y * Mathf.Abs(scale.y);
@@ -96,8 +105,18 @@ public class VisualLevelObject : LevelObject
 		return new Rect(xMin, yMin, xMax - xMin, yMax - yMin);
 	}
 
+	/// <summary>
+	/// Sets the TriggersOnHit on the object's animator, then raises OnHit.
+	/// </summary>
 	public virtual void Hit()
 	{
+		if (_animator != null)
+		{
+			foreach (string trigger in TriggersOnHit)
+			{
+				_animator.SetTrigger(trigger);
+			}
+		}
 		OnHit();
 	}
 

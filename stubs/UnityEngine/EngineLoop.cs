@@ -56,6 +56,7 @@ namespace UnityEngine
 				}
 				StepCoroutines(false);
 				RunInvokes();
+				Animator.Step(Time.deltaTime);
 				foreach (MonoBehaviour behaviour in _behaviours.ToArray())
 				{
 					if (behaviour._started && behaviour._enableSent && !behaviour._destroyed)
@@ -102,6 +103,7 @@ namespace UnityEngine
 			Time.ResetState();
 			Input.ResetState();
 			PlayerPrefs.ResetState();
+			Animator.ResetState();
 		}
 
 		/// <summary>

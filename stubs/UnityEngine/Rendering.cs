@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's rendering and animation pieces (Renderer, SpriteRenderer, Sprite,
 // Texture, Texture2D, RuntimeAnimatorController, Animator, ParticleSystem, Gizmos, GL). Nothing is drawn:
-// they hold what the game sets, so that it can be read back.
+// they hold what the game sets, so that it can be read back; an Animator sends the animation events that
+// the host gave its controller.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -13,8 +14,27 @@ namespace UnityEngine
 	{
 	}
 
+	/// <summary>
+	/// The stand-in's controller has no clips; what matters of them is the animation events: the host
+	/// sets, per trigger, the events that the clip it plays sends and when (the stand-in's own API).
+	/// </summary>
 	public class RuntimeAnimatorController : Object
 	{
+		internal readonly Dictionary<string, List<KeyValuePair<float, string>>> _events = new Dictionary<string, List<KeyValuePair<float, string>>>();
+
+		/// <summary>
+		/// The clip that the trigger starts sends the animation event functionName, time seconds in.
+		/// </summary>
+		public void AddEvent(string trigger, float time, string functionName)
+		{
+			List<KeyValuePair<float, string>> events;
+			if (!_events.TryGetValue(trigger, out events))
+			{
+				events = _events[trigger] = new List<KeyValuePair<float, string>>();
+			}
+			events.Add(new KeyValuePair<float, string>(time, functionName));
+			events.Sort((a, b) => a.Key.CompareTo(b.Key));
+		}
 	}
 
 	/// <summary>
@@ -52,9 +72,65 @@ namespace UnityEngine
 		public RuntimeAnimatorController runtimeAnimatorController { get { return _runtimeAnimatorController; } set { _runtimeAnimatorController = value; } }
 		public float speed { get { return _speed; } set { _speed = value; } }
 
+		/// <summary>
+		/// A trigger with events in the controller starts its clip, unless that clip is playing: the
+		/// clip's events replace those still to come, and are sent, as the engine does, to the
+		/// scripts of this object.
+		/// </summary>
 		public void SetTrigger(string name)
 		{
 			_parameters[name] = true;
+			List<KeyValuePair<float, string>> events;
+			if (_runtimeAnimatorController != null && _runtimeAnimatorController._events.TryGetValue(name, out events)
+				&& !(_clip == name && _pending.Count > 0))
+			{
+				_clip = name;
+				_pending.Clear();
+				_pending.AddRange(events);
+				_clipTime = 0f;
+				if (!_playing.Contains(this))
+				{
+					_playing.Add(this);
+				}
+			}
+		}
+
+		private static readonly List<Animator> _playing = new List<Animator>();
+		private readonly List<KeyValuePair<float, string>> _pending = new List<KeyValuePair<float, string>>();
+		private float _clipTime;
+		private string _clip;
+
+		/// <summary>
+		/// The animation step of a frame, after Update: clips advance by the frame's time at their
+		/// animator's speed and send the events they pass; an inactive animator drops its clip.
+		/// </summary>
+		internal static void Step(float deltaTime)
+		{
+			foreach (Animator animator in _playing.ToArray())
+			{
+				if (animator == null || !animator.enabled || !animator.gameObject.activeInHierarchy)
+				{
+					animator._pending.Clear();
+					_playing.Remove(animator);
+					continue;
+				}
+				animator._clipTime += deltaTime * animator._speed;
+				while (animator._pending.Count > 0 && animator._pending[0].Key <= animator._clipTime)
+				{
+					string functionName = animator._pending[0].Value;
+					animator._pending.RemoveAt(0);
+					animator.gameObject.SendMessage(functionName, null, SendMessageOptions.DontRequireReceiver);
+				}
+				if (animator._pending.Count == 0)
+				{
+					_playing.Remove(animator);
+				}
+			}
+		}
+
+		internal static void ResetState()
+		{
+			_playing.Clear();
 		}
 
 		public void SetInteger(string name, int value)

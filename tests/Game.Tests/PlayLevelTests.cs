@@ -30,7 +30,8 @@ namespace Game.Tests
 				Assert.Contains("WinText", screen);
 				Assert.DoesNotContain("FailText", screen);
 				Assert.Equal(Regex.Match(screen, @"  Score: (\d+)").Groups[1].Value, Regex.Match(screen, @"FinalScore: (\d+)").Groups[1].Value);
-				Assert.Contains("Coins: 200", screen);
+				// The chest pays 200 over the coins picked up on the way.
+				Assert.Contains("Coins: " + (PlayerProfile.Instance.LifetimeCoins + 200), screen);
 				// Level 2 opens with a second's cross-fade on the map.
 				string map = play.Do("tap Continue", "wait 1");
 				Assert.StartsWith("== LevelSelect ==", map);
