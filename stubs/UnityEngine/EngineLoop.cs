@@ -57,6 +57,7 @@ namespace UnityEngine
 				}
 				StepCoroutines(false);
 				RunInvokes();
+				Animator.Step(Time.deltaTime);
 				foreach (MonoBehaviour behaviour in _behaviours.ToArray())
 				{
 					if (behaviour._started && behaviour._enableSent && !behaviour._destroyed)
@@ -103,6 +104,7 @@ namespace UnityEngine
 			Time.ResetState();
 			Input.ResetState();
 			PlayerPrefs.ResetState();
+			Animator.ResetState();
 			ReloadScripts();
 		}
 
