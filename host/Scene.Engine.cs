@@ -35,7 +35,7 @@ namespace Host
 				layer.RandomSpacing = 4f;
 			}
 
-			Add<Level>(Child(engine, "Level"));
+			Add<Level>(Child(engine, "Level")).Patterns = BuildPatterns();
 
 			GameManager manager = Add<GameManager>(Child(engine, "GameManager"));
 			manager.GameData = Resources.Load<GameData>("GameData");
@@ -53,15 +53,6 @@ namespace Host
 
 			Resources.Register("Prefabs/GameEngine", engine);
 			return engine;
-		}
-
-		static ShellGame BuildShellGame(GameObject go, GameHUD hud)
-		{
-			go.SetActive(false);
-			ShellGame shellGame = Add<ShellGame>(go);
-			shellGame.ShellObject = new Transform[0];
-			Fill(shellGame);
-			return shellGame;
 		}
 
 		static GameObject BuildScoreMarkPrefab()

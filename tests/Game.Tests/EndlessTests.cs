@@ -99,11 +99,11 @@ namespace Game.Tests
 				screen = play.Do("wait 6");
 				Assert.Contains("FailText", screen);
 				string score = Regex.Match(screen, @"FinalScore: (\d+)").Groups[1].Value;
-				Assert.Equal(long.Parse(score), PlayerProfile.Instance.GetLocalLeaderboard("High Score without Continues").Scores[0].Score);
+				Assert.Single(Regex.Matches(play.Do("tap Menu", "tap Achievements"), "  Score: " + score + "\n"));
 
-				screen = play.Do("tap TryAgain");
-				Assert.Contains("ScoreMark: Player(" + score + ")", screen);
-				Assert.Matches(@"\d\.\d ScoreMark Player\(" + score + @"\)", screen);
+				screen = play.Do("back", "tap Story", "tap 0", "tap Play");
+				// One mark for the run, on the field at its height.
+				Assert.Single(Regex.Matches(screen, @"    \d\.\d ScoreMark \w+\(" + score + @"\)\n"));
 				// Past a height of 15, the mark has gone below the screen.
 				screen = PlayLevelTests.Climb(play, screen, shown => shown.Contains(" dead") || Regex.IsMatch(shown, @"    (1[5-9]|[2-9]\d)\.\d Hero "));
 				Assert.DoesNotContain(" dead", screen);

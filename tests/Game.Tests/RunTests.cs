@@ -74,7 +74,7 @@ namespace Game.Tests
 			using (Play play = EndlessTests.Player(0, 0, false, "Consumable_Shield", "1", "Consumable_HeadStart", "1"))
 			{
 				play.Do("tap Story", "tap 1");
-				Assert.Contains(" rising 12.0/s, shielded, riding TransportTaxi", play.Do("tap Play"));
+				Assert.Contains(" rising 12.0/s, carried, shielded", play.Do("tap Play"));
 				Assert.Contains("WinText", play.Do("wait 9"));
 
 				string screen = play.Do("tap TryAgain");
