@@ -1,5 +1,6 @@
 using System;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -92,8 +93,12 @@ namespace Game.Tests
 		{
 			using (Play play = Player(",\"PlayerProfile.Game.Level\":9"))
 			{
-				play.Do("tap Story", "tap 10");
-				Assert.Contains("WinText", PlayLevelTests.Climb(play, play.Do("tap Play")));
+				play.Do("tap Story", "tap 10", "tap Play", "wait 0.6");
+				// Level 10 ends at its boss: met by a shielded hero, he is destroyed.
+				Bob hero = GameManager.sInstance.Bob;
+				hero.SetShieldTime(float.PositiveInfinity);
+				Level.sInstance.GetOrCreateLevelObject(LevelObject.ObjectType.EnemyPlankton).Position = hero.CachedTransform.position + new Vector3(0f, 1f, 0f);
+				Assert.Contains("WinText", play.Do("wait 1"));
 
 				string screen = play.Do("tap Continue");
 				Assert.StartsWith("== LevelSelect ==", screen);

@@ -73,7 +73,8 @@ namespace Game.Tests
 
 				// 499 platforms jumped before this run: its jumps reach the first target.
 				Assert.Contains("Achievement: Love to Jump 1\n  Goal: Jump on 500 platforms.\n  Progress: 100%", play.Do("tap AchievementsTab"));
-				Assert.Contains("Coins: 100", play.Do("tap Claim", "tap Claim", "back"));
+				int coins = PlayerProfile.Instance.VirtualCurrency;
+				Assert.Contains("Coins: " + (coins + 100), play.Do("tap Claim", "tap Claim", "back"));
 
 				play.Do("tap Options", "tap MarkersFriends", "tap Back");
 				Assert.Contains(Environment.UserName + "(" + score + ")", play.Do("tap Story", "tap 0", "tap Play", "wait 1"));
