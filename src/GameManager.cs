@@ -335,7 +335,10 @@ public class GameManager : MonoBehaviour
                     if (PlayerProfile.Instance.IsLeaderboardSubmissionAuto)
                     {
                         GamePlatformServicesManager.Instance.ReportScore(scoreName, (long)this.Bob.Score);
-                        GamePlatformServicesManager.Instance.ReportScore("High Score", (long)this.Bob.Score);
+                        if (!PlaySessionData.Instance.UsedResurrect)
+                        {
+                            GamePlatformServicesManager.Instance.ReportScore("High Score", (long)this.Bob.Score);
+                        }
                         GamePlatformServicesManager.Instance.SendScores();
                     }
                 }
