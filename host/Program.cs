@@ -28,7 +28,7 @@ namespace Host
 			}
 
 			Start(prefsPath);
-			Console.WriteLine("Commands: tap NAME, tilt X, touch [X], back, wait SECONDS, look, quit");
+			Console.WriteLine("Commands: tap NAME, slide NAME X, tilt X, touch [X], back, wait SECONDS, look, reward NAME, quit");
 			Console.Write(ShowScreen());
 
 			string line;
@@ -93,9 +93,23 @@ namespace Host
 					{
 						return "There is no button " + rest + " to tap.";
 					}
+					string page = WebViewManager.Instance.LastUrl;
 					button.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 					Wait(SettleTime);
-					return "Tapped " + rest + ".";
+					return "Tapped " + rest + "." + (WebViewManager.Instance.LastUrl != page ? " The web view shows " + WebViewManager.Instance.LastUrl : string.Empty);
+				case "slide":
+					// A press at X along the slider (0 one end, 1 the other) sets its value there, as
+					// NGUI's slider does.
+					string[] parts = rest.Split(' ');
+					UISlider slider = FindSlider(parts[0]);
+					float at;
+					if (slider == null || parts.Length != 2 || !float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out at))
+					{
+						return "slide needs the name of a slider on screen and a place from 0 to 1.";
+					}
+					slider.value = at;
+					Wait(SettleTime);
+					return "Slid " + parts[0] + " to " + parts[1] + ".";
 				case "tilt":
 					if (!hasValue)
 					{
@@ -124,6 +138,18 @@ namespace Host
 					return "Waited " + value.ToString(CultureInfo.InvariantCulture) + " s.";
 				case "look":
 					return string.Empty;
+				case "home":
+					// The phone's home key, then back to the game: the engine pauses the application
+					// and resumes it.
+					EngineLoop.SendApplicationPause(true);
+					EngineLoop.SendApplicationPause(false);
+					Wait(SettleTime);
+					return "Left the game and came back.";
+				case "reward":
+					// The ad network's part: it grants the named reward (e.g. outfit_cowboy).
+					UpsightManager.DeliverReward(rest);
+					Wait(SettleTime);
+					return "The ad network grants " + rest + ".";
 				default:
 					return "Unknown command " + verb + ".";
 			}
@@ -141,6 +167,20 @@ namespace Host
 				if (string.Equals(Scene.ButtonName(go), name, StringComparison.OrdinalIgnoreCase))
 				{
 					found = go;
+				}
+			}
+			return found;
+		}
+
+		public static UISlider FindSlider(string name)
+		{
+			UISlider found = null;
+			foreach (GameObject go in SceneObjects())
+			{
+				UISlider slider = go.GetComponent<UISlider>();
+				if (slider != null && string.Equals(go.name, name, StringComparison.OrdinalIgnoreCase))
+				{
+					found = slider;
 				}
 			}
 			return found;
@@ -209,10 +249,21 @@ namespace Host
 			}
 			foreach (GameObject go in SceneObjects())
 			{
+				UITexture image = go.GetComponent<UITexture>();
+				if (image != null && image.mainTexture != null)
+				{
+					text.AppendLine("  " + go.name + ": " + image.mainTexture.name);
+				}
 				UILabel label = go.GetComponent<UILabel>();
 				if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
 				{
-					text.AppendLine("  " + go.name + ": " + label.text.Replace("\n", " / "));
+					text.AppendLine("  " + go.name + ": " + label.text.Replace("\n", " / ") + ColourName(label.color));
+				}
+				// A bar shows its fill here; a slider the player can move is listed below.
+				UISlider slider = go.GetComponent<UISlider>();
+				if (slider != null && slider.enabled && go.GetComponent<BoxCollider>() == null)
+				{
+					text.AppendLine("  " + go.name + ": " + Mathf.RoundToInt(slider.value * 100f) + "%");
 				}
 			}
 			text.Append(Field.Show());
@@ -226,7 +277,47 @@ namespace Host
 				names.Add("[" + Scene.ButtonName(go) + "]");
 			}
 			text.AppendLine("  buttons: " + string.Join(" ", names));
+			List<string> sliders = new List<string>();
+			foreach (GameObject go in SceneObjects())
+			{
+				if (go.GetComponent<UISlider>() != null && go.GetComponent<BoxCollider>() != null)
+				{
+					sliders.Add("[" + go.name + " " + go.GetComponent<UISlider>().value.ToString("0.00", CultureInfo.InvariantCulture) + "]");
+				}
+			}
+			if (sliders.Count > 0)
+			{
+				text.AppendLine("  sliders: " + string.Join(" ", sliders));
+			}
 			return text.ToString();
+		}
+
+		static readonly string[] ColourNames = { "black", "red", "green", "blue", "yellow", "grey" };
+		static readonly Color[] Colours = { new Color(0f, 0f, 0f), new Color(1f, 0f, 0f), new Color(0f, 1f, 0f), new Color(0f, 0f, 1f), new Color(1f, 1f, 0f), new Color(0.5f, 0.5f, 0.5f) };
+
+		/// <summary>
+		/// Nothing for white text; else the nearest plain colour, as the player would name it.
+		/// </summary>
+		static string ColourName(Color colour)
+		{
+			if (colour.r == 1f && colour.g == 1f && colour.b == 1f)
+			{
+				return string.Empty;
+			}
+			int nearest = 0;
+			for (int i = 1; i < Colours.Length; ++i)
+			{
+				if (Distance(colour, Colours[i]) < Distance(colour, Colours[nearest]))
+				{
+					nearest = i;
+				}
+			}
+			return " (" + ColourNames[nearest] + ")";
+		}
+
+		static float Distance(Color a, Color b)
+		{
+			return (a.r - b.r) * (a.r - b.r) + (a.g - b.g) * (a.g - b.g) + (a.b - b.b) * (a.b - b.b);
 		}
 	}
 }

@@ -35,7 +35,7 @@ namespace Host
 				layer.RandomSpacing = 4f;
 			}
 
-			Add<Level>(Child(engine, "Level"));
+			Add<Level>(Child(engine, "Level")).Patterns = BuildPatterns();
 
 			GameManager manager = Add<GameManager>(Child(engine, "GameManager"));
 			manager.GameData = Resources.Load<GameData>("GameData");
@@ -55,19 +55,10 @@ namespace Host
 			return engine;
 		}
 
-		static ShellGame BuildShellGame(GameObject go, GameHUD hud)
-		{
-			go.SetActive(false);
-			ShellGame shellGame = Add<ShellGame>(go);
-			shellGame.ShellObject = new Transform[0];
-			Fill(shellGame);
-			return shellGame;
-		}
-
 		static GameObject BuildScoreMarkPrefab()
 		{
 			GameObject mark = NewPrefab("ScoreMark");
-			Add<ScoreMark>(mark).ScoreLabel = Label(mark, "Score", string.Empty);
+			Add<ScoreMark>(mark).ScoreLabel = Label(mark, "ScoreMark", string.Empty);
 			Resources.Register("UI/ScoreMark", mark);
 			return mark;
 		}

@@ -214,15 +214,20 @@ namespace Host
 		}
 
 		/// <summary>
-		/// ", in the X costume" when the hero's animation comes from the costume folder of X, where
-		/// Bob.LoadCostume looks it up (blank art: the costume is told by the asset loaded).
+		/// ", in the X costume" when the hero's snout comes from the costume folder of X, where
+		/// Bob.LoadCostume looks it up (blank art: the costume is told by the asset loaded); nothing
+		/// for the default one.
 		/// </summary>
 		public static string CostumeShown(Bob bob)
 		{
-			RuntimeAnimatorController shown = bob.BobSpriteTransform.GetComponent<Animator>().runtimeAnimatorController;
+			Sprite shown = bob.SnoutRenderer.sprite;
 			foreach (string costume in System.Enum.GetNames(typeof(Bob.Costumes)))
 			{
-				if (shown != null && shown == Resources.Load<RuntimeAnimatorController>("Costumes/" + costume + "/" + shown.name))
+				if (costume == Bob.Costumes.Default.ToString())
+				{
+					continue;
+				}
+				if (shown != null && shown == Resources.Load<Sprite>("Costumes/" + costume + "/" + shown.name))
 				{
 					return ", in the " + costume + " costume";
 				}

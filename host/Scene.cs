@@ -51,6 +51,7 @@ namespace Host
 			BuildGameHUD(Child(menus, "GameHUD"));
 			BuildOptions(Child(menus, "Options"));
 			Button(Child(menus, "About"), "Back", MenuOf<AboutMenu>(menus.transform.Find("About").gameObject, "About"), "OnBack");
+			Add<Version>(Label(menus.transform.Find("About").gameObject, "Version", string.Empty).gameObject);
 			BuildScores(Child(menus, "ScoresAchivements"));
 			BuildStoreMenu(Child(menus, "StoreMenu"));
 			KeyButtons(menus);
@@ -65,6 +66,7 @@ namespace Host
 			loadingPanel.SetActive(false);
 			BuildStaticImage(Child(ui, "StaticImage"));
 			BuildCutscene(Child(ui, "Cutscene"));
+			BuildDebugMenu(Child(ui, "DebugMenu"));
 
 			Root.SetActive(true);
 		}
@@ -210,9 +212,10 @@ namespace Host
 		static void BuildStaticImage(GameObject go)
 		{
 			Add<UIPanel>(go);
-			Add<StaticImageMenu>(go);
+			StaticImageMenu menu = Add<StaticImageMenu>(go);
 			Add<UITexture>(Child(go, "Image"));
-			Add<BoxCollider>(Child(go, "Skip"));
+			// Skippable images are dismissed with a tap on them.
+			Button(go, "Skip", menu, "Skip");
 		}
 
 		static void BuildCutscene(GameObject go)

@@ -57,6 +57,7 @@ namespace UnityEngine
 				}
 				StepCoroutines(false);
 				RunInvokes();
+				Animator.Step(Time.deltaTime);
 				foreach (MonoBehaviour behaviour in _behaviours.ToArray())
 				{
 					if (behaviour._started && behaviour._enableSent && !behaviour._destroyed)
@@ -103,6 +104,7 @@ namespace UnityEngine
 			Time.ResetState();
 			Input.ResetState();
 			PlayerPrefs.ResetState();
+			Animator.ResetState();
 			ReloadScripts();
 		}
 
@@ -150,7 +152,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// What the engine does when the application closes: OnApplicationQuit, then PlayerPrefs saved.
+		/// What the engine does when the application closes: OnApplicationQuit, then the scene is
+		/// unloaded (OnDisable, OnDestroy), then PlayerPrefs saved.
 		/// </summary>
 		public static void Quit()
 		{
@@ -159,6 +162,13 @@ namespace UnityEngine
 				if (behaviour._awoken && !behaviour._destroyed && behaviour._gameObject.activeInHierarchy)
 				{
 					Call(behaviour, behaviour.Script.OnApplicationQuit, null);
+				}
+			}
+			foreach (GameObject gameObject in _scene.ToArray())
+			{
+				if ((object)gameObject._transform._parent == null)
+				{
+					Object.DestroyNow(gameObject);
 				}
 			}
 			PlayerPrefs.Save();

@@ -55,7 +55,9 @@ namespace Game.Tests
 
 		public void Dispose()
 		{
+			EngineLoop.Quit();
 			File.Delete(PrefsPath);
+			File.Delete(Path.ChangeExtension(PrefsPath, ".gameservices.json"));
 		}
 	}
 }
