@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -17,9 +18,10 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void APaidPackGivesItsCoinsAndThePaidDoublerIsKeptRestoredAndClaimed()
+		public void APaidPackGivesItsCoinsAndThePaidDoublerIsKeptRestoredClaimedAndDoublesACoin()
 		{
-			using (Play play = new Play())
+			// A player past the tutorials of the first level, the first death and the first power-up.
+			using (Play play = new Play("{\"ints\":{\"PlayerProfile.TutorialData.TutorialFlags\":395269},\"floats\":{},\"strings\":{}}"))
 			{
 				Assert.Contains("[CoinDoubler]", play.Do("tap Store"));
 				GoogleIAB.CompletePurchaseForTest("coins.bagofcoin");
@@ -36,6 +38,15 @@ namespace Game.Tests
 					Assert.Equal(1, PlayerProfile.Instance.NumberOfOwnedItems(StoreData.StoreItemEnum.CoinBundle_CoinDoubler));
 				}
 				Assert.Equal(5000, PlayerProfile.Instance.VirtualCurrency);
+
+				play.Do("tap Back", "tap Story", "tap 1", "tap Play");
+				Bob hero = GameManager.sInstance.Bob;
+				for (int i = 0; i < 100 && hero.Velocity.y > -2f; ++i)
+				{
+					play.Do("wait 0.1");
+				}
+				Level.sInstance.GetOrCreateLevelObject(LevelObject.ObjectType.ItemGameCoin).Position = hero.CachedTransform.position + new Vector3(0f, -0.3f, 0f);
+				Assert.Contains("Coins: 5020", play.Do("wait 0.3"));
 			}
 		}
 	}

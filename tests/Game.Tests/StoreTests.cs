@@ -65,32 +65,32 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheItemSelectBuysAHeadStartAndPutsOnTheCostumeBought()
-		{
-			using (Play play = new Play())
-			{
-				PlayerProfile.Instance.AddVirtualCurrency(3250, false);
-				play.Do("tap Story", "tap 9999");
-				Assert.Contains("Buy Head start for 750 coins?", play.Do("tap HeadStart", "tap Buy"));
-				Assert.Contains("HeadStarts: 1", play.Do("tap Yes"));
-				play.Do("tap Tuxedo", "tap Underwear", "tap BuyCostume", "tap Yes");
-				Assert.Equal(Bob.Costumes.Underwear, PlayerProfile.Instance.SelectedCostume);
-				Assert.Equal(0, PlayerProfile.Instance.VirtualCurrency);
-			}
-		}
-
-		[Fact]
-		public void OnlyAnOwnedCostumeInFrontIsPutOnAndTheHeroWearsItInTheRun()
+		public void TheItemSelectBuysAHeadStartAndACostumeAndTheRunStartsWithBoth()
 		{
 			// A player past the first-boot and first-death tutorials.
 			using (Play play = new Play("{\"ints\":{\"PlayerProfile.TutorialData.TutorialFlags\":131073},\"floats\":{},\"strings\":{}}"))
 			{
+				PlayerProfile.Instance.AddVirtualCurrency(3250, false);
+				play.Do("tap Story", "tap 1");
+				Assert.Contains("Buy Head start for 750 coins?", play.Do("tap HeadStart", "tap Buy"));
+				Assert.Contains("HeadStarts: 1", play.Do("tap Yes"));
+				Assert.Contains("Buy the Underwear costume for 2500 coins?", play.Do("tap Tuxedo", "tap Underwear", "tap BuyCostume"));
+				play.Do("tap Yes");
+				Assert.Equal(0, PlayerProfile.Instance.VirtualCurrency);
+				Assert.Contains(", carried, in the Underwear costume", play.Do("tap Play"));
+			}
+		}
+
+		[Fact]
+		public void OnlyAnOwnedCostumeInFrontIsPutOn()
+		{
+			using (Play play = new Play())
+			{
 				PlayerProfile.Instance.UnlockItem(StoreData.StoreItemEnum.Costume_Underwear);
-				play.Do("tap Story", "tap 1", "tap Tuxedo");
+				play.Do("tap Story", "tap 9999", "tap Tuxedo");
 				Assert.Equal(Bob.Costumes.Default, PlayerProfile.Instance.SelectedCostume);
 				play.Do("tap Underwear");
 				Assert.Equal(Bob.Costumes.Underwear, PlayerProfile.Instance.SelectedCostume);
-				Assert.Contains(", in the Underwear costume", play.Do("tap Play"));
 			}
 		}
 	}
