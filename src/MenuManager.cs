@@ -117,12 +117,16 @@ public class MenuManager : MonoBehaviour
 		ShowMenu(nextMenu, subMenuName);
 	}
 
+	/// <summary>
+	/// The menu is opened before it is shown, so what it sets up in Open is in place when its
+	/// objects wake; a menu that needs to run while opening shows itself, as GameHUD does.
+	/// </summary>
 	private void ShowMenu(Menu menu, string subMenuName)
 	{
 		_currentMenu = menu;
 		_currentMenuHidden = false;
-		menu.MenuGameObject.SetActive(true);
 		menu.Open(subMenuName);
+		menu.MenuGameObject.SetActive(true);
 	}
 
 	/// <summary>

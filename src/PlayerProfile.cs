@@ -334,7 +334,7 @@ public class PlayerProfile : MonoBehaviour
         set 
         { 
             _selectedCostume = value;
-            FlagForSave(SaveFlags.GameProgressionData); 
+            FlagForSave(SaveFlags.PlayerData); 
         }
     }
 
