@@ -27,7 +27,7 @@ namespace Host
 			patterns.Add(NewPattern("CrumbleLarge", Crumbles("PlatformCrumbleLarge", 0f, 0f), Ground(1.5f, 1.5f)));
 			patterns.Add(NewPattern("Broken", Ground(0f, 0f), Broken(-1.5f, 1.1f), Ground(1.5f, 2.2f)));
 			// A ceiling of blocks: a shot breaks a way through.
-			patterns.Add(NewPattern("HardBlocks", Ground(0f, 0f), Hard(-2.8f, 2f), Hard(-1.4f, 2f), Hard(0f, 2f), Hard(1.4f, 2f), Hard(2.8f, 2f), Ground(1f, 3.2f)));
+			patterns.Add(NewPattern("HardBlocks", Scans(Ground(0f, 0f), "HardBlocksCutscene"), Hard(-2.8f, 2f), Hard(-1.4f, 2f), Hard(0f, 2f), Hard(1.4f, 2f), Hard(2.8f, 2f), Ground(1f, 3.2f)));
 
 			// Items, jumpers, transports
 			patterns.Add(NewPattern("Friends", Ground(-2f, 0f), At("ItemFriendPuff", -2f, 0.3f), Ground(0f, 1.4f), At("ItemFriendMrKrabs", 0f, 1.7f), Ground(2f, 2.8f), At("ItemFriendSquidward", 2f, 3.1f)));
@@ -36,7 +36,7 @@ namespace Host
 			patterns.Add(NewPattern("Pogo", Ground(0f, 0f), At("ItemPogoStick", 0f, 0.085f), Ground(-1.5f, 1.5f)));
 			patterns.Add(NewPattern("Springs", Ground(0f, 0f), At("JellySpring", 0f, 0.13f), Ground(-1.5f, 1.4f), At("JumpingPatrick", -1.5f, 1.53f), Ground(1.5f, 2.8f)));
 			patterns.Add(NewPattern("Taxi", Ground(0f, 0f), At("TransportTaxi", 0f, 0.13f), Ground(-1.5f, 1.4f)));
-			patterns.Add(NewPattern("Whirlpool", Ground(-2f, 0f), At("Whirlpool", 1.3f, 1.4f), Ground(-1.5f, 1.5f), Ground(0.5f, 2.9f)));
+			patterns.Add(NewPattern("Whirlpool", Scans(Ground(-2f, 0f), "WhirlpoolCutscene"), At("Whirlpool", 1.3f, 1.4f), Ground(-1.5f, 1.5f), Ground(0.5f, 2.9f)));
 
 			// Enemies
 			patterns.Add(NewPattern("Jellyfish", Ground(-2f, 0f), At("EnemyJellyFish", 1f, 1f), Ground(1.5f, 1.4f), At("EnemyJellyFishBlue", -1f, 2.2f), At("EnemyJellyFishOrange", 1f, 3f), Ground(-1f, 2.8f), At("ItemOintment", -1f, 3.1f)));
@@ -51,7 +51,7 @@ namespace Host
 			patterns.Add(NewPattern("Hoppers", Ground(-1.8f, 0f), Ground(1.8f, 1.4f), either, Ground(-1.2f, 2.8f)));
 
 			// Plankton's boss above a field of platforms, at the top of a boss level.
-			patterns.Add(NewPattern("PlanktonBoss", Ground(-2.2f, 0f), Ground(0f, 0f), Ground(2.2f, 0f), Ground(-1.1f, 1.4f), Ground(1.1f, 1.4f),
+			patterns.Add(NewPattern("PlanktonBoss", Scans(Ground(-2.2f, 0f), "BossCutscene"), Ground(0f, 0f), Ground(2.2f, 0f), Ground(-1.1f, 1.4f), Ground(1.1f, 1.4f),
 				Ground(-2.5f, 2.8f), Ground(2.5f, 2.8f), At("EnemyPlankton", 0f, 5f)));
 			return patterns;
 		}
@@ -80,6 +80,15 @@ namespace Host
 		/// <summary>
 		/// A platform landed on from above, with its behaviours off.
 		/// </summary>
+		/// <summary>
+		/// The platform starts that tutorial when the hero climbs past it.
+		/// </summary>
+		static Pattern.PatternObjectData Scans(Pattern.PatternObjectData platform, string tutorial)
+		{
+			platform.TutorialName = tutorial;
+			return platform;
+		}
+
 		static Pattern.PatternObjectData Ground(float x, float y, string type = "PlatformBase")
 		{
 			Pattern.PatternObjectData data = At(type, x, y);

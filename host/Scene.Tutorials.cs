@@ -26,6 +26,10 @@ namespace Host
 				"Part06", "Krab:Tutorial_ForceShop_1",
 				"Part07", "Krab:Tutorial_ForceShop_2",
 				"Part08", "Krab:Tutorial_ForceShop_3");
+			// The cutscenes that level patterns start the first time the hero meets them.
+			Tutorial<TutorialGenericCutscene>(parent, "HardBlocksCutscene", "Part01", "Sandy:Tutorial_HardBlocks").SaveGenericFlag = "Tutorial_GenericCutscene1";
+			Tutorial<TutorialGenericCutscene>(parent, "WhirlpoolCutscene", "Part01", "Patrick:Tutorial_Whirlpool").SaveGenericFlag = "Tutorial_GenericCutscene2";
+			Tutorial<TutorialGenericCutscene>(parent, "BossCutscene", "Part01", "Krab:Tutorial_Boss").SaveGenericFlag = "Tutorial_GenericCutscene3";
 		}
 
 		/// <summary>

@@ -20,6 +20,6 @@ public class TutorialGenericCutscene : TutorialSingleBase
         AddCutsceneStep("Part01");
         AddPauseStep(false);
         if (flag != PlayerProfile.TutorialFlags.Tutorial_GenericCutsceneNone)
-            AddWaitGlobalFlagStep(flag);
+            AddGlobalFlagStep(flag);
     }
 }

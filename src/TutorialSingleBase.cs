@@ -93,6 +93,10 @@ public abstract class TutorialSingleBase : MonoBehaviour
 				}
 
 				gameObject.SetActive(false);
+				// Started again, a finished tutorial has no step left and ends at once.
+				_list.Clear();
+				_currentStep = -1;
+				_nextStep = true;
 				return;
 			}
 		}

@@ -1,9 +1,107 @@
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
 {
 	public class TutorialTests
 	{
+		/// <summary>
+		/// A player with these tutorial flags, coins and story levels done.
+		/// </summary>
+		static Play Player(int flags, int coins = 0, int levelsDone = 0)
+		{
+			return new Play("{\"ints\":{\"PlayerProfile.TutorialData.TutorialFlags\":" + flags + ",\"PlayerProfile.PlayerData.VirtualCurrency\":" + coins
+				+ ",\"PlayerProfile.Game.Level\":" + levelsDone + "},\"floats\":{},\"strings\":{}}");
+		}
+
+		static string Die(Play play)
+		{
+			string screen = play.Do("wait 3");
+			for (int i = 0; i < 10 && !screen.Contains(" dead"); ++i)
+			{
+				screen = play.Do("tilt 0.3", "tilt 0", "wait 3");
+			}
+			return screen;
+		}
+
+		static int Patties()
+		{
+			return PlayerProfile.Instance.NumberOfOwnedItems(StoreData.StoreItemEnum.Consumable_KrabbyPatty);
+		}
+
+		[Fact]
+		public void TheFirstDeathGivesThreePattiesOnceAndAContinueUsesOne()
+		{
+			using (Play play = Player(1))
+			{
+				play.Do("tap Story", "tap 1", "tap Play");
+				string screen = Die(play);
+				Assert.Contains("KrabbyPattyPrice: 3 left", screen);
+				Assert.Contains("Text: You fell!", screen);
+				Assert.DoesNotContain("[KrabbyPatty]", screen);
+				play.Do("tap Next", "wait 1", "tap Next", "wait 1", "tap KrabbyPatty");
+				Assert.DoesNotContain(" dead", play.Do("tap Yes", "wait 1"));
+				Assert.Equal(2, Patties());
+				Assert.Equal(0, PlayerProfile.Instance.VirtualCurrency);
+
+				play.Do("tap Pause", "tap Menu", "wait 0.1");
+				play.Restart();
+				play.Do("tap Story", "tap 1", "tap Play");
+				screen = Die(play);
+				Assert.Contains("KrabbyPattyPrice: 2 left", screen);
+				Assert.DoesNotContain("Text: ", screen);
+			}
+		}
+
+		[Fact]
+		public void WithLevelFourDoneTheMapLeadsOnceToTheStoreToBuyAPattyWithTheCoinsGiven()
+		{
+			// Past the first boot and death.
+			using (Play play = Player(131073, 0, 4))
+			{
+				Assert.Contains("Text: The levels get harder", play.Do("tap Story", "wait 1"));
+				string menu = play.Do("tap Next", "wait 1");
+				Assert.Contains("arrow: Store", menu);
+				Assert.Contains("buttons: [Store] [Privacy]", menu);
+				string store = play.Do("tap Store", "wait 1", "tap Next", "wait 1");
+				Assert.Contains("Coins: 1000", store);
+				Assert.Contains("[Krabby Patty] [CoinDoubler]", store);
+				Assert.DoesNotContain("[Shield]", store);
+				play.Do("tap Krabby Patty", "tap Yes", "wait 1", "tap Next", "wait 1");
+				Assert.Equal(1, Patties());
+				Assert.StartsWith("== MainMenu ==", play.Do("tap Back", "wait 1"));
+				Assert.Contains("Coins: 0", play.Screen);
+
+				play.Restart();
+				Assert.DoesNotContain("Text: ", play.Do("tap Story", "wait 1"));
+			}
+		}
+
+		[Fact]
+		public void AfterTheFirstPowerUpTheMainMenuLeadsOnceToThePogoStickUpgrade()
+		{
+			// Past the first boot and death and the force-shop tutorial.
+			using (Play play = Player(133121))
+			{
+				play.Do("tap Story", "tap 1", "tap Play", "wait 1");
+				Bob hero = GameManager.sInstance.Bob;
+				Level.sInstance.GetOrCreateLevelObject(LevelObject.ObjectType.TransportBalloons).Position = hero.CachedTransform.position + new Vector3(0f, 0.5f, 0f);
+				Assert.Contains(", carried", play.Do("wait 0.5"));
+				string menu = play.Do("tap Pause", "tap Menu", "wait 1");
+				Assert.Contains("Text: You found a power-up!", menu);
+				Assert.Contains("arrow: Store", play.Do("tap Next", "wait 1"));
+				string store = play.Do("tap Store", "wait 1");
+				Assert.Contains("Coins: 1000", store);
+				Assert.DoesNotContain("[Rocket ride]", store);
+				play.Do("tap Pogo stick", "tap Yes", "wait 1", "tap Next", "wait 1");
+				Assert.Equal(1, PlayerProfile.Instance.NumberOfOwnedItems(StoreData.StoreItemEnum.Powerup_PogoStick));
+				Assert.StartsWith("== MainMenu ==", play.Do("tap Back", "wait 1"));
+
+				play.Restart();
+				Assert.DoesNotContain("Text: ", play.Screen);
+			}
+		}
+
 		[Fact]
 		public void AFreshProfileIsLedThroughTheTutorialLevelToLevelOneForGood()
 		{
