@@ -34,8 +34,8 @@ namespace Game.Tests
 			using (Play play = Player())
 			{
 				play.Do("tap Story", "tap 1", "tap Play");
-				// The glove hat unlocks above 15000, the tuxedo above 30000.
-				GameManager.sInstance.Bob.Score = 15001;
+				// The glove hat unlocks above 3000, the tuxedo above 6000.
+				GameManager.sInstance.Bob.Score = 3001;
 				string screen = Die(play);
 				Assert.Contains("FailText", screen);
 				Assert.Contains("Body: You unlocked Glove World Hat.", screen);
