@@ -594,7 +594,10 @@ public class GameHUD : Menu
     {
         _canPause = false;
 
-        TutorialImmortal.TutorialNextStep();
+        if (PlaySessionData.Instance.CurrentGameMode == PlaySessionData.GameModes.Tutorial)
+        {
+            TutorialImmortal.TutorialNextStep();
+        }
         ShowKrabbyScreen();
     }
 

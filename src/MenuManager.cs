@@ -130,11 +130,17 @@ public class MenuManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Back closes the store when it covers the current menu, otherwise returns to the last menu of
-	/// the history; with an empty history it does nothing.
+	/// Back does nothing while a popup waits for its answer; it closes the store when it covers the
+	/// current menu, otherwise returns to the last menu of the history; with an empty history it
+	/// does nothing.
 	/// </summary>
 	public void OnBack()
 	{
+		if (PopupManager.Instance.transform.childCount > 0)
+		{
+			return;
+		}
+
 		if (_currentMenuHidden)
 		{
 			StoreManager.Instance.Close();

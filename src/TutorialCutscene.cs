@@ -166,6 +166,9 @@ public class TutorialCutscene : MonoBehaviour
 			}
 			break;
 		case State.ReDisplay:
+			// The entry read is closed, as on a fade out, before it is popped.
+			if (_textList[0].CBOnClose != null)
+				_textList[0].CBOnClose();
 			// Pops the head of the queue by shifting everything down one slot, so the list is
 			// always read from index 0.
 			for (int i = 0; i < _currentImageNumber - 1; ++i)

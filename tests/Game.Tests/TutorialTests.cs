@@ -121,9 +121,18 @@ namespace Game.Tests
 				string run = play.Do("wait 11");
 				Assert.Contains("Text: Tilt the phone", run);
 				Assert.Contains(" Hero ", run);
-				play.Do("tap Next", "wait 1", "tap Next", "wait 1", "tap Pause", "tap Menu");
+				play.Do("tap Next", "wait 1", "tap Next", "wait 1");
+				// A death in the tutorial level: its own line, then the first death's free patties.
+				Assert.Contains("Text: Ouch! Don't worry", Die(play));
+				play.Do("tap Next", "wait 1", "tap Next", "wait 1", "tap Next", "wait 1", "tap KrabbyPatty", "tap Yes", "wait 1");
+				float height = GameManager.sInstance.Bob.CachedTransform.position.y;
+				play.Do("wait 1");
+				Assert.NotEqual(height, GameManager.sInstance.Bob.CachedTransform.position.y);
+				// The next death's offer runs out, and the results lead back to the map.
+				Die(play);
+				Assert.Contains("FailText", play.Do("wait 8"));
 
-				Assert.Contains("Open: Level 1", play.Do("tap Story"));
+				Assert.Contains("Open: Level 1", play.Do("tap Continue", "wait 1"));
 				play.Restart();
 				map = play.Do("tap Story");
 				Assert.Contains("Open: Level 1", map);
