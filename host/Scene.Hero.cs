@@ -26,7 +26,9 @@ namespace Host
 			bob.MaxLife = 6;
 			bob.MaxSpeedX = 15f;
 			bob.MaxSpeedYDown = -12f;
-			bob.JumpSpeed = 10f;
+			// A jump of 11 under the level's gravity of 19.2 rises 3.15: over the widest gap the level
+			// makes, a gap of 2 to a broken platform and 1.11 past it (Level.cs).
+			bob.JumpSpeed = 11f;
 			bob.ShootAngle = 90f;
 
 			bob.RotationCenter = Child(go, "RotationCenter").transform;

@@ -18,17 +18,17 @@ namespace Game.Tests
 			{
 				string menu = play.Do("tap Debug");
 				Assert.Contains("Label - Title: Bob\n  Label - Description: MaxSpeedX\n", menu);
-				Assert.Contains("Label - Description: JumpSpeed\n  Label - Value: 10\n", menu);
+				Assert.Contains("Label - Description: JumpSpeed\n  Label - Value: 11\n", menu);
 				Assert.Contains("Label - Title: Environment\n  Label - Description: Gravity\n  Label - Value: 19.2\n", menu);
-				Assert.Contains("sliders: [MaxSpeedX 0.29] [MaxSpeedYDown 0.47] [JumpSpeed 0.33] [Gravity 0.31]", menu);
+				Assert.Contains("sliders: [MaxSpeedX 0.29] [MaxSpeedYDown 0.47] [JumpSpeed 0.40] [Gravity 0.31]", menu);
 
 				Assert.Contains("Label - Description: JumpSpeed\n  Label - Value: [FF3333]20[-]\n", play.Do("slide JumpSpeed 1"));
 
 				// The first jump is already under way when the run shows; from the first bounce he
-				// rises faster than a jump of 10 could make him.
+				// rises faster than a jump of 11 could make him.
 				string screen = play.Do("tap CloseDebug", "tap Story", "tap 1", "tap Play", "wait 1");
 				float speed = float.Parse(Regex.Match(screen, @"Hero [-\d.]+ rising ([\d.]+)/s").Groups[1].Value, CultureInfo.InvariantCulture);
-				Assert.True(speed > 10f, screen);
+				Assert.True(speed > 11f, screen);
 			}
 		}
 

@@ -103,7 +103,7 @@ namespace Game.Tests
 				Assert.Equal(1, PlayerProfile.Instance.NumOfShotsFired);
 
 				WaitDropping(play);
-				Enemy stomped = Put<Enemy>(LevelObject.ObjectType.EnemyHugeThug, 0f, -0.8f);
+				Enemy stomped = Put<Enemy>(LevelObject.ObjectType.EnemyHugeThug, 0f, -1.5f);
 				WaitUntil(play, () => stomped.Killed);
 				Assert.True(stomped.Killed);
 				Assert.True(Hero.Velocity.y > Hero.JumpSpeed);
