@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace Host
@@ -188,9 +189,14 @@ namespace Host
 
 		public static List<GameObject> Buttons()
 		{
+			Transform cover = Cover();
 			List<GameObject> buttons = new List<GameObject>();
 			foreach (GameObject go in SceneObjects())
 			{
+				if (cover != null && !Under(go.transform, cover))
+				{
+					continue;
+				}
 				UIButtonMessage message = go.GetComponent<UIButtonMessage>();
 				UIButton button = go.GetComponent<UIButton>();
 				BoxCollider box = go.GetComponent<BoxCollider>();
@@ -200,6 +206,46 @@ namespace Host
 				}
 			}
 			return buttons;
+		}
+
+		/// <summary>
+		/// What covers the screen takes the taps, as its collider does in front of the menus: the
+		/// last popup, else a cutscene or a full-screen picture.
+		/// </summary>
+		static Transform Cover()
+		{
+			Transform cover = null;
+			if (PopupManager.Instance != null)
+			{
+				foreach (GameObject go in SceneObjects())
+				{
+					if (go.transform.parent == PopupManager.Instance.transform)
+					{
+						cover = go.transform;
+					}
+				}
+			}
+			foreach (string overlay in new string[] { "UI/Cutscene", "UI/StaticImage" })
+			{
+				Transform t = Scene.Root.transform.Find(overlay);
+				if (cover == null && t.gameObject.activeInHierarchy)
+				{
+					cover = t;
+				}
+			}
+			return cover;
+		}
+
+		static bool Under(Transform t, Transform parent)
+		{
+			for (; t != null; t = t.parent)
+			{
+				if (t == parent)
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 
 		/// <summary>
@@ -257,7 +303,10 @@ namespace Host
 				UILabel label = go.GetComponent<UILabel>();
 				if (label != null && label.enabled && !string.IsNullOrEmpty(label.text))
 				{
-					text.AppendLine("  " + go.name + ": " + label.text.Replace("\n", " / ") + ColourName(label.color));
+					// NGUI's colour code in a text ("[FF3333]20[-]") colours it instead of showing.
+					Match code = Regex.Match(label.text, @"^\[([0-9A-Fa-f]{6})\]");
+					Color colour = code.Success ? new Color(Convert.ToInt32(code.Groups[1].Value.Substring(0, 2), 16) / 255f, Convert.ToInt32(code.Groups[1].Value.Substring(2, 2), 16) / 255f, Convert.ToInt32(code.Groups[1].Value.Substring(4, 2), 16) / 255f) : label.color;
+					text.AppendLine("  " + go.name + ": " + Regex.Replace(label.text, @"\[([0-9A-Fa-f]{6}|-)\]", string.Empty).Replace("\n", " / ") + ColourName(colour));
 				}
 				// A bar shows its fill here; a slider the player can move is listed below.
 				UISlider slider = go.GetComponent<UISlider>();
@@ -269,7 +318,7 @@ namespace Host
 			text.Append(Field.Show());
 			if (TutorialManager.Instance != null && TutorialManager.Instance.HelperArrow.gameObject.activeInHierarchy)
 			{
-				text.AppendLine("  arrow: " + TutorialManager.Instance.HelperArrow.parent.name);
+				text.AppendLine("  arrow: " + Scene.ButtonName(TutorialManager.Instance.HelperArrow.parent.gameObject));
 			}
 			List<string> names = new List<string>();
 			foreach (GameObject go in Buttons())

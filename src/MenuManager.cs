@@ -130,13 +130,13 @@ public class MenuManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Back does nothing while a popup waits for its answer; it closes the store when it covers the
-	/// current menu, otherwise returns to the last menu of the history; with an empty history it
-	/// does nothing.
+	/// Back does nothing while a popup waits for its answer or a cutscene or full-screen picture is
+	/// up; it closes the store when it covers the current menu, otherwise returns to the last menu
+	/// of the history; with an empty history it does nothing.
 	/// </summary>
 	public void OnBack()
 	{
-		if (PopupManager.Instance.transform.childCount > 0)
+		if (PopupManager.Instance.transform.childCount > 0 || FindObjectOfType<TutorialCutscene>() != null || FindObjectOfType<StaticImageMenu>() != null)
 		{
 			return;
 		}

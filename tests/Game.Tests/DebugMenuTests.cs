@@ -22,7 +22,7 @@ namespace Game.Tests
 				Assert.Contains("Label - Title: Environment\n  Label - Description: Gravity\n  Label - Value: 19.2\n", menu);
 				Assert.Contains("sliders: [MaxSpeedX 0.29] [MaxSpeedYDown 0.47] [JumpSpeed 0.40] [Gravity 0.31]", menu);
 
-				Assert.Contains("Label - Description: JumpSpeed\n  Label - Value: [FF3333]20[-]\n", play.Do("slide JumpSpeed 1"));
+				Assert.Contains("Label - Description: JumpSpeed\n  Label - Value: 20 (red)\n", play.Do("slide JumpSpeed 1"));
 
 				// The first jump is already under way when the run shows; from the first bounce he
 				// rises faster than a jump of 11 could make him.

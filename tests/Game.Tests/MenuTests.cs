@@ -8,15 +8,16 @@ namespace Game.Tests
 		[Fact]
 		public void BootShowsTheMainMenuAndEachButtonOpensItsMenuAndBackReturns()
 		{
-			using (Play play = new Play())
+			// Past the first-boot tutorial, which holds the map.
+			using (Play play = new Play("{\"ints\":{\"PlayerProfile.TutorialData.TutorialFlags\":1},\"floats\":{},\"strings\":{}}"))
 			{
 				Assert.StartsWith("== MainMenu ==", play.Screen);
 				Assert.Contains("Coins: 0", play.Screen);
 
 				string map = play.Do("tap Story");
 				Assert.StartsWith("== LevelSelect ==", map);
-				Assert.Contains("Open: Tutorial", map);
-				Assert.DoesNotContain("Open: Level 1", map);
+				Assert.Contains("Open: Level 1", map);
+				Assert.DoesNotContain("Open: Level 2", map);
 				Assert.StartsWith("== MainMenu ==", play.Do("back"));
 				Assert.StartsWith("== Store ==", play.Do("tap Store"));
 				Assert.StartsWith("== MainMenu ==", play.Do("back"));

@@ -84,7 +84,8 @@ namespace Game.Tests
 		[Fact]
 		public void OnlyAnOwnedCostumeInFrontIsPutOn()
 		{
-			using (Play play = new Play())
+			// Past the first-boot tutorial, which holds the map.
+			using (Play play = new Play("{\"ints\":{\"PlayerProfile.TutorialData.TutorialFlags\":1},\"floats\":{},\"strings\":{}}"))
 			{
 				PlayerProfile.Instance.UnlockItem(StoreData.StoreItemEnum.Costume_Underwear);
 				play.Do("tap Story", "tap 9999", "tap Tuxedo");
