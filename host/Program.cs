@@ -29,7 +29,7 @@ namespace Host
 			}
 
 			Start(prefsPath);
-			Console.WriteLine("Commands: tap NAME, slide NAME X, tilt X, touch [X], back, wait SECONDS, look, reward NAME, quit");
+			Console.WriteLine("Commands: tap NAME, slide NAME X, tilt X, touch [X], back, home, wait SECONDS, look, reward NAME, quit");
 			Console.Write(ShowScreen());
 
 			string line;
