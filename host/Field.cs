@@ -70,7 +70,7 @@ namespace Host
 
 		/// <summary>
 		/// A killed enemy; what a platform does that its type does not say (a pattern platform's
-		/// behaviours, moving), its width while it shrinks, or that it has crumbled away.
+		/// behaviours, moving), its width while it shrinks, or that it has crumbled away or broken.
 		/// </summary>
 		static string State(VisualLevelObject levelObject)
 		{
@@ -87,6 +87,11 @@ namespace Host
 			if (platform.CollisionObjects.TrueForAll(box => !box.enabled))
 			{
 				return " crumbled";
+			}
+			// A broken platform's halves fall away once it breaks.
+			if (platform.BehaviourBroken != null && platform.BehaviourBroken.LeftPart.transform.localPosition.y < 0f)
+			{
+				return " broken";
 			}
 			StringBuilder state = new StringBuilder();
 			foreach (PlatformBehaviour behaviour in platform.GetComponents<PlatformBehaviour>())
