@@ -1,18 +1,10 @@
 // Stand-in for NGUI's UITable (one column): stacks the active children of its GameObject from the
-// top down, each as tall as the widgets under it, with padding around each.
+// top down, each as tall as the widgets under it.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UITable : MonoBehaviour
 {
-	/// <summary>
-	/// Space around each child: x on its left, y above and below it.
-	/// </summary>
-	public Vector2 padding = Vector2.zero;
-	/// <summary>
-	/// Stacks the children in the order of their names instead of their order in the hierarchy.
-	/// </summary>
-	public bool sorted = false;
 	/// <summary>
 	/// Set to stack the children again at the end of this frame.
 	/// </summary>
@@ -44,31 +36,15 @@ public class UITable : MonoBehaviour
 				children.Add(child);
 			}
 		}
-		if (sorted)
-		{
-			List<Transform> byName = new List<Transform>();
-			foreach (Transform child in children)
-			{
-				int at = byName.Count;
-				while (at > 0 && string.CompareOrdinal(byName[at - 1].name, child.name) > 0)
-				{
-					--at;
-				}
-				byName.Insert(at, child);
-			}
-			children = byName;
-		}
-
 		float y = 0f;
 		foreach (Transform child in children)
 		{
 			float bottom;
 			float top;
 			VerticalBounds(child, out bottom, out top);
-			float childTop = y - padding.y;
 			Vector3 pos = child.localPosition;
-			child.localPosition = new Vector3(padding.x, childTop - top, pos.z);
-			y = childTop - (top - bottom) - padding.y;
+			child.localPosition = new Vector3(0f, y - top, pos.z);
+			y -= top - bottom;
 		}
 	}
 

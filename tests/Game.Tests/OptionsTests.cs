@@ -75,6 +75,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void APurchaseTheAdNetworkPushesGoesToBillingWhichAnswersUnpaid()
+		{
+			using (Play play = new Play())
+			{
+				UpsightManager.DeliverPurchase("coins.bagofcoin");
+				string screen = play.Do("wait 0.5");
+				Assert.Contains("Body: The purchase failed.", screen);
+				Assert.Contains("Coins: 0", screen);
+			}
+		}
+
+		[Fact]
 		public void GoingHomeAndBackKeepsTheGameOnItsMenuWithTheCameraOn()
 		{
 			using (Play play = new Play())
