@@ -42,6 +42,9 @@ public class PlayHavenReward : MonoBehaviour
 
     void OnPlayHavenRewardGiven(UpsightReward reward)
     {
+        // ToEnum gives the first member for a name it can't parse, and Enum.Parse takes a number.
+        if (!System.Enum.IsDefined(typeof(UpsightRewards), reward.name ?? ""))
+            return;
         // Several outfits map to differently named items, e.g. outfit_band_geek unlocks
         // Costume_HulaSkirt; the mapping lives only in these cases.
         switch (Extensions.ToEnum<UpsightRewards>(reward.name))

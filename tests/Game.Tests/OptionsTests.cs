@@ -63,11 +63,12 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AnAdRewardUnlocksItsItemOnce()
+		public void AnAdRewardUnlocksItsItemOnceAndAnUnknownOneNothing()
 		{
 			using (Play play = new Play())
 			{
-				play.Do("reward outfit_cowboy", "reward outfit_cowboy", "reward single_coin");
+				play.Do("reward outfit_cowboy", "reward outfit_cowboy", "reward single_coin", "reward outfit_astronaut", "reward 3");
+				Assert.Equal(0, PlayerProfile.Instance.NumberOfOwnedItems(StoreData.StoreItemEnum.Consumable_Shield));
 				play.Restart();
 				Assert.Equal(1, PlayerProfile.Instance.NumberOfOwnedItems(StoreData.StoreItemEnum.Costume_Cowboy));
 				Assert.Contains("Coins: 1", play.Screen);
