@@ -8,7 +8,7 @@ namespace Host
 		/// <summary>
 		/// The debug overlay: closed, a Debug button and the frame rate; open, a table with a slider
 		/// row for each tuned value of the hero prefab and of the game engine's GameManager, and
-		/// buttons to close it, reset the values and get the store's debug coins.
+		/// buttons to close it and reset the values.
 		/// </summary>
 		static void BuildDebugMenu(GameObject go)
 		{
@@ -21,7 +21,6 @@ namespace Host
 			main.SetActive(false);
 			Button(main, "CloseDebug", menu, "OnClose");
 			Button(main, "ResetDebug", menu, "OnReset");
-			Button(main, "FreeCoins", go.transform.parent.Find("Store").GetComponent<StoreManager>(), "ClickDebugFreeCoin");
 			GameObject panel = Child(main, "Panel");
 			Add<UIPanel>(panel);
 			Add<UIDraggablePanel>(panel);

@@ -14,8 +14,9 @@ namespace Host
 		{
 			Add<UIPanel>(go);
 			StoreManager store = Add<StoreManager>(go);
-			store.DebugButton = new GameObject[0];
 			store.Shop = Child(go, "Shop");
+			// The store's debug buttons, which its Awake hides.
+			store.DebugButton = new GameObject[] { Button(store.Shop, "FreeCoins", store, "ClickDebugFreeCoin") };
 			Add<Dubloons>(Label(store.Shop, "Coins", string.Empty).gameObject);
 			GameObject scroll = store.ScrollPanelObject = Child(store.Shop, "Scroll");
 

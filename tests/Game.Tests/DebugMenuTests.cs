@@ -21,6 +21,7 @@ namespace Game.Tests
 				Assert.Contains("Label - Description: JumpSpeed\n  Label - Value: 11\n", menu);
 				Assert.Contains("Label - Title: Environment\n  Label - Description: Gravity\n  Label - Value: 19.2\n", menu);
 				Assert.Contains("sliders: [MaxSpeedX 0.29] [MaxSpeedYDown 0.47] [JumpSpeed 0.40] [Gravity 0.31]", menu);
+				Assert.DoesNotContain("[FreeCoins]", menu);
 
 				Assert.Contains("Label - Description: JumpSpeed\n  Label - Value: 20 (red)\n", play.Do("slide JumpSpeed 1"));
 
@@ -29,17 +30,6 @@ namespace Game.Tests
 				string screen = play.Do("tap CloseDebug", "tap Story", "tap 1", "tap Play", "wait 1");
 				float speed = float.Parse(Regex.Match(screen, @"Hero [-\d.]+ rising ([\d.]+)/s").Groups[1].Value, CultureInfo.InvariantCulture);
 				Assert.True(speed > 11f, screen);
-			}
-		}
-
-		[Fact]
-		public void FreeCoinsInTheDebugMenuAddTenThousandCoinsForGood()
-		{
-			using (Play play = NewPlayer())
-			{
-				Assert.Contains("Coins: 10000", play.Do("tap Debug", "tap FreeCoins"));
-				play.Restart();
-				Assert.Contains("Coins: 10000", play.Screen);
 			}
 		}
 	}

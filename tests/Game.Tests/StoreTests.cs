@@ -17,6 +17,7 @@ namespace Game.Tests
 			{
 				PlayerProfile.Instance.AddVirtualCurrency(600, false);
 				string store = play.Do("tap Store");
+				Assert.DoesNotContain("[FreeCoins]", store);
 				Assert.Contains("Item: Shield\n  Description: Start the run with a shield.\n  Owned: 0\n  Price: 500", store.Replace("\r", ""));
 				Assert.Contains("Buy Shield for 500 coins?", play.Do("tap Shield"));
 				Assert.Contains("Coins: 100", play.Do("tap Yes"));
