@@ -156,7 +156,20 @@ namespace Host
 			plankton.CoinsFxBigPrefab = Fx("ChestCoinsBig");
 			// On the machine's right edge, where a hero jumping by its side reaches him.
 			seat.transform.localPosition = new Vector3(1.3f, 0.5f, 0f);
+			Add<BossFinishReset>(boss.gameObject);
 			RegisterLevelObject(boss);
+		}
+
+		/// <summary>
+		/// The level resets the boss it takes from the pool; his finish hears that reset, as the
+		/// enemies' behaviours hear theirs.
+		/// </summary>
+		class BossFinishReset : MonoBehaviour
+		{
+			void Awake()
+			{
+				GetComponent<LevelObject>().OnReset += GetComponentInChildren<FinishPlankton>().Reset;
+			}
 		}
 	}
 }

@@ -179,6 +179,29 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void PlanktonReachedOnALevelAlreadyWonPaysTwentyAndSitsBackOnTheBossForTheNextTry()
+		{
+			using (Play play = new Play("{\"ints\":{\"PlayerProfile.TutorialData.TutorialFlags\":395269,\"PlayerProfile.Game.Level\":1},\"floats\":{},\"strings\":{}}"))
+			{
+				play.Do("tap Story", "tap 1", "tap Play");
+				WaitUntil(play, () => Hero.Velocity.y > 5f);
+				Boss boss = Put<Boss>(LevelObject.ObjectType.EnemyPlankton, -1.8f, 0.5f);
+				FinishPlankton plankton = boss.GetComponentInChildren<FinishPlankton>();
+				Vector3 seated = plankton.PlanktonTransform.localPosition;
+				string screen = play.Do("wait 0.3", "wait 1", "wait 2");
+				Assert.True(plankton.Fire.activeSelf);
+				Assert.Contains("Coins: 20\n", screen);
+
+				// The next try pools a new boss as it starts; the one after it is the boss he flew off.
+				play.Do("tap TryAgain");
+				Put<Boss>(LevelObject.ObjectType.EnemyPlankton, 1.8f, 5f);
+				Assert.Same(boss, Put<Boss>(LevelObject.ObjectType.EnemyPlankton, -1.8f, 5f));
+				Assert.False(plankton.Fire.activeSelf);
+				Assert.Equal(seated, plankton.PlanktonTransform.localPosition);
+			}
+		}
+
+		[Fact]
 		public void AHeroCarriedToTheFinishIsLetGoAtItsLineAndOpensTheChest()
 		{
 			using (Play play = NewRun())
