@@ -22,8 +22,8 @@ public class Challenge
     public bool IsDone = false;
 
     /// <summary>
-    /// Each rule weighs equally; two rules at 5/10 and 10/10 give 0.25 + 0.5 = 0.75. Empty rule
-    /// list divides by zero.
+    /// Each rule weighs equally, and a rule past its condition counts as full; two rules at 5/10
+    /// and 20/10 give 0.25 + 0.5 = 0.75. Empty rule list divides by zero.
     /// </summary>
     public float CompletionPercentage
     {
@@ -35,10 +35,9 @@ public class Challenge
 
             foreach (var rule in ChallengeRules)
             {
-                completion += (((float)rule.CurrentState) / rule.CompletionCondition) * contribution;
+                completion += Mathf.Clamp01(((float)rule.CurrentState) / rule.CompletionCondition) * contribution;
             }
 
-            // Rules past their condition could push the sum above 1, so it is clamped.
             completion = Mathf.Clamp01(completion);
             return completion;
         }

@@ -69,16 +69,23 @@ public class Challenges : MonoBehaviour
         {
             if (CurrentDailyChallenge.IsDone)
             {
+                Challenge dailyChallenge = CurrentDailyChallenge;
                 PopupManager.Instance.ShowPopup(SellariaLocalization.Instance.GetValue("Challenge_Reward_Title"),
                                             string.Format(SellariaLocalization.Instance.GetValue("Challenge_Reward_Desc"), SellariaLocalization.Instance.GetValue(CurrentDailyChallenge.TitleLocTag), CurrentDailyChallenge.CoinReward),
                                             SellariaLocalization.Instance.GetValue("Common_Ok"),
                                                 delegate
                                                 {
-                                                    // The delegate reads the property at confirm time,
-                                                    // so a challenge swapped in before then would be
-                                                    // paid instead.
-                                                    PlayerProfile.Instance.AddVirtualCurrency(CurrentDailyChallenge.CoinReward, false);
-                                                    CurrentDailyChallenge = null;
+                                                    // Pays the challenge this popup shows, once, even
+                                                    // if a new one was picked before the confirm.
+                                                    if (dailyChallenge.IsDone)
+                                                    {
+                                                        PlayerProfile.Instance.AddVirtualCurrency(dailyChallenge.CoinReward, false);
+                                                        dailyChallenge.IsDone = false;
+                                                        if (CurrentDailyChallenge == dailyChallenge)
+                                                        {
+                                                            CurrentDailyChallenge = null;
+                                                        }
+                                                    }
                                                 });
             }
         }
@@ -86,13 +93,21 @@ public class Challenges : MonoBehaviour
         {
             if (CurrentWeeklyChallenge.IsDone)
             {
+                Challenge weeklyChallenge = CurrentWeeklyChallenge;
                 PopupManager.Instance.ShowPopup(SellariaLocalization.Instance.GetValue("Challenge_Reward_Title"),
                                             string.Format(SellariaLocalization.Instance.GetValue("Challenge_Reward_Desc"), SellariaLocalization.Instance.GetValue(CurrentWeeklyChallenge.TitleLocTag), CurrentWeeklyChallenge.CoinReward),
                                             SellariaLocalization.Instance.GetValue("Common_Ok"),
                                                 delegate
                                                 {
-                                                    PlayerProfile.Instance.AddVirtualCurrency(CurrentWeeklyChallenge.CoinReward, false);
-                                                    CurrentWeeklyChallenge = null;
+                                                    if (weeklyChallenge.IsDone)
+                                                    {
+                                                        PlayerProfile.Instance.AddVirtualCurrency(weeklyChallenge.CoinReward, false);
+                                                        weeklyChallenge.IsDone = false;
+                                                        if (CurrentWeeklyChallenge == weeklyChallenge)
+                                                        {
+                                                            CurrentWeeklyChallenge = null;
+                                                        }
+                                                    }
                                                 });
             }
         }

@@ -18,7 +18,13 @@ namespace Game.Tests
 
 				string popup = play.Do("wait 0.1", "tap Achievements");
 				Assert.Contains("Body: Coral Clean-Up done! You earn 250 coins.", popup);
+				// Midnight passes while the popup is up: the done challenge pays, the new one stays.
+				PlayerProfile.Instance.CalculateNextDailyChallengeStartTime(DateTime.Today.AddDays(-2));
+				play.Do("wait 0.1");
+				Challenge next = Challenges.Instance.CurrentDailyChallenge;
+				Assert.False(next.IsDone);
 				Assert.Contains("Coins: 250", play.Do("tap OK", "back"));
+				Assert.Same(next, Challenges.Instance.CurrentDailyChallenge);
 
 				string achievements = play.Do("tap Achievements", "tap AchievementsTab");
 				Assert.Contains("Achievement: Daily Champion 1\n  Goal: Complete a daily challenge.\n  Progress: 100%\n  Reward: 100 coins", achievements);
