@@ -85,9 +85,9 @@ public class LocalScore
 	static float GetFloat(Dictionary<string, object> dictionary, string key)
 	{
 		object outObj;
-		// The JSON reader gives floating numbers as double, so unboxing must go through double
-		// before narrowing.
-		return dictionary.TryGetValue(key, out outObj) && outObj != null ? (float)(double)outObj : 0f;
+		// The JSON reader gives floating numbers as double and whole numbers as long, so the value
+		// is converted rather than unboxed.
+		return dictionary.TryGetValue(key, out outObj) && outObj != null ? Convert.ToSingle(outObj) : 0f;
 	}
 
 	static int GetInt(Dictionary<string, object> dictionary, string key)

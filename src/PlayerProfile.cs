@@ -1717,9 +1717,10 @@ public class PlayerProfile : MonoBehaviour
                 for (int i = 0; i < min; i++)
                 {
                     // MiniJSON returns integers as long and decimals as double, hence the two-step
-                    // casts. A duplicate key would make Add throw.
+                    // cast of the key and the conversion of the value, which may be either. A
+                    // duplicate key would make Add throw.
                     int key = (int)(long)Json.Deserialize((string)serializedKeys[i]);
-                    float value = (float)(double)Json.Deserialize((string)serializedValues[i]);
+                    float value = Convert.ToSingle(Json.Deserialize((string)serializedValues[i]));
 
                     _levelHighScore.Add(key, value);
                 }

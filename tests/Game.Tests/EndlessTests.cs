@@ -1,4 +1,5 @@
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -100,6 +101,13 @@ namespace Game.Tests
 				Assert.Contains("FailText", screen);
 				string score = Regex.Match(screen, @"FinalScore: (\d+)").Groups[1].Value;
 				Assert.Single(Regex.Matches(play.Do("tap Menu", "tap Achievements"), "  Score: " + score + "\n"));
+				// Saved with whole numbers, as a JSON writer may save a float, the run's height and
+				// the level's best load back after a restart.
+				foreach (string key in new string[] { "PlayerProfile.Game.LocalLeaderboard", "PlayerProfile.Game.LevelHighScoreValue" })
+				{
+					PlayerPrefs.SetString(key, Regex.Replace(PlayerPrefs.GetString(key), @"(\d)\.\d+", "$1"));
+				}
+				play.Restart();
 
 				screen = play.Do("back", "tap Story", "tap 0", "tap Play");
 				// One mark for the run, on the field at its height.
