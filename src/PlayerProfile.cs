@@ -999,9 +999,12 @@ public class PlayerProfile : MonoBehaviour
             }
         } ));
 
-        // This reads the first tier right after the refresh request, so the list must already hold
-        // entries here.
-        DB.Instance.StoreData.GetStoreItemData(StoreData.StoreItemEnum.Consumable_KrabbyPatty).Price = _krabbyPattyPrices[0];
+        // This reads the first tier right after the refresh request; a refresh that answers later
+        // has no tiers yet, and its callback sets the price.
+        if (_krabbyPattyPrices.Count > 0)
+        {
+            DB.Instance.StoreData.GetStoreItemData(StoreData.StoreItemEnum.Consumable_KrabbyPatty).Price = _krabbyPattyPrices[0];
+        }
 
         UpdateAudio();
         CheckDailyReward();
@@ -1362,7 +1365,8 @@ public class PlayerProfile : MonoBehaviour
 
         SerializeThemePlayCount(dictionary);
 
-        FlagForSave(SaveFlags.ChallengeProgessData);
+        // The counts are written with the achievement data.
+        FlagForSave(SaveFlags.ChallengeProgessData | SaveFlags.AchievementProgressData);
     }
 
     public int GetThemePlayCount(GameTheme theme)
