@@ -16,6 +16,14 @@ public class Dubloons : MonoBehaviour {
 		}
 	}
 	
+	void OnDestroy()
+	{
+		if(_label != null)
+		{
+			PlayerProfile.Instance.OnVirtualCurrencyChanged -= VirtualCurrencyUpdate;
+		}
+	}
+	
 	/// <summary>
 	/// Unity calls OnEnable, not OnEnabled, so this is not invoked by the engine.
 	/// </summary>

@@ -46,7 +46,7 @@ public class ShopItemButton : MonoBehaviour {
 
         if (Quantity != null)
         {
-            if (string.IsNullOrEmpty(_itemData.ServerKey) || _itemData.MaxQuantity >= 1)
+            if (string.IsNullOrEmpty(_itemData.ServerKey) || _itemData.MaxQuantity > 1)
             {
                 enabled = true;
             }

@@ -43,7 +43,7 @@ public class UpgradeGroup : MonoBehaviour {
 		float offset= 0;
 
 		offset = heightPixels;
-		offset /= AllUpgrade.Length-1;
+		offset /= Mathf.Max(AllUpgrade.Length-1, 1);
 		float maxYPos = (float)(heightPixels>>1);
 
 		for(int i = 0; i < AllUpgrade.Length; i++)

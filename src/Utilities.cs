@@ -38,7 +38,7 @@ public static class Utilities
     {
         float hh = 0;
         int monInd = 0;
-        int monUsd = 0;
+        int monUsd = -1;
 
         for (int i = 0; i<s.Length; i++){
 
@@ -54,9 +54,10 @@ public static class Utilities
                 monUsd = monInd;
             }
         }
-        int exponent = monInd - monUsd;
-        // With 3 or more digits after the mark the value is returned without scaling, so "1,000"
-        // gives 1000. Every other character is ignored.
+        // Without a mark the number is whole, so "12" gives 12. With 3 or more digits after the
+        // mark the value is returned without scaling, so "1,000" gives 1000. Every other character
+        // is ignored.
+        int exponent = monUsd < 0 ? 0 : monInd - monUsd;
         if (exponent <= 2)
         {
             float preCur = Mathf.Pow(10f, exponent);
