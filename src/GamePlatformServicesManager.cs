@@ -81,10 +81,16 @@ public class GamePlatformServicesManager : MonoBehaviour
 	
 	void Awake()
 	{
-		// A later instance does not replace the first, but it is still kept across scene loads.
+		// A later instance does not replace the first; it is removed, so only the first is kept
+		// across scene loads.
 		if (_sInstance == null)
 		{
 			_sInstance = this;
+		}
+		else
+		{
+			Destroy(gameObject);
+			return;
 		}
 		
 		DontDestroyOnLoad(gameObject);

@@ -35,9 +35,8 @@ public class GameStats : MonoBehaviour {
 		HighestScore.text = PlayerProfile.Instance.HighestScore.ToString("F0");
 		LastScore.text = PlayerProfile.Instance.LastScore.ToString("F0");
 		AverageScore.text = PlayerProfile.Instance.AverageScore.ToString("F0");
-		// The format uses Hours, not TotalHours, so a total of 25 hours shows as 1h; days are not
-		// shown.
-		TotalPlayTime.text = string.Format( "{0}h:{1}m:{2}s", PlayerProfile.Instance.TotalPlayTime.Hours, PlayerProfile.Instance.TotalPlayTime.Minutes, PlayerProfile.Instance.TotalPlayTime.Seconds);
+		// The total counts whole hours, so 25 hours shows as 25h.
+		TotalPlayTime.text = string.Format( "{0}h:{1}m:{2}s", (int)PlayerProfile.Instance.TotalPlayTime.TotalHours, PlayerProfile.Instance.TotalPlayTime.Minutes, PlayerProfile.Instance.TotalPlayTime.Seconds);
 		LongestPlayTime.text = string.Format( "{0}h:{1}m:{2}s", PlayerProfile.Instance.LongestPlayTime.Hours, PlayerProfile.Instance.LongestPlayTime.Minutes, PlayerProfile.Instance.LongestPlayTime.Seconds);
 		LastPlayTime.text = string.Format( "{0}h:{1}m:{2}s", PlayerProfile.Instance.LastPlayTime.Hours, PlayerProfile.Instance.LastPlayTime.Minutes, PlayerProfile.Instance.LastPlayTime.Seconds);
 		MonsterShot.text = PlayerProfile.Instance.MonstersShot.ToString();

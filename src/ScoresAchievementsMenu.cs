@@ -327,7 +327,8 @@ public class ScoresAchievementsMenu : Menu
 				achievementLine.Progress.value = (float)achievements[i].CompletionRatio;
 				achievementLine.Achievement = achievements[i];
 				achievementLine.Reward.text = string.Format(SellariaLocalization.Instance.GetValue("Achievement_Reward"), achievementData.HardCurrencyReward);
-				int index = (i % 2 == 0) ? 0 : 1;
+				// Colours alternate over the rows shown, not over the source list.
+				int index = (_gridAchievements.Count % 2 == 0) ? 0 : 1;
 				achievementLine.BackSprite.color = _lineColour[index];
 				_gridAchievements.Add(tileClone);
 			}
@@ -411,7 +412,7 @@ public class ScoresAchievementsMenu : Menu
 				GameObject tileClone = Instantiate(ScoreLinePrefab) as GameObject;
 				// Row names come from the server rank rather than the list index, so the grid
 				// order follows rank.
-				tileClone.name = string.Format("{0:D2}", scores[i].Rank);
+				tileClone.name = string.Format("{0:D10}", scores[i].Rank);
 				Transform tileCloneTransform = tileClone.transform;
 				tileCloneTransform.parent = _scoreGridTransform;
 				tileCloneTransform.localPosition = Vector3.zero;

@@ -292,7 +292,7 @@ public class StoreManager : MonoBehaviour
 				{
 					menuChannel = "ItemSelectMenu";
 				}
-				Analytics.Instance.LogVirtualPurchase(kAnalitycsVirtualPurchaseTag, _currentPotentialBuyInfo, DBStore.Price, menuChannel);
+				Analytics.Instance.LogVirtualPurchase(kAnalitycsVirtualPurchaseTag, _currentPotentialBuyInfo, cost, menuChannel);
 				if (DBStore.Upgrade != null && DBStore.Upgrade.Length > 0)
 				{
 					PlayerProfile.Instance.NumOfPowerUpUpgraded++;
