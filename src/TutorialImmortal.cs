@@ -16,7 +16,7 @@ public class TutorialImmortal : TutorialSingleBase
 		AddPauseStep(true);
 		AddCutsceneStep("Part01");
 		AddPauseStep(false);
-        AddFonctionStep(WaitEndLevel);
+        AddStateStep(WaitEndLevel, null, null);
         AddGlobalFlagStep(PlayerProfile.TutorialFlags.Tutorial_FirstBoot_InLevel, false);
     }
 
@@ -27,7 +27,7 @@ public class TutorialImmortal : TutorialSingleBase
     }
 
     /// <summary>
-    /// Advances only once the game mode is no longer Tutorial.
+    /// Polled every frame; advances once the game mode is no longer Tutorial.
     /// </summary>
     public void WaitEndLevel()
     {

@@ -133,6 +133,9 @@ namespace Game.Tests
 				Assert.Contains("FailText", play.Do("wait 8"));
 
 				Assert.Contains("Open: Level 1", play.Do("tap Continue", "wait 1"));
+				// The next level ends the tutorial level's own tutorial, which clears its in-level flag.
+				play.Do("tap 1", "wait 0.1");
+				Assert.False(PlayerProfile.Instance.GetTutorialFlag(PlayerProfile.TutorialFlags.Tutorial_FirstBoot_InLevel));
 				play.Restart();
 				map = play.Do("tap Story");
 				Assert.Contains("Open: Level 1", map);
