@@ -191,7 +191,7 @@ public class TutorialCutscene : MonoBehaviour
 			}
 			if (_currentTime >= FADE_OUT_TIME)
 			{
-                if (TextLabel == null || string.IsNullOrEmpty(_textList[0].TextName))
+                if (TextLabel != null && !string.IsNullOrEmpty(_textList[0].TextName))
 				{
 					TextLabel.gameObject.SetActive(false);
 					TextBubble.gameObject.SetActive(false);

@@ -74,6 +74,12 @@ namespace Game.Tests
 
 				play.Restart();
 				Assert.DoesNotContain("Text: ", play.Do("tap Story", "wait 1"));
+				// A line without text, after one with text, shows its speaker alone.
+				TutorialCutscene.ShowCutscene("Tutorial_ForceShop_1", TutorialSingleBase.Script.CharImage.Krab);
+				TutorialCutscene.ShowCutscene(null, TutorialSingleBase.Script.CharImage.Sandy);
+				string line = play.Do("wait 1", "tap Next", "wait 1");
+				Assert.Contains("Speaker: Sandy", line);
+				Assert.DoesNotContain("Text: ", line);
 			}
 		}
 
