@@ -275,11 +275,12 @@ public abstract class TutorialSingleBase : MonoBehaviour
 
 	public void AddButtonOverrideStep(string item, TutorialItem.OnButtonOverride callback, bool callOriginalCode = false, bool waitForpress = true)
 	{
-		// TimeInState 1 also advances after one second.
+		// FloatData 1 marks a step that does not wait for the press; a waiting step ends when the
+		// callback calls NextStep.
 		AddStep_Inner(null,	ButtonOverrideStep,			null,
-            waitForpress == true ? 1f : 0f,//TimeInState
+            0,//TimeInState
             item, //stringData
-            0,//floatData
+            waitForpress == true ? 0f : 1f,//floatData
             callOriginalCode,
 			callback
         );
