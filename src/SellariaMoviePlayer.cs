@@ -80,6 +80,7 @@ public class SellariaMoviePlayer : MonoBehaviour
                 {
                     // A missing source file reports playback finished at once.
                     OnSellariaMoviePlayBackDidFinished( string.Empty );
+                    return;
                 }
             }
             
