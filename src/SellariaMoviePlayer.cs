@@ -148,6 +148,7 @@ public class SellariaMoviePlayer : MonoBehaviour
                     break;
                 }
                 
+                Directory.CreateDirectory( Path.GetDirectoryName( tempDir + assetPath ) );
                 File.WriteAllBytes( tempDir + assetPath, www.bytes );
             }
         }
