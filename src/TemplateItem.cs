@@ -64,7 +64,7 @@ public class TemplateItem : MonoBehaviour
 			{
 				bool found = false;
 				string localizedLabel = SellariaLocalization.Instance.GetValue (textDisplay, out found);
-				if(found)
+				if(!found)
 					localizedLabel = textDisplay;
 				
 				_label.enabled = true;
