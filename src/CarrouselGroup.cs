@@ -287,6 +287,8 @@ public class CarrouselGroup : MonoBehaviour
 
 	void OnCarrouselIndexUpdate()
 	{
+		// The radio entry is toggled once for all the targets.
+		int selectedRadio = _selectedRadio;
 		for (int i=0; i<Targets.Count; ++i)
 		{
 			if (string.IsNullOrEmpty(Targets[i].Function))
@@ -307,7 +309,7 @@ public class CarrouselGroup : MonoBehaviour
 			}
 			else if (RadioButton)
 			{
-				if (_selectedRadio != _currentSelected)
+				if (selectedRadio != _currentSelected)
 				{
 					_selectedRadio = _currentSelected;
 					Targets[i].Target.SendMessage(Targets[i].Function, AllButton[_currentSelected], SendMessageOptions.DontRequireReceiver);
