@@ -47,9 +47,8 @@ public class DebugMenuFieldUpdate : MonoBehaviour {
 					_minBoundI = _lastValI - Mathf.Abs(_lastValI)/4;
 				if(_autoResize && _lastValI > _maxBoundI)
 					_maxBoundI = _lastValI + _lastValI/4;
-				// Steps are twice the count of whole numbers, so the 0 to 20 default range gets 42
-				// steps.
-				_slider.numberOfSteps = 2*(_maxBoundI - _minBoundI +1);
+				// One step per whole number, as at start.
+				_slider.numberOfSteps = _maxBoundI - _minBoundI +1;
 				Refresh();
 			}
 		}
