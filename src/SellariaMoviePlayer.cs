@@ -80,6 +80,7 @@ public class SellariaMoviePlayer : MonoBehaviour
                 {
                     // A missing source file reports playback finished at once.
                     OnSellariaMoviePlayBackDidFinished( string.Empty );
+                    return;
                 }
             }
             
@@ -147,6 +148,7 @@ public class SellariaMoviePlayer : MonoBehaviour
                     break;
                 }
                 
+                Directory.CreateDirectory( Path.GetDirectoryName( tempDir + assetPath ) );
                 File.WriteAllBytes( tempDir + assetPath, www.bytes );
             }
         }

@@ -74,6 +74,12 @@ namespace Game.Tests
 
 				play.Restart();
 				Assert.DoesNotContain("Text: ", play.Do("tap Story", "wait 1"));
+				// A line without text, after one with text, shows its speaker alone.
+				TutorialCutscene.ShowCutscene("Tutorial_ForceShop_1", TutorialSingleBase.Script.CharImage.Krab);
+				TutorialCutscene.ShowCutscene(null, TutorialSingleBase.Script.CharImage.Sandy);
+				string line = play.Do("wait 1", "tap Next", "wait 1");
+				Assert.Contains("Speaker: Sandy", line);
+				Assert.DoesNotContain("Text: ", line);
 			}
 		}
 
@@ -133,6 +139,9 @@ namespace Game.Tests
 				Assert.Contains("FailText", play.Do("wait 8"));
 
 				Assert.Contains("Open: Level 1", play.Do("tap Continue", "wait 1"));
+				// The next level ends the tutorial level's own tutorial, which clears its in-level flag.
+				play.Do("tap 1", "wait 0.1");
+				Assert.False(PlayerProfile.Instance.GetTutorialFlag(PlayerProfile.TutorialFlags.Tutorial_FirstBoot_InLevel));
 				play.Restart();
 				map = play.Do("tap Story");
 				Assert.Contains("Open: Level 1", map);
