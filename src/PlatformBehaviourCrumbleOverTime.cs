@@ -128,9 +128,10 @@ public class PlatformBehaviourCrumbleOverTime : PlatformBehaviour
 				SellariaAudioManager.PlayEvent("AudioObjectEvent_CrumblingPlatform_Break");
 			}
 			// The remaining fraction picks the phase, e.g. 3 lists with 0.75 of 1.5 seconds left
-			// gives (int)(0.5 * 3) = 1, so list 2 detaches. TimeToCrumble of zero divides by zero.
+			// gives (int)(0.5 * 3) = 1, so list 2 detaches. Past zero (or with a TimeToCrumble of
+			// zero) the phase is 0, so every list left detaches.
 			float num = _timeBeforeCrumble / TimeToCrumble;
-			int num2 = (int)(num * (float)Crumbles.Count);
+			int num2 = Mathf.Max((int)(num * (float)Crumbles.Count), 0);
 			// Lists from the new phase up to the old one detach, so a big time step can drop
 			// several lists in one frame.
 			for (int i = num2; i < _oldPhase; i++)

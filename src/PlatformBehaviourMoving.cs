@@ -92,14 +92,14 @@ public class PlatformBehaviourMoving : PlatformBehaviour
         // The vertical offset is kept between 0 and RangeY, and the y speed reverses at each end.
         if (_currentOffsetPosition.y > RangeY)
         {
-            position += new Vector3(0, _currentOffsetPosition.y - RangeY, 0);
+            position += new Vector3(0, RangeY - _currentOffsetPosition.y, 0);
             _currentOffsetPosition.y = RangeY;
             _currentSpeed.y *= -1f;
         }
 
         if (_currentOffsetPosition.y < 0)
         {
-            position += new Vector3(0, _currentOffsetPosition.y, 0);
+            position += new Vector3(0, -_currentOffsetPosition.y, 0);
             _currentOffsetPosition.y = 0;
             _currentSpeed.y *= -1f;
         }

@@ -93,6 +93,30 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ALiftKeepsToItsRangeAndAPlatformWithNoTimeToCrumbleDropsAtOnce()
+		{
+			using (Play play = NewRun())
+			{
+				// The pattern's lift rises 1.2 above its start and comes back down.
+				LevelObject lift = Place("MovingPlatforms", 0f, 1f)[2];
+				float start = lift.Position.y;
+				for (int frame = 0; frame < 100; ++frame)
+				{
+					play.Do("wait 0.03");
+					Assert.InRange(lift.Position.y - start, -0.01f, 1.21f);
+				}
+
+				// A platform with no time to crumble drops all its pieces at once.
+				PlatformBehaviourCrumbleOverTime.Data crumble = Level.sInstance.Patterns.Find(pattern => pattern.Name == "Crumble").ObjectDataList[0].DataCrumbleOverTime;
+				crumble.WaitForHit = false;
+				crumble.TimeToCrumble = 0f;
+				Platform crumbling = (Platform)Place("Crumble", 0f, 4f)[0];
+				play.Do("wait 0.5");
+				Assert.True(crumbling.BehaviourCrumbleOverTime.Crumbles.TrueForAll(list => list.Crumbles[0].GameObject.transform.localPosition.y < 0f));
+			}
+		}
+
+		[Fact]
 		public void ATouchShotOrAStompKillsAnEnemyAndAnEnemyMetKillsTheHero()
 		{
 			using (Play play = NewRun())
