@@ -49,8 +49,9 @@ public class PlatformBehaviourBroken : PlatformBehaviour
 	protected override void OnHit()
 	{
 		base.OnHit();
-		// Only the first hit breaks the platform; later hits are ignored until reset.
-		if (!_broke)
+		// Only the first hit breaks the platform, and only while enabled; later hits are ignored
+		// until reset.
+		if (base.enabled && !_broke)
 		{
 			// The halves fly apart sideways, left moving negative x and right positive, both
 			// starting downward.

@@ -79,10 +79,18 @@ namespace Game.Tests
 				Assert.True(Hero.Velocity.y > 0f);
 				Assert.Contains(" breakable", play.Screen);
 
+				// One whose breaking the pattern switched off lets the hero through without breaking
+				// or counting for the safari; the next one does both.
 				WaitDropping(play);
-				Put<Platform>(LevelObject.ObjectType.PlatformBroken, 0f, -0.4f);
+				int found = PlayerProfile.Instance.GetSafariIdCount();
+				Put<Platform>(LevelObject.ObjectType.PlatformBroken, 0f, -0.4f).BehaviourBroken.SetData(new PlatformBehaviour.PlatformBehaviourData());
 				play.Do("wait 0.3");
 				Assert.Equal(1, PlayerProfile.Instance.NumOfBrokenPlatforms);
+				Assert.Equal(found, PlayerProfile.Instance.GetSafariIdCount());
+				Put<Platform>(LevelObject.ObjectType.PlatformBroken, 0f, -1f);
+				play.Do("wait 0.1");
+				Assert.Equal(2, PlayerProfile.Instance.NumOfBrokenPlatforms);
+				Assert.Equal(found + 1, PlayerProfile.Instance.GetSafariIdCount());
 				Assert.True(Hero.Velocity.y < 0f);
 
 				List<LevelObject> ceiling = Place("HardBlocks", 0f, 0f);
