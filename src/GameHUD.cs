@@ -224,6 +224,10 @@ public class GameHUD : Menu
 
     public override void Close()
     {
+        // Leaving while paused (from the pause menu, or from results shown under it) restarts game
+        // time, or the next run would start frozen.
+        UnpauseGame();
+
         if (_gameEngine != null)
         {
             Destroy(_gameEngine);
@@ -297,8 +301,6 @@ public class GameHUD : Menu
     }
     void OnMenuBtnClicked()
     {
-        // Leaving from the pause menu restarts game time, or the next run would start frozen.
-        UnpauseGame();
         _menuManager.ClearHistory();
         _menuManager.ChangeMenu("MainMenu", null, true, true);
     }

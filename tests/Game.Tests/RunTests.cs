@@ -44,7 +44,7 @@ namespace Game.Tests
 		[Fact]
 		public void PauseHoldsTheRunUntilResumedAndMenuLeavesIt()
 		{
-			using (Play play = EndlessTests.Player(0))
+			using (Play play = EndlessTests.Player(0, 0, false, "Consumable_HeadStart", "2"))
 			{
 				play.Do("tap Story", "tap 1", "tap Play");
 				string paused = play.Do("tap Pause");
@@ -60,6 +60,14 @@ namespace Game.Tests
 				Assert.StartsWith("== MainMenu ==", play.Do("tap Menu"));
 				play.Do("tap Story", "tap 1");
 				string start = play.Do("tap Play");
+				Assert.Contains("[Pause]", start);
+				Assert.NotEqual(Field(start), Field(play.Do("wait 1")));
+
+				// Paused once the taxi has brought him to the chest, the results come in the chest's own
+				// time; leaving them for the map does not hold the next run either.
+				Assert.Contains("WinText", play.Do("wait 3", "tap Pause", "wait 4.5"));
+				play.Do("tap Continue", "tap 1");
+				start = play.Do("tap Play");
 				Assert.Contains("[Pause]", start);
 				Assert.NotEqual(Field(start), Field(play.Do("wait 1")));
 			}
