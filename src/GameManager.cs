@@ -692,7 +692,8 @@ public class GameManager : MonoBehaviour
         _gameStartTicks = DateTime.UtcNow.Ticks;
 
         _totalGamePauseTicks = 0;
-        _gamePauseTicks = 0;
+        // A reset while paused counts that pause from the reset on.
+        _gamePauseTicks = _gameStartTicks;
 
         // The "& 31" keeps the shift within an int's 32 bits.
         PlayerProfile.Instance.ThemesPlayedBitField |= 1 << ((int) PlayerProfile.Instance.SelectedTheme & 31);

@@ -1,3 +1,4 @@
+using System;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -83,13 +84,16 @@ namespace Game.Tests
 			{
 				play.Do("tap Story", "tap 1");
 				Assert.Contains(" rising 12.0/s, carried, shielded", play.Do("tap Play"));
-				Assert.Contains("WinText", play.Do("wait 9"));
+				// Paused once the chest is touched, the run still ends; the retry waits for Resume.
+				Assert.Contains("WinText", play.Do("wait 4.5", "tap Pause", "wait 4.5"));
 
-				string screen = play.Do("tap TryAgain");
+				string screen = play.Do("tap TryAgain", "tap Resume");
 				Assert.Matches(@"    2\.\d Hero [^,]*\n", screen);
 				screen = EndlessTests.Die(play);
 				Assert.Contains("FailText", play.Do("wait 6"));
 				Assert.DoesNotContain("WinText", play.Screen);
+				// The pause the retry started in is taken off its play time from the retry on only.
+				Assert.InRange(PlayerProfile.Instance.LastPlayTime, TimeSpan.Zero, TimeSpan.FromMinutes(1));
 			}
 		}
 
