@@ -63,11 +63,13 @@ public static class GameTime
     public static void RegisterAnimator(Animator animator)
     {
         _animators.Add(animator);
+        animator.speed = _timeRatio * _timeRatioFromPause;
     }
 
     public static void RegisterParticleSystem(ParticleSystem animator)
     {
         _particleSystems.Add(animator);
+        animator.playbackSpeed = _timeRatio * _timeRatioFromPause;
     }
 
     public static void UnregisterAnimator(Animator animator)
