@@ -47,8 +47,9 @@ public class FXBase : MonoBehaviour {
                 float before = _timeTable[i].CurrentTime;
                 _timeTable[i].CurrentTime += Time.deltaTime;
 
-                // Fires on the frame the timer crosses the start delay.
-                if (before < _timeTable[i].StartDelay && _timeTable[i].CurrentTime >= _timeTable[i].StartDelay)
+                // Fires on the frame the timer crosses the start delay, so a delay of 0 fires on the
+                // first frame that time passes.
+                if (before <= _timeTable[i].StartDelay && _timeTable[i].CurrentTime > _timeTable[i].StartDelay)
                     OnFXStart();
                 
                 // End is start delay plus start lifetime, not the system's own duration.
@@ -58,8 +59,11 @@ public class FXBase : MonoBehaviour {
                     if (_timeTable[i].Looping)
                     {
                         // Keeps the overshoot: delay 0.5, lifetime 1, time 1.6 gives 0.1, so
-                        // OnFXStart fires again at 0.5.
+                        // OnFXStart fires again at 0.5; an overshoot already past the delay (as
+                        // with a delay of 0) fires it now.
                         _timeTable[i].CurrentTime = _timeTable[i].CurrentTime % (_timeTable[i].StartDelay + _timeTable[i].StartDuration);
+                        if (_timeTable[i].CurrentTime > _timeTable[i].StartDelay)
+                            OnFXStart();
                     }
                     else
                     {
