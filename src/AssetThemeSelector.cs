@@ -65,7 +65,7 @@ public class AssetThemeSelector : MonoBehaviour
         if(!_init || theme != _lastTheme)
         {
             _init = true;
-            _lastTheme = PlayerProfile.Instance.SelectedTheme;
+            _lastTheme = theme;
             if(_animator != null)
             {
                 // Names without '_' are left unthemed.

@@ -1350,7 +1350,7 @@ public class Bob : MonoBehaviour
         // smoothed into a short squash.
         float invLerp = Mathf.Pow(0.0001f, GameTime.DeltaTime);
         _wantedSquish *= invLerp;
-        _currentSquish = invLerp * _wantedSquish + (1f - invLerp) * _currentSquish;
+        _currentSquish = (1f - invLerp) * _wantedSquish + invLerp * _currentSquish;
 
         // Volume-style squash: width grows by as much as height shrinks.
         _squishScale = new Vector3(_currentSquish + 1f, -_currentSquish + 1f, 1f);

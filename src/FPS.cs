@@ -27,8 +27,9 @@ public class FPS : MonoBehaviour
 			return;
 		
 		timeleft -= Time.deltaTime;
-		// Averages each frame's own FPS, scaled by timeScale, so the readout shows 0 while paused.
-		accum += Time.timeScale / Time.deltaTime;
+		// Averages each frame's own FPS, scaled by timeScale, so a paused frame (no frame time)
+		// counts as 0.
+		accum += Time.deltaTime > 0f ? Time.timeScale / Time.deltaTime : 0f;
 		++frames;
 		
 		if (timeleft <= 0.0)

@@ -128,6 +128,7 @@ public class FinishToken : VisualLevelObject
 		ChestIconSmall.SetActive(_smallChest);
 		ChestIconBig.SetActive(!_smallChest);
 		_chestCoinsBigFx.Stop();
+		_chestCoinsSmallFx.Stop();
 	}
 
 	/// <summary>

@@ -723,12 +723,12 @@ public class GameHUD : Menu
             
             if (_krabbyPattyTimer >= KrabbyPattyTime)
             {
-                SellariaAudioManager.PlayEvent("AudioObjectEvent_KrabbyPatty_Timer_End", null);
-                // Timeout works in two passes. The first frame past the limit starts the big
-                // bubble animation and hides the sprite. Later frames wait until that animation
-                // stops, and only then resume play without a revive.
+                // Timeout works in two passes. The first frame past the limit sounds the end, starts
+                // the big bubble animation and hides the sprite. Later frames wait until that
+                // animation stops, and only then resume play without a revive.
                 if (KrabbyPattyBubbleAnimation.enabled == false)
                 {
+                    SellariaAudioManager.PlayEvent("AudioObjectEvent_KrabbyPatty_Timer_End", null);
                     KrabbyPattyBubbleAnimation.enabled = true;
                     KrabbyPattySprite.enabled = false;
                 }

@@ -38,12 +38,16 @@ public class JumpingBob : MonoBehaviour
 		
 		_cachedTransform.localPosition = new Vector3(_positionBase.x, (_positionBase.y + _offset), _positionBase.z);
 		
-		// Triggers are set every frame according to whether the sprite is rising or falling.
+		// Each trigger is set once, on the frame the sprite turns (Fall at the top, Jump at the
+		// landing), so none is left set for a later transition.
 		if (_currentVelocity < 0.0f)
 		{
-			_animator.SetTrigger("Fall");
+			if (_currentVelocity + 19.2f * Time.deltaTime >= 0.0f)
+			{
+				_animator.SetTrigger("Fall");
+			}
 		}
-		else
+		else if (_offset == 0.0f)
 		{
 			_animator.SetTrigger("Jump");
 		}

@@ -21,6 +21,7 @@ public class PlatformBehaviourJittery : PlatformBehaviour
     private Vector3 _offset;
     private bool _changing;
     private float _timeSinceStartedMoving;
+    private Vector3 _startOffset;
     private Vector3 _wantedOffset;
 
     protected override void Awake()
@@ -40,9 +41,9 @@ public class PlatformBehaviourJittery : PlatformBehaviour
                 _changing = false;
             }
 
-            Vector3 totalOffset = new Vector3(GetProgress(_offset.x, _wantedOffset.x, SwitchTime, _timeSinceStartedMoving),
-                                              GetProgress(_offset.y, _wantedOffset.y, SwitchTime, _timeSinceStartedMoving),
-                                              GetProgress(_offset.z, _wantedOffset.z, SwitchTime, _timeSinceStartedMoving));
+            Vector3 totalOffset = new Vector3(GetProgress(_startOffset.x, _wantedOffset.x, SwitchTime, _timeSinceStartedMoving),
+                                              GetProgress(_startOffset.y, _wantedOffset.y, SwitchTime, _timeSinceStartedMoving),
+                                              GetProgress(_startOffset.z, _wantedOffset.z, SwitchTime, _timeSinceStartedMoving));
 
             // Only the change since last frame is added, so other code that also moves the
             // platform keeps its effect.
@@ -72,6 +73,7 @@ public class PlatformBehaviourJittery : PlatformBehaviour
         _changing = true;
         _timeSinceStartedMoving = 0;
 
+        _startOffset = _offset;
         _wantedOffset = _offset;
         // Direction is a coin flip; with the defaults the distance is between 0.5 and 2 units.
         _wantedOffset.x += Random.Range(MinimumMovement, MaximumMovement) * (Random.Range(0, 2) == 0 ? 1f : -1f);
