@@ -224,6 +224,10 @@ public class GameHUD : Menu
 
     public override void Close()
     {
+        // Leaving while paused (from the pause menu, or from results shown under it) restarts game
+        // time, or the next run would start frozen.
+        UnpauseGame();
+
         if (_gameEngine != null)
         {
             Destroy(_gameEngine);
@@ -297,8 +301,6 @@ public class GameHUD : Menu
     }
     void OnMenuBtnClicked()
     {
-        // Leaving from the pause menu restarts game time, or the next run would start frozen.
-        UnpauseGame();
         _menuManager.ClearHistory();
         _menuManager.ChangeMenu("MainMenu", null, true, true);
     }
@@ -721,12 +723,12 @@ public class GameHUD : Menu
             
             if (_krabbyPattyTimer >= KrabbyPattyTime)
             {
-                SellariaAudioManager.PlayEvent("AudioObjectEvent_KrabbyPatty_Timer_End", null);
-                // Timeout works in two passes. The first frame past the limit starts the big
-                // bubble animation and hides the sprite. Later frames wait until that animation
-                // stops, and only then resume play without a revive.
+                // Timeout works in two passes. The first frame past the limit sounds the end, starts
+                // the big bubble animation and hides the sprite. Later frames wait until that
+                // animation stops, and only then resume play without a revive.
                 if (KrabbyPattyBubbleAnimation.enabled == false)
                 {
+                    SellariaAudioManager.PlayEvent("AudioObjectEvent_KrabbyPatty_Timer_End", null);
                     KrabbyPattyBubbleAnimation.enabled = true;
                     KrabbyPattySprite.enabled = false;
                 }

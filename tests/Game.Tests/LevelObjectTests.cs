@@ -79,16 +79,48 @@ namespace Game.Tests
 				Assert.True(Hero.Velocity.y > 0f);
 				Assert.Contains(" breakable", play.Screen);
 
+				// One whose breaking the pattern switched off lets the hero through without breaking
+				// or counting for the safari; the next one does both.
 				WaitDropping(play);
-				Put<Platform>(LevelObject.ObjectType.PlatformBroken, 0f, -0.4f);
+				int found = PlayerProfile.Instance.GetSafariIdCount();
+				Put<Platform>(LevelObject.ObjectType.PlatformBroken, 0f, -0.4f).BehaviourBroken.SetData(new PlatformBehaviour.PlatformBehaviourData());
 				play.Do("wait 0.3");
 				Assert.Equal(1, PlayerProfile.Instance.NumOfBrokenPlatforms);
+				Assert.Equal(found, PlayerProfile.Instance.GetSafariIdCount());
+				Put<Platform>(LevelObject.ObjectType.PlatformBroken, 0f, -1f);
+				play.Do("wait 0.1");
+				Assert.Equal(2, PlayerProfile.Instance.NumOfBrokenPlatforms);
+				Assert.Equal(found + 1, PlayerProfile.Instance.GetSafariIdCount());
 				Assert.True(Hero.Velocity.y < 0f);
 
 				List<LevelObject> ceiling = Place("HardBlocks", 0f, 0f);
 				Assert.Equal(5, ceiling.FindAll(block => block.GetComponent<CollisionBoxBehaviour>().enabled && ((Platform)block).BehaviourHard.enabled).Count);
 				play.Do("touch");
 				Assert.Single(ceiling.FindAll(block => ((Platform)block).BehaviourHard.enabled && !block.GetComponent<CollisionBoxBehaviour>().enabled));
+			}
+		}
+
+		[Fact]
+		public void ALiftKeepsToItsRangeAndAPlatformWithNoTimeToCrumbleDropsAtOnce()
+		{
+			using (Play play = NewRun())
+			{
+				// The pattern's lift rises 1.2 above its start and comes back down.
+				LevelObject lift = Place("MovingPlatforms", 0f, 1f)[2];
+				float start = lift.Position.y;
+				for (int frame = 0; frame < 100; ++frame)
+				{
+					play.Do("wait 0.03");
+					Assert.InRange(lift.Position.y - start, -0.01f, 1.21f);
+				}
+
+				// A platform with no time to crumble drops all its pieces at once.
+				PlatformBehaviourCrumbleOverTime.Data crumble = Level.sInstance.Patterns.Find(pattern => pattern.Name == "Crumble").ObjectDataList[0].DataCrumbleOverTime;
+				crumble.WaitForHit = false;
+				crumble.TimeToCrumble = 0f;
+				Platform crumbling = (Platform)Place("Crumble", 0f, 4f)[0];
+				play.Do("wait 0.5");
+				Assert.True(crumbling.BehaviourCrumbleOverTime.Crumbles.TrueForAll(list => list.Crumbles[0].GameObject.transform.localPosition.y < 0f));
 			}
 		}
 
