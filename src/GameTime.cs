@@ -66,10 +66,10 @@ public static class GameTime
         animator.speed = _timeRatio * _timeRatioFromPause;
     }
 
-    public static void RegisterParticleSystem(ParticleSystem animator)
+    public static void RegisterParticleSystem(ParticleSystem particleSystem)
     {
-        _particleSystems.Add(animator);
-        animator.playbackSpeed = _timeRatio * _timeRatioFromPause;
+        _particleSystems.Add(particleSystem);
+        particleSystem.playbackSpeed = _timeRatio * _timeRatioFromPause;
     }
 
     public static void UnregisterAnimator(Animator animator)
@@ -77,9 +77,9 @@ public static class GameTime
         _animators.Remove(animator);
     }
 
-    public static void UnregisterParticleSystem(ParticleSystem animator)
+    public static void UnregisterParticleSystem(ParticleSystem particleSystem)
     {
-        _particleSystems.Remove(animator);
+        _particleSystems.Remove(particleSystem);
     }
 
     private static void UpdateSpeeds()
@@ -89,9 +89,9 @@ public static class GameTime
             animator.speed = _timeRatio * _timeRatioFromPause;
         }
 
-        foreach (ParticleSystem animator in _particleSystems)
+        foreach (ParticleSystem particleSystem in _particleSystems)
         {
-            animator.playbackSpeed = _timeRatio * _timeRatioFromPause;
+            particleSystem.playbackSpeed = _timeRatio * _timeRatioFromPause;
         }
     }
 
