@@ -404,7 +404,7 @@ public class Bob : MonoBehaviour
                         {
                             // Every collider tag here is expected to carry a LevelObject. Only
                             // coin bubbles react; any other object touched is ignored.
-                            LevelObject levelObject = (contact.OtherObject.Tag as ColliderTag).LevelObject as LevelObject;
+                            LevelObject levelObject = (contact.OtherObject.Tag as ColliderTag).LevelObject;
 
                             ItemGameCoinBubble gameCoinBubble = levelObject as ItemGameCoinBubble;
                             if (gameCoinBubble != null)
@@ -771,10 +771,10 @@ public class Bob : MonoBehaviour
             // Splits the frame into substeps so that each one moves less than 0.5 units and thin
             // platforms cannot be skipped. Example: speed 30 and dt 0.05 give (int)3 + 1 = 4
             // substeps of 0.375 units each.
-            int numberOfPosquares = (int)(_currentVelocity.magnitude * GameTime.DeltaTime / 0.5f) + 1; //how many additional positions we will calculate during this frame for movement to verify that we don't miss anything
+            int numberOfSubsteps = (int)(_currentVelocity.magnitude * GameTime.DeltaTime / 0.5f) + 1; //how many additional positions we will calculate during this frame for movement to verify that we don't miss anything
 
-            Vector2 timeScaledVelocity = _currentVelocity / numberOfPosquares;
-            for (int i = 0; i < numberOfPosquares; i++)
+            Vector2 timeScaledVelocity = _currentVelocity / numberOfSubsteps;
+            for (int i = 0; i < numberOfSubsteps; i++)
             {
 				// Horizontal and vertical movement are resolved separately, so a side hit only
 				// stops x and landings are handled by the vertical pass. The knockback impulse
@@ -1649,9 +1649,9 @@ public class Bob : MonoBehaviour
 
         if (PlayerProfile.Instance.UseInventoryItem(StoreData.StoreItemEnum.Consumable_HeadStart))
         {
-            TransportObject tb = Level.sInstance.GetOrCreateLevelObject(LevelObject.ObjectType.TransportTaxi, null, 0, true) as TransportObject;
-            tb.CachedTransform.position = CachedTransform.position;
-            AttachTransport(tb);
+            TransportObject taxi = Level.sInstance.GetOrCreateLevelObject(LevelObject.ObjectType.TransportTaxi, null, 0, true) as TransportObject;
+            taxi.CachedTransform.position = CachedTransform.position;
+            AttachTransport(taxi);
         }
     }
     #endregion
