@@ -345,13 +345,13 @@ public class GameHUD : Menu
             switch (PlayerProfile.Instance.LastCompletedLevel)
             {
                 case 10:
-                    string bottom = "storySlide_1";
+                    string slideName = "storySlide_1";
                     if (!QualityManager.Instance.IsHD)
                     {
-                        bottom += "_SD";
+                        slideName += "_SD";
                     }
                     
-                    StaticImageMenu.ShowImage(bottom, 0f, true,
+                    StaticImageMenu.ShowImage(slideName, 0f, true,
                         delegate()
                         {
                             PlayerProfile.Instance.ShowStorySlide = false;
@@ -364,13 +364,13 @@ public class GameHUD : Menu
                         });
                     break;
                 case 20:
-                    bottom = "storySlide_2";
+                    slideName = "storySlide_2";
                     if (!QualityManager.Instance.IsHD)
                     {
-                        bottom += "_SD";
+                        slideName += "_SD";
                     }
 
-                    StaticImageMenu.ShowImage(bottom, 0f, true,
+                    StaticImageMenu.ShowImage(slideName, 0f, true,
                         delegate()
                         {
                             PlayerProfile.Instance.ShowStorySlide = false;
@@ -383,13 +383,13 @@ public class GameHUD : Menu
                         });
                     break;
                 case 30:
-                    bottom = "storySlide_3";
+                    slideName = "storySlide_3";
                     if (!QualityManager.Instance.IsHD)
                     {
-                        bottom += "_SD";
+                        slideName += "_SD";
                     }
 
-                    StaticImageMenu.ShowImage(bottom, 0f, true,
+                    StaticImageMenu.ShowImage(slideName, 0f, true,
                         delegate()
                         {
                             PlayerProfile.Instance.ShowStorySlide = false;
@@ -403,29 +403,29 @@ public class GameHUD : Menu
                     break;
                 case 40:
                     //Intro
-                    bottom = "storySlide_4";
+                    slideName = "storySlide_4";
                     if (!QualityManager.Instance.IsHD)
                     {
-                        bottom += "_SD";
+                        slideName += "_SD";
                     }
 
                     // Level 40 queues two images. The flag is cleared on the first, and the
                     // endless popups follow the second.
-                    StaticImageMenu.ShowImage(bottom, 0f, true,
+                    StaticImageMenu.ShowImage(slideName, 0f, true,
                         delegate()
                         {
                             PlayerProfile.Instance.ShowStorySlide = false;
                         },
                         null);
 
-                    bottom = "storySlide_5";
+                    slideName = "storySlide_5";
                     //Bottom
                     if (!QualityManager.Instance.IsHD)
                     {
-                        bottom += "_SD";
+                        slideName += "_SD";
                     }
 
-                    StaticImageMenu.ShowImage(bottom, 0f, true, null,
+                    StaticImageMenu.ShowImage(slideName, 0f, true, null,
                         delegate()
                         {
                             if (PlayerProfile.Instance.IsEndlessModeUnlocked)
@@ -913,9 +913,8 @@ public class GameHUD : Menu
             FinalHighScore.SetActive(false);
         }
 
-        PlaySessionData playSession = PlaySessionData.Instance;
         // Win is never shown in endless mode; Fail is shown whenever the level was not successful.
-        Win.SetActive(playSession.CurrentGameMode != PlaySessionData.GameModes.EndlessMode && PlaySessionData.Instance.WasLevelSuccessful);
+        Win.SetActive(PlaySessionData.Instance.CurrentGameMode != PlaySessionData.GameModes.EndlessMode && PlaySessionData.Instance.WasLevelSuccessful);
         Fail.SetActive(!PlaySessionData.Instance.WasLevelSuccessful);
         
         // Challenges are updated before their progress is read, and rewards are given only after
