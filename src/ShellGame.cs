@@ -121,12 +121,12 @@ public class ShellGame : MonoBehaviour
 				break;
 			case StateMachine.MoveOnCenter:
 				_currentTime = _currentTime + Time.deltaTime;
-				foreach(GameObject tt in _shellClone)
+				foreach(GameObject shellClone in _shellClone)
 				{
 					// Each parent hook sits at its own localPosition, so the negated value pulls
 					// every shell to the shared centre. The lerp factor reaches 1 when
 					// TIME_MOVECENTER is reached.
-					tt.transform.localPosition = Vector3.Lerp(tt.transform.localPosition, -tt.transform.parent.localPosition
+					shellClone.transform.localPosition = Vector3.Lerp(shellClone.transform.localPosition, -shellClone.transform.parent.localPosition
 												, _currentTime / TIME_MOVECENTER);
 				}
 				if (_currentTime > TIME_MOVECENTER)
@@ -138,13 +138,13 @@ public class ShellGame : MonoBehaviour
 				break;
 			case StateMachine.WaitOnShuffle:
 				_currentTime = _currentTime + Time.deltaTime;
-				foreach(GameObject tt in _shellClone)
+				foreach(GameObject shellClone in _shellClone)
 				{
 					// Each frame moves every shell to a random offset of up to 48 units around the
 					// centre, which looks like shuffling.
-					tt.transform.localPosition
-						= new Vector3(UnityEngine.Random.Range(-48, 48) - tt.transform.parent.localPosition.x,
-									  UnityEngine.Random.Range(-48, 48) - tt.transform.parent.localPosition.y,0);
+					shellClone.transform.localPosition
+						= new Vector3(UnityEngine.Random.Range(-48, 48) - shellClone.transform.parent.localPosition.x,
+									  UnityEngine.Random.Range(-48, 48) - shellClone.transform.parent.localPosition.y,0);
 				}
 				
 
@@ -155,28 +155,28 @@ public class ShellGame : MonoBehaviour
 					// together, so where a prize was seen open says nothing about where it ends
 					// up.
 					RandomizeShell();
-					foreach(GameObject tt in _shellClone)
+					foreach(GameObject shellClone in _shellClone)
 					{
-						tt.transform.localPosition
-							= new Vector3(UnityEngine.Random.Range(-48, 48) - tt.transform.parent.localPosition.x,
-										  UnityEngine.Random.Range(-48, 48) - tt.transform.parent.localPosition.y,0);
+						shellClone.transform.localPosition
+							= new Vector3(UnityEngine.Random.Range(-48, 48) - shellClone.transform.parent.localPosition.x,
+										  UnityEngine.Random.Range(-48, 48) - shellClone.transform.parent.localPosition.y,0);
 					}
 					_state = StateMachine.MoveBack;
 				}
 				break;
 			case StateMachine.MoveBack:
 				_currentTime = _currentTime + Time.deltaTime;
-				foreach(GameObject tt in _shellClone)
+				foreach(GameObject shellClone in _shellClone)
 				{
-					tt.transform.localPosition = Vector3.Lerp(tt.transform.localPosition, Vector3.zero
+					shellClone.transform.localPosition = Vector3.Lerp(shellClone.transform.localPosition, Vector3.zero
 												, _currentTime / TIME_MOVEBACK);
 				}
 				if (_currentTime > TIME_MOVEBACK)
 				{
-					foreach(GameObject tt in _shellClone)
+					foreach(GameObject shellClone in _shellClone)
 					{
 						// Snapped into place because the lerp can finish a frame short of zero.
-						tt.transform.localPosition = Vector3.zero;
+						shellClone.transform.localPosition = Vector3.zero;
 					}
 					_currentTime = 0.0f;
 
@@ -311,8 +311,8 @@ public class ShellGame : MonoBehaviour
 		}
 		
 		int temp;
-		int randomRandom = UnityEngine.Random.Range(50, 100); //Try to be random enough
-		for(int i = 0 ; i < randomRandom ; ++i) //This should randomize the shells
+		int swapCount = UnityEngine.Random.Range(50, 100); //Try to be random enough
+		for(int i = 0 ; i < swapCount ; ++i) //This should randomize the shells
 		{
 			int j = UnityEngine.Random.Range(1, ShellObject.Length);
 			temp = shell[0];
@@ -330,16 +330,16 @@ public class ShellGame : MonoBehaviour
 	{
 		_shufflePool[shellID] = RewardPool[rewardID];
 		
-		var o = _shellClone[shellID];
-		if (o == null)
+		var clone = _shellClone[shellID];
+		if (clone == null)
 		{
-			o = Instantiate(ShellTemplate.gameObject) as GameObject;
-			o.SetActive(true);
-			_shellClone[shellID] = o;
-			_shellCloneTemplate[shellID] = o.GetComponent<ShellGameTemplate>();
+			clone = Instantiate(ShellTemplate.gameObject) as GameObject;
+			clone.SetActive(true);
+			_shellClone[shellID] = clone;
+			_shellCloneTemplate[shellID] = clone.GetComponent<ShellGameTemplate>();
 		}
 		
-		Transform cloneTransform = o.transform;
+		Transform cloneTransform = clone.transform;
 		cloneTransform.parent = ShellObject[shellID];
 		cloneTransform.localPosition = Vector3.zero;
 		cloneTransform.localRotation = Quaternion.identity;
