@@ -77,17 +77,17 @@ public class AssetThemeSelector : MonoBehaviour
                 // The prefix before the first '_' is the folder and the enum value is 1-based,
                 // e.g. "Coral_Idle" with value 1 gives "Animations/Coral/Theme2/Coral_Idle".
                 string animPath = @"Animations/" + assetFolderName + @"/Theme" + ((int)theme + 1).ToString() + @"/" + _originalName;
-                RuntimeAnimatorController animClip = null;
+                RuntimeAnimatorController animController = null;
                 // Null results are cached too, so a missing asset is not loaded again; the cache
                 // is shared by all instances.
                 if(!_sAnimDict.ContainsKey(animPath))
                     _sAnimDict.Add(animPath, Resources.Load<RuntimeAnimatorController>(animPath));
 
-                animClip = _sAnimDict[animPath];
+                animController = _sAnimDict[animPath];
 
-                if(animClip != null)
+                if(animController != null)
                 {
-                    _animator.runtimeAnimatorController = animClip;
+                    _animator.runtimeAnimatorController = animController;
                 }
             }
             else if(_spriteRenderer != null)
