@@ -12,18 +12,18 @@ using UnityEngine;
     {
         base.Update();
         this._phase += GameTime.DeltaTime;
-        float d = Mathf.Sin(this._phase * 6f) * 0.07f;
+        float squash = Mathf.Sin(this._phase * 6f) * 0.07f;
         // Squash and stretch: the width grows as the height shrinks, by up to 7%.
-        this._bubbleObjectTransform.localScale = new Vector3(1f + d, 1f - d, 0f);
-        Vector3 a;
-        a.x = Mathf.Sin(this._phase) * 0.2f;
+        this._bubbleObjectTransform.localScale = new Vector3(1f + squash, 1f - squash, 0f);
+        Vector3 wobble;
+        wobble.x = Mathf.Sin(this._phase) * 0.2f;
         // The odd frequency ratio keeps the x and y wobble from repeating in step.
-        a.y = Mathf.Cos(this._phase * 0.923444331f) * 0.2f;
-        a.z = 0f;
+        wobble.y = Mathf.Cos(this._phase * 0.923444331f) * 0.2f;
+        wobble.z = 0f;
         // Only the change in wobble is applied each frame, so other movement of the transform is
         // kept.
-        this._cachedTransform.position += (a - this._offset);
-        this._offset = a;
+        this._cachedTransform.position += (wobble - this._offset);
+        this._offset = wobble;
     }
     public override void Collect()
     {

@@ -16,7 +16,7 @@ using UnityEngine;
         }
         base.Hit();
     }
-    public ItemFriend.FriendTypes GetProjectileType()
+    public ItemFriend.FriendTypes GetFriendType()
     {
         // The string field is parsed once and the enum is cached. Later edits to FriendType are
         // ignored.

@@ -15,22 +15,22 @@ using UnityEngine;
         this._phase += GameTime.DeltaTime;
         this._coinObjectTransform.localRotation = Quaternion.identity;
         this._coinObjectTransform.Rotate(new Vector3(0f, 0f, 1f), Mathf.Sin(this._phase * 5f) * 10f);
-        float d = Mathf.Sin(this._phase * 6f) * 0.07f;
-        this._bubbleObjectTransform.localScale = new Vector3(1f + d, 1f - d, 0f);
-        Vector3 a;
-        a.x = 0f;
+        float scaleDelta = Mathf.Sin(this._phase * 6f) * 0.07f;
+        this._bubbleObjectTransform.localScale = new Vector3(1f + scaleDelta, 1f - scaleDelta, 0f);
+        Vector3 step;
+        step.x = 0f;
         // The sway scales with rise speed: faster bubbles sway faster.
-        a.x += Mathf.Sin(this._phase * 1f * (this._speed / 5f)) * 0.3f;
-        a.y = 0f;
-        a.z = 0f;
-        Vector3 a2 = a;
+        step.x += Mathf.Sin(this._phase * 1f * (this._speed / 5f)) * 0.3f;
+        step.y = 0f;
+        step.z = 0f;
+        Vector3 sway = step;
         // The rise is added to this frame's step but not stored in _offset, so it builds up while
         // the sway does not.
-        a.y += this._speed * GameTime.DeltaTime;
-        this._cachedTransform.position += (a - this._offset);
-        this._offset = a2;
-        d = Mathf.Sin(this._phase * 6f) * 0.15f;
-        this._arrowsObjectTransform.localScale = new Vector3(1f + d, 1f + d, 0f);
+        step.y += this._speed * GameTime.DeltaTime;
+        this._cachedTransform.position += (step - this._offset);
+        this._offset = sway;
+        scaleDelta = Mathf.Sin(this._phase * 6f) * 0.15f;
+        this._arrowsObjectTransform.localScale = new Vector3(1f + scaleDelta, 1f + scaleDelta, 0f);
         // Recycled once it is one unit above the top of the camera.
         if (this._cachedTransform.position.y > GameCamera.sInstance.GetCameraTop() + 1f)
         {
@@ -46,9 +46,7 @@ using UnityEngine;
         PlayerProfile.Instance.AddVirtualCurrency(10 << i, true);
         SellariaAudioManager.PlayEvent("AudioObjectEvent_BubbleBurster_BubbleCoinPop", null);
 
-        PlayerProfile instance = PlayerProfile.Instance;
-
-        instance.NumOfBubbleCoins++;
+        PlayerProfile.Instance.NumOfBubbleCoins++;
 
         this.CoinObject.SetActive(false);
         this.BubbleObject.SetActive(false);

@@ -50,18 +50,18 @@ class ItemObject : VisualLevelObject
     }
     public virtual void Collect()
     {
-        foreach (FXBase current in this._fxsOnCollect)
+        foreach (FXBase fx in this._fxsOnCollect)
         {
-            current.Play();
+            fx.Play();
         }
         // The sprite is only hidden when an effect plays in its place.
         if (this._fxsOnCollect.Count > 0 && this._spriteRenderer != null)
         {
             this._spriteRenderer.enabled = false;
         }
-        foreach (CollisionBoxBehaviour current2 in this._collisionObjects)
+        foreach (CollisionBoxBehaviour collisionObject in this._collisionObjects)
         {
-            current2.enabled = false;
+            collisionObject.enabled = false;
         }
         this._toRecycle = true;
     }
@@ -74,13 +74,13 @@ class ItemObject : VisualLevelObject
         base.Reset();
         this._toRecycle = false;
         this._collected = false;
-        foreach (FXBase current in this._fxsOnCollect)
+        foreach (FXBase fx in this._fxsOnCollect)
         {
-            current.Stop();
+            fx.Stop();
         }
-        foreach (CollisionBoxBehaviour current2 in this._collisionObjects)
+        foreach (CollisionBoxBehaviour collisionObject in this._collisionObjects)
         {
-            current2.enabled = true;
+            collisionObject.enabled = true;
         }
         if (this._spriteRenderer != null)
         {
@@ -92,9 +92,9 @@ class ItemObject : VisualLevelObject
     public override bool CanBeRecycled()
     {
         // Recycling waits until every collect effect has finished.
-        foreach (FXBase current in this._fxsOnCollect)
+        foreach (FXBase fx in this._fxsOnCollect)
         {
-            if (!current.IsFinished())
+            if (!fx.IsFinished())
             {
                 return false;
             }
