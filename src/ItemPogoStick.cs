@@ -25,14 +25,14 @@ using UnityEngine;
                 // detaches. Zero-length frames are skipped to avoid dividing by zero.
                 this._speed = (this.Position - this._lastPosition) / GameTime.DeltaTime;
             }
-            this._cachedSpriteTransform.localScale = new Vector3((float)GameManager.sInstance.Bob.FaceDirection, 1f, 1f);
-            Vector3 vector;
+            this._cachedSpriteTransform.localScale = new Vector3(GameManager.sInstance.Bob.FaceDirection, 1f, 1f);
+            Vector3 anchoredPosition;
             // The anchor's x offset is mirrored with Bob's facing, so the stick stays on the same
             // side of his body.
-            vector.x = GameManager.sInstance.Bob.CachedTransform.position.x - Mathf.Abs(this.BobAnchor.localPosition.x) * (float)(-(float)GameManager.sInstance.Bob.FaceDirection);
-            vector.y = GameManager.sInstance.Bob.CachedTransform.position.y - this.BobAnchor.localPosition.y;
-            vector.z = GameManager.sInstance.Bob.CachedTransform.position.z - this.BobAnchor.localPosition.z;
-            this.Position = vector;
+            anchoredPosition.x = GameManager.sInstance.Bob.CachedTransform.position.x - Mathf.Abs(this.BobAnchor.localPosition.x) * -GameManager.sInstance.Bob.FaceDirection;
+            anchoredPosition.y = GameManager.sInstance.Bob.CachedTransform.position.y - this.BobAnchor.localPosition.y;
+            anchoredPosition.z = GameManager.sInstance.Bob.CachedTransform.position.z - this.BobAnchor.localPosition.z;
+            this.Position = anchoredPosition;
             this._lastPosition = this.Position;
         }
         else
@@ -63,9 +63,9 @@ using UnityEngine;
         {
             this.Parent = null;
         }
-        foreach (CollisionBoxBehaviour current in this._collisionObjects)
+        foreach (CollisionBoxBehaviour collisionObject in this._collisionObjects)
         {
-            current.enabled = false;
+            collisionObject.enabled = false;
         }
     }
     public void DetachFromBob()
@@ -73,7 +73,7 @@ using UnityEngine;
         this._attachedToBob = false;
         // On release the stick takes Bob's horizontal speed and is thrown upward at 1.125 times
         // his jump speed.
-        this._speed = new Vector3(GameManager.sInstance.Bob.Velocity.x, GameManager.sInstance.Bob.JumpSpeed * 1.5f * 0.75f, 0f);
+        this._speed = new Vector3(GameManager.sInstance.Bob.Velocity.x, GameManager.sInstance.Bob.JumpSpeed * kJumpMultiplier * 0.75f, 0f);
     }
     /// <summary>
     /// Each call uses up one boosted jump. The last one detaches the stick, and once none are left
@@ -89,7 +89,7 @@ using UnityEngine;
         {
             this.DetachFromBob();
         }
-        return 1.5f;
+        return kJumpMultiplier;
     }
     public override void Reset()
     {
@@ -100,9 +100,9 @@ using UnityEngine;
         // The number of boosted jumps comes from the pogo stick upgrade level.
         this._jumpCountLeft = (int)GameManager.sInstance.Bob.GetUpgrade(StoreData.StoreItemEnum.Powerup_PogoStick);
         this._cachedSpriteTransform.localScale = Vector3.one;
-        foreach (CollisionBoxBehaviour current in this._collisionObjects)
+        foreach (CollisionBoxBehaviour collisionObject in this._collisionObjects)
         {
-            current.enabled = true;
+            collisionObject.enabled = true;
         }
     }
     public override bool CanBeRecycled()

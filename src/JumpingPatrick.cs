@@ -16,14 +16,13 @@ public class JumpingPatrick : JumpingObject
         // _hit is kept so leaving the screen does not reset the streak.
         this._hit = true;
 
-        PlaySessionData playSessionData = PlaySessionData.Instance;
         // Every hit extends the in-a-row count. A Patrick that leaves the screen unhit sets it
         // back to 0.
-        playSessionData.PatrickJumpedInARowCurrent++;
+        PlaySessionData.Instance.PatrickJumpedInARowCurrent++;
 
-        foreach (CollisionBoxBehaviour current in this._collisionObjects)
+        foreach (CollisionBoxBehaviour collisionObject in this._collisionObjects)
         {
-            current.enabled = false;
+            collisionObject.enabled = false;
         }
     }
     public override void Reset()
@@ -32,9 +31,9 @@ public class JumpingPatrick : JumpingObject
         this._falling = false;
         this._speed = Vector3.zero;
         this._hit = false;
-        foreach (CollisionBoxBehaviour current in this._collisionObjects)
+        foreach (CollisionBoxBehaviour collisionObject in this._collisionObjects)
         {
-            current.enabled = true;
+            collisionObject.enabled = true;
         }
     }
     public override void OnKilledByTheScreen()

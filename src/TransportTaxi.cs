@@ -30,7 +30,7 @@ internal class TransportTaxi : TransportObject
 		{
 			Vector3 lastPos = Position;
 			// X scale follows FaceDirection, so it has to be ±1 for the flip to keep its size.
-			_cachedTransform.localScale = new Vector3((float)GameManager.sInstance.Bob.FaceDirection, 1, 1);			// set taxi tranform to flip
+			_cachedTransform.localScale = new Vector3(GameManager.sInstance.Bob.FaceDirection, 1, 1);			// set taxi tranform to flip
 			float ratio = Mathf.Pow(0.0001f, GameTime.DeltaTime);
 			_attachOffset *= ratio;
 			// Taking the absolute x of the anchor and multiplying by the facing keeps the hero on
