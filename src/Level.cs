@@ -287,7 +287,7 @@ public class Level : MonoBehaviour
 		
 		_tempCreatedObjects.Clear();
 		
-		LevelObject lowestPlatform = null;
+		LevelObject highestObject = null;
 		
 		// Special Pattern
 		bool canCreateSpecialPattern = false;
@@ -340,7 +340,7 @@ public class Level : MonoBehaviour
 		
 		if (canCreateSpecialPattern)
 		{
-			Pattern.PatternData selectedPattern = Patterns.Find((Pattern.PatternData a) => { return a.Name == patternName; });
+			Pattern.PatternData selectedPattern = Patterns.Find((Pattern.PatternData pattern) => { return pattern.Name == patternName; });
 			
 			if (selectedPattern != null)
 			{
@@ -356,10 +356,10 @@ public class Level : MonoBehaviour
 						
 					_tempCreatedObjects.Add(loadedObject);
 					
-					// Despite its name, lowestPlatform keeps the object with the greatest y. The
-					// row height is then measured from the top of the pattern.
-					if (lowestPlatform == null || lowestPlatform.CachedTransform.position.y < loadedObject.CachedTransform.position.y)
-						lowestPlatform = loadedObject;
+					// highestObject keeps the object with the greatest y, so the row height is
+					// then measured from the top of the pattern.
+					if (highestObject == null || highestObject.CachedTransform.position.y < loadedObject.CachedTransform.position.y)
+						highestObject = loadedObject;
 				}
 			}
 			else
@@ -436,7 +436,7 @@ public class Level : MonoBehaviour
 				{
 					LevelObject nextPlatform = GetOrCreateLevelObject(levelElementType);
 					_tempCreatedObjects.Add(nextPlatform);
-					lowestPlatform = nextPlatform;
+					highestObject = nextPlatform;
 					
 					if (nextPlatform is VisualLevelObject)
 						nextPlatform.CachedTransform.position = new Vector3(UnityEngine.Random.Range(-GameCamera.sInstance.GetCameraWidth()/2f - ((VisualLevelObject)nextPlatform).LocalRect.xMin, GameCamera.sInstance.GetCameraWidth()/2f - ((VisualLevelObject)nextPlatform).LocalRect.xMax), _currentLevelY, nextPlatform.CachedTransform.position.z);
@@ -538,9 +538,9 @@ public class Level : MonoBehaviour
 					if(createdObject)
 					{
 						int level = (int)GameManager.sInstance.Bob.GetUpgrade(StoreData.StoreItemEnum.PowerUp_JellyFishStingOintment);
-						Animator a = createdObject.gameObject.GetComponent<Animator>();
-						if(a != null)
-							a.SetInteger("Level",level);
+						Animator animator = createdObject.gameObject.GetComponent<Animator>();
+						if(animator != null)
+							animator.SetInteger("Level",level);
 					}
 				}
 
@@ -611,7 +611,7 @@ public class Level : MonoBehaviour
 				// attach created object
 				if (createdObject != null)
 				{
-					float mixRange;
+					float minRange;
 					float maxRange;
 					
 					if (visualLevelObject is VisualLevelObject)
@@ -621,38 +621,38 @@ public class Level : MonoBehaviour
 						List<CollisionBoxBehaviour> collisionBoxes = visualLevelObject.CollisionObjects;
 						if (collisionBoxes != null && collisionBoxes.Count > 0)
 						{
-							mixRange = -collisionBoxes[0].Size.x*0.45f;
+							minRange = -collisionBoxes[0].Size.x*0.45f;
 							maxRange = collisionBoxes[0].Size.x*0.45f;
 						}
 						else
 						{
-							mixRange = visualLevelObject.LocalRect.xMin;
+							minRange = visualLevelObject.LocalRect.xMin;
 							maxRange = visualLevelObject.LocalRect.xMax;
 						}
 					}
 					else // This is a group so the range should be 0
 					{
-						mixRange = 0;
+						minRange = 0;
 						maxRange = 0;
 					}
 					
 					if (createdObject is VisualLevelObject)
 					{
-						mixRange -= ((VisualLevelObject)createdObject).LocalRect.xMin;
+						minRange -= ((VisualLevelObject)createdObject).LocalRect.xMin;
 						maxRange -= ((VisualLevelObject)createdObject).LocalRect.xMax;
 					}
 					
 					// whenever those platforms are summed it results in very small values, in order to avoid bob feeling that he is on the edge of the platform, the range will be set to 0, these small values are due to float imprecision calculation
-					if (Mathf.Abs(mixRange - maxRange) < 0.5f)
-						mixRange = maxRange = 0;
+					if (Mathf.Abs(minRange - maxRange) < 0.5f)
+						minRange = maxRange = 0;
 					
 					// If the child is wider than the host, the range inverts, so it is clamped to
 					// its midpoint.
-					if (mixRange > maxRange)
-						mixRange = maxRange = (mixRange + maxRange) / 2f;
+					if (minRange > maxRange)
+						minRange = maxRange = (minRange + maxRange) / 2f;
 					
 					// The child is placed 0.01 units in front of its host so that it draws on top.
-					createdObject.CachedTransform.position = visualLevelObject.CachedTransform.position + offset + new Vector3(UnityEngine.Random.Range(mixRange, maxRange), 0, -0.01f);
+					createdObject.CachedTransform.position = visualLevelObject.CachedTransform.position + offset + new Vector3(UnityEngine.Random.Range(minRange, maxRange), 0, -0.01f);
 					createdObject.Parent = visualLevelObject;
 				}
 			}
@@ -661,16 +661,16 @@ public class Level : MonoBehaviour
 		// Increment y
 		float nextPlatformDelta = Mathf.Min(1f + UnityEngine.Random.Range(0f, (3.333f + (GameManager.sInstance.Bob.Score+LevelDescription.PlatformGenerationSpreadBaseScoreEquivalent)/45f)/150f), 2f);
 		
-		if (lowestPlatform != null)
+		if (highestObject != null)
 		{
-			if (lowestPlatform.Type == LevelObject.ObjectType.PlatformBroken)
+			if (highestObject.Type == LevelObject.ObjectType.PlatformBroken)
 			{
 				// A broken platform cannot be stood on again, so the gap after it is capped at
 				// 1.11 to keep the next platform within reach.
 				nextPlatformDelta = Mathf.Min(nextPlatformDelta, 1.11f);
 			}
 			
-			if (lowestPlatform.Type == LevelObject.ObjectType.ItemGameCoinBubble)
+			if (highestObject.Type == LevelObject.ObjectType.ItemGameCoinBubble)
 			{
 				// A coin bubble adds one extra unit to the gap. It is placed by
 				// UpdateBubbleBurster rather than here, so this only takes effect if a pattern
@@ -681,16 +681,16 @@ public class Level : MonoBehaviour
 			// The next row starts from the top of the highest object just placed plus its
 			// AdvancedY, not from the old cursor. A tall pattern therefore pushes the level up by
 			// its full height before the random gap is added.
-			_currentLevelY = lowestPlatform.CachedTransform.position.y + lowestPlatform.AdvancedY;
-			_lastLevelObjectType = lowestPlatform.Type;
+			_currentLevelY = highestObject.CachedTransform.position.y + highestObject.AdvancedY;
+			_lastLevelObjectType = highestObject.Type;
 		}
 
 		_currentLevelY += nextPlatformDelta;
 		
 		if (LevelDescription.LevelHeight < _currentLevelY && !LevelDescription.InfiniteMode)
 		{
-			LevelObject go = GetOrCreateLevelObject(LevelObject.ObjectType.LevelFinish);
-			go.CachedTransform.position = new Vector3(0, _currentLevelY, go.CachedTransform.position.z);
+			LevelObject levelFinish = GetOrCreateLevelObject(LevelObject.ObjectType.LevelFinish);
+			levelFinish.CachedTransform.position = new Vector3(0, _currentLevelY, levelFinish.CachedTransform.position.z);
 		}
 		
 		return true;
@@ -871,10 +871,10 @@ public class Level : MonoBehaviour
 		{
 			// Prefabs are looked up by enum name under Resources/LevelObjects. Types without a
 			// prefab are skipped, and pooling or creating them returns null.
-			GameObject gameObject = Resources.Load<GameObject>("LevelObjects/" + type);
-			if (gameObject != null)
+			GameObject prefab = Resources.Load<GameObject>("LevelObjects/" + type);
+			if (prefab != null)
 			{
-				_levelObjectPrefabs[type] = gameObject;
+				_levelObjectPrefabs[type] = prefab;
 			}
 		}
 	}
@@ -979,11 +979,11 @@ public class Level : MonoBehaviour
 		return hasFound ? previousMin : GameCamera.sInstance.CachedTransform.position.y - 3;
 	}
 	
-	private bool LevelObjectCanBeLowestCandidate(LevelObject levelObject, float currentMinX)
+	private bool LevelObjectCanBeLowestCandidate(LevelObject levelObject, float currentMinY)
 	{
 		// Only active objects higher than 2 units below the camera centre are candidates, and the
 		// lowest of them wins.
-		if (levelObject.CachedGameObject.activeInHierarchy && levelObject.CachedTransform.position.y < currentMinX && levelObject.CachedTransform.position.y > GameCamera.sInstance.CachedTransform.position.y - 2f)
+		if (levelObject.CachedGameObject.activeInHierarchy && levelObject.CachedTransform.position.y < currentMinY && levelObject.CachedTransform.position.y > GameCamera.sInstance.CachedTransform.position.y - 2f)
 		{
 			
 			if (levelObject is Platform)
