@@ -159,11 +159,11 @@ public class LevelObject : MonoBehaviour
         }
         set
         {
-            Vector3 b = value - CachedTransform.position;
+            Vector3 delta = value - CachedTransform.position;
             CachedTransform.position = value;
             foreach (LevelObject attachedObject in _attachedObjects)
             {
-                attachedObject.Position += b;
+                attachedObject.Position += delta;
             }
         }
     }
@@ -179,11 +179,11 @@ public class LevelObject : MonoBehaviour
         }
         set
         {
-            Vector3 b = value - _cachedTransform.localPosition;
+            Vector3 delta = value - _cachedTransform.localPosition;
             _cachedTransform.localPosition = value;
             foreach (LevelObject attachedObject in _attachedObjects)
             {
-                attachedObject.LocalPosition += b;
+                attachedObject.LocalPosition += delta;
             }
         }
     }
@@ -237,12 +237,12 @@ public class LevelObject : MonoBehaviour
     /// </summary>
     public virtual float GetAbsoluteDeathTop()
     {
-        float num = _cachedTransform.position.y + _localDeathTop;
+        float deathTop = _cachedTransform.position.y + _localDeathTop;
         foreach (LevelObject attachedObject in _attachedObjects)
         {
-            num = Mathf.Max(num, attachedObject.GetAbsoluteDeathTop());
+            deathTop = Mathf.Max(deathTop, attachedObject.GetAbsoluteDeathTop());
         }
-        return num;
+        return deathTop;
     }
 
     protected void AttachObject(LevelObject obj)

@@ -91,8 +91,8 @@ public class Pattern : MonoBehaviour
 		{
 			PatternData patternData = new PatternData();
 			patternData.Name = pattern.name;
-			LevelObject[] componentsInChildren = pattern.CachedGameObject.GetComponentsInChildren<LevelObject>(includeInactive: true);
-			foreach (LevelObject levelObject in componentsInChildren)
+			LevelObject[] levelObjects = pattern.CachedGameObject.GetComponentsInChildren<LevelObject>(includeInactive: true);
+			foreach (LevelObject levelObject in levelObjects)
 			{
 				// The pattern itself is skipped so that only its children are captured.
 				if (levelObject == pattern)
@@ -121,25 +121,25 @@ public class Pattern : MonoBehaviour
 					patternObjectData.CanSpawnFriends = platform.CanSpawnFriends;
 					platform.TriggersOnHit.Clone(patternObjectData.TriggersOnHit);
 				}
-				CollisionBoxBehaviour component = levelObject.CachedGameObject.GetComponent<CollisionBoxBehaviour>();
-				if (component != null)
+				CollisionBoxBehaviour collisionBox = levelObject.CachedGameObject.GetComponent<CollisionBoxBehaviour>();
+				if (collisionBox != null)
 				{
 					patternObjectData.HasCollisionBox = true;
-					patternObjectData.CollideWith = component.CollideWith;
-					patternObjectData.IgnoreAll = component.IgnoreAll;
-					patternObjectData.Center = component.Center;
-					patternObjectData.Size = component.Size;
-					patternObjectData.FollowParent = component.FollowParent;
+					patternObjectData.CollideWith = collisionBox.CollideWith;
+					patternObjectData.IgnoreAll = collisionBox.IgnoreAll;
+					patternObjectData.Center = collisionBox.Center;
+					patternObjectData.Size = collisionBox.Size;
+					patternObjectData.FollowParent = collisionBox.FollowParent;
 				}
-				SpriteRenderer component2 = levelObject.CachedGameObject.GetComponent<SpriteRenderer>();
-				if (component2 != null)
+				SpriteRenderer spriteRenderer = levelObject.CachedGameObject.GetComponent<SpriteRenderer>();
+				if (spriteRenderer != null)
 				{
-					patternObjectData.Sprite = component2.sprite;
+					patternObjectData.Sprite = spriteRenderer.sprite;
 				}
-				TutorialPlatformScanner component3 = levelObject.CachedGameObject.GetComponent<TutorialPlatformScanner>();
-				if (component3 != null)
+				TutorialPlatformScanner tutorialScanner = levelObject.CachedGameObject.GetComponent<TutorialPlatformScanner>();
+				if (tutorialScanner != null)
 				{
-					patternObjectData.TutorialName = component3.TutorialName;
+					patternObjectData.TutorialName = tutorialScanner.TutorialName;
 				}
 				// Each behaviour type is looked up separately, so one object can carry data for
 				// several behaviours at once.
