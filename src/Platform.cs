@@ -121,22 +121,22 @@ public class Platform : VisualLevelObject
 	/// </summary>
 	public void AdjustLocalDeathTop()
 	{
-		float num = 0f;
+		float upwardTravel = 0f;
 		if (BehaviourMoving != null)
 		{
-			num += BehaviourMoving.RangeY;
+			upwardTravel += BehaviourMoving.RangeY;
 		}
 		if (BehaviourRevolving != null)
 		{
 			// Doubled because a revolving platform swings that distance on both sides of its
 			// centre.
-			num += BehaviourRevolving.OriginalDistance * 2f;
+			upwardTravel += BehaviourRevolving.OriginalDistance * 2f;
 		}
 		if (BehaviourPath != null)
 		{
-			num += BehaviourPath.MaxVisualHeight;
+			upwardTravel += BehaviourPath.MaxVisualHeight;
 		}
-		LocalDeathTop = _localRect.yMax + num;
+		LocalDeathTop = _localRect.yMax + upwardTravel;
 	}
 
 	public override void OnKilledByTheScreen()

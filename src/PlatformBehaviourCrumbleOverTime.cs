@@ -103,9 +103,9 @@ public class PlatformBehaviourCrumbleOverTime : PlatformBehaviour
 
 	protected override void Awake()
 	{
-		IterateCrumbles(delegate(CrumblePart a)
+		IterateCrumbles(delegate(CrumblePart part)
 		{
-			a.Init();
+			part.Init();
 		});
 		base.Awake();
 	}
@@ -121,36 +121,36 @@ public class PlatformBehaviourCrumbleOverTime : PlatformBehaviour
 				_crumbled = true;
 				// Collision is turned off when time runs out so the platform can no longer be
 				// stood on.
-				_platform.CollisionObjects.ForEach(delegate(CollisionBoxBehaviour a)
+				_platform.CollisionObjects.ForEach(delegate(CollisionBoxBehaviour collisionBox)
 				{
-					a.enabled = false;
+					collisionBox.enabled = false;
 				});
 				SellariaAudioManager.PlayEvent("AudioObjectEvent_CrumblingPlatform_Break");
 			}
 			// The remaining fraction picks the phase, e.g. 3 lists with 0.75 of 1.5 seconds left
 			// gives (int)(0.5 * 3) = 1, so list 2 detaches. Past zero (or with a TimeToCrumble of
 			// zero) the phase is 0, so every list left detaches.
-			float num = _timeBeforeCrumble / TimeToCrumble;
-			int num2 = Mathf.Max((int)(num * (float)Crumbles.Count), 0);
+			float remainingRatio = _timeBeforeCrumble / TimeToCrumble;
+			int phase = Mathf.Max((int)(remainingRatio * Crumbles.Count), 0);
 			// Lists from the new phase up to the old one detach, so a big time step can drop
 			// several lists in one frame.
-			for (int i = num2; i < _oldPhase; i++)
+			for (int i = phase; i < _oldPhase; i++)
 			{
-				IterateCrumbles(i, delegate(CrumblePart a)
+				IterateCrumbles(i, delegate(CrumblePart part)
 				{
-					a.Detach();
+					part.Detach();
 				});
 			}
-			_oldPhase = num2;
+			_oldPhase = phase;
 			if (!_startedToCrumble)
 			{
 				_startedToCrumble = true;
 				SellariaAudioManager.PlayEvent("AudioObjectEvent_CrumblingPlatform_Cracking_Loop");
 			}
 		}
-		IterateCrumbles(delegate(CrumblePart a)
+		IterateCrumbles(delegate(CrumblePart part)
 		{
-			a.Update();
+			part.Update();
 		});
 	}
 
@@ -173,23 +173,23 @@ public class PlatformBehaviourCrumbleOverTime : PlatformBehaviour
 		_startedToCrumble = false;
 		// Starting at the list count means no list has dropped yet.
 		_oldPhase = Crumbles.Count;
-		IterateCrumbles(delegate(CrumblePart a)
+		IterateCrumbles(delegate(CrumblePart part)
 		{
-			a.Reset();
+			part.Reset();
 		});
-		_platform.CollisionObjects.ForEach(delegate(CollisionBoxBehaviour a)
+		_platform.CollisionObjects.ForEach(delegate(CollisionBoxBehaviour collisionBox)
 		{
-			a.enabled = true;
+			collisionBox.enabled = true;
 		});
 	}
 
 	public void IterateCrumbles(Action<CrumblePart> function)
 	{
-		foreach (CrumbleList crumble in Crumbles)
+		foreach (CrumbleList crumbleList in Crumbles)
 		{
-			foreach (CrumblePart crumble2 in crumble.Crumbles)
+			foreach (CrumblePart crumble in crumbleList.Crumbles)
 			{
-				function(crumble2);
+				function(crumble);
 			}
 		}
 	}

@@ -68,7 +68,7 @@ public class PlatformBehaviourJittery : PlatformBehaviour
         PlayerProfile.Instance.AddSafariId(GetType().ToString());
     }
 
-    public void Move(bool moveSibblings)
+    public void Move(bool moveSiblings)
     {
         _changing = true;
         _timeSinceStartedMoving = 0;
@@ -94,7 +94,7 @@ public class PlatformBehaviourJittery : PlatformBehaviour
 
         // Siblings are called with false so they do not call back, which stops the chain from
         // looping between platforms that list each other.
-        if (moveSibblings)
+        if (moveSiblings)
         {
             foreach (PlatformBehaviourJittery platform in SiblingJitteryPlatforms)
             {
