@@ -207,8 +207,7 @@ public class Projectile : VisualLevelObject
                 {
                     if (contactInfo.HasValue)
                     {
-                        var info = contactInfo.Value;
-                        if (info.OutVector.sqrMagnitude < contact.OutVector.sqrMagnitude)
+                        if (contactInfo.Value.OutVector.sqrMagnitude < contact.OutVector.sqrMagnitude)
                         {
                             continue;
                         }
