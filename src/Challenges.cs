@@ -158,10 +158,10 @@ public class Challenges : MonoBehaviour
             if (forceUpdate || CurrentDailyChallenge.IsDone == false)
             {
                 CheckChallengeRules(CurrentDailyChallenge.ChallengeRules);
-                float boo = CurrentDailyChallenge.CompletionPercentage * 100f;
+                float completionPercent = CurrentDailyChallenge.CompletionPercentage * 100f;
                 // Completion is clamped to 1, so this is hit exactly when every weighted share
                 // adds up to full.
-                if (boo >= 100)
+                if (completionPercent >= 100)
                 {
                     Analytics.Instance.LogEvent("DailyChallenge", new Dictionary<string, object>{{"Id", CurrentDailyChallenge.Id},
                                                                                                  {"Class", "Daily"},
@@ -192,8 +192,8 @@ public class Challenges : MonoBehaviour
             if (forceUpdate || CurrentWeeklyChallenge.IsDone == false)
             {
                 CheckChallengeRules(CurrentWeeklyChallenge.ChallengeRules);
-                float boo = CurrentWeeklyChallenge.CompletionPercentage * 100f;
-                if (boo >= 100)
+                float completionPercent = CurrentWeeklyChallenge.CompletionPercentage * 100f;
+                if (completionPercent >= 100)
                 {
                     Analytics.Instance.LogEvent("WeeklyChallenge", new Dictionary<string, object>{{"Id", CurrentWeeklyChallenge.Id},
                                                                                                   {"Class", "Weekly"},
