@@ -15,7 +15,7 @@ public static class Utilities
 	{
 		// Places i2 in the high 32 bits. The uint cast stops i1's sign from filling them, e.g.
 		// (-1, 1) becomes 0x1_FFFFFFFF.
-		long ret = (long)i2;
+		long ret = i2;
 		ret = ret << 32;
 		ret |= (long)(uint)i1;
 		return ret;
@@ -36,34 +36,34 @@ public static class Utilities
     /// </summary>
     public static float FloatParse(string s)
     {
-        float hh = 0;
-        int monInd = 0;
-        int monUsd = -1;
+        float value = 0;
+        int digitCount = 0;
+        int digitsBeforeMark = -1;
 
         for (int i = 0; i<s.Length; i++){
 
             if (s[i] >= '0' && s[i] <= '9'){
-                monInd++;
+                digitCount++;
 
 
-                hh *= 10;
-                hh += Convert.ToInt32(s[i]-'0');
+                value *= 10;
+                value += s[i]-'0';
                 
             }
             if (s[i] == '.' || s[i]==','){
-                monUsd = monInd;
+                digitsBeforeMark = digitCount;
             }
         }
         // Without a mark the number is whole, so "12" gives 12. With 3 or more digits after the
         // mark the value is returned without scaling, so "1,000" gives 1000. Every other character
         // is ignored.
-        int exponent = monUsd < 0 ? 0 : monInd - monUsd;
+        int exponent = digitsBeforeMark < 0 ? 0 : digitCount - digitsBeforeMark;
         if (exponent <= 2)
         {
-            float preCur = Mathf.Pow(10f, exponent);
-            return hh / preCur;
+            float divisor = Mathf.Pow(10f, exponent);
+            return value / divisor;
         }
-        else return hh;
+        else return value;
     }
 
 	/// <param name="isTouching"></param>
