@@ -38,11 +38,11 @@ public class LocalLeaderboard
 		Dictionary<string, object> dataStructure = new Dictionary<string, object>();
 
 		List<object> scores = new List<object>();
-		foreach (LocalScore onlineScore in Scores)
+		foreach (LocalScore localScore in Scores)
 		{
 			// Each score is stored as its own serialized string, so Deserialize reads the list
 			// back as strings.
-			scores.Add(onlineScore.Serialize());
+			scores.Add(localScore.Serialize());
 		}
 
 		dataStructure["Scores"] = scores;

@@ -118,8 +118,7 @@ public class LocalScore
 	static DateTime GetDateTime(Dictionary<string, object> dictionary, string keyInt1, string keyInt2)
 	{
         // Missing parts read as 0, so a score saved without a date loads as the smallest DateTime.
-        var time = new DateTime(Utilities.DoubleIntToLong(GetInt(dictionary, keyInt1), GetInt(dictionary, keyInt2)));
-        return time;
+        return new DateTime(Utilities.DoubleIntToLong(GetInt(dictionary, keyInt1), GetInt(dictionary, keyInt2)));
 	}
 
 	#endregion
