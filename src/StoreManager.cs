@@ -31,7 +31,7 @@ public class StoreManager : MonoBehaviour
 
 	private string _currentPotentialBuyInfo = null;
 	private bool _claimMode = false;
-	private bool sForceUnselect = false;
+	private bool _forceUnselect = false;
 
 	public bool Claim
 	{
@@ -49,11 +49,11 @@ public class StoreManager : MonoBehaviour
 	{
 		get
 		{
-			return sForceUnselect;
+			return _forceUnselect;
 		}
 		set
 		{
-			sForceUnselect = value;
+			_forceUnselect = value;
 		}
 	}
 
@@ -235,7 +235,7 @@ public class StoreManager : MonoBehaviour
 				
 				_currentPotentialBuyInfo = null;
 
-				sForceUnselect = true;
+				_forceUnselect = true;
 			}
 			else
 			{
@@ -372,12 +372,12 @@ public class StoreManager : MonoBehaviour
 				int numItemOwned = PlayerProfile.Instance.NumberOfOwnedItems(Extensions.ToEnum<StoreData.StoreItemEnum>(_currentPotentialBuyInfo));
 				if (DBStore.Upgrade != null && DBStore.Upgrade.Length > 0 && numItemOwned >= DBStore.Upgrade.Length - 1)
 				{
-					sForceUnselect = true;
+					_forceUnselect = true;
 					_currentPotentialBuyInfo = null;
 				}
 				else if (numItemOwned >= DBStore.MaxQuantity)
 				{
-					sForceUnselect = true;
+					_forceUnselect = true;
 					_currentPotentialBuyInfo = null;
 				}
 			}
@@ -389,7 +389,7 @@ public class StoreManager : MonoBehaviour
 				}, SellariaLocalization.Instance.GetValue("Common_No"), null, null, null);
 				_currentPotentialBuyInfo = null;
 
-				sForceUnselect = true;
+				_forceUnselect = true;
 			}
 		}
 	}

@@ -2,17 +2,17 @@ using UnityEngine;
 using System;
 
 public class Version : MonoBehaviour {
-    private UILabel versionLbl;
+    private UILabel _versionLabel;
     // Use this for initialization
     void Start () {
 
-        versionLbl = GetComponent<UILabel>();
-        if (versionLbl != null) {
+        _versionLabel = GetComponent<UILabel>();
+        if (_versionLabel != null) {
             // Resources.Load returns null when no resource named Version exists, so a missing file
             // leaves the label text unchanged.
             TextAsset txtAsset = Resources.Load("Version") as TextAsset;
             if (txtAsset != null) {
-                versionLbl.text = "Version: " + txtAsset.text;
+                _versionLabel.text = "Version: " + txtAsset.text;
             }
         }
 	}
