@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class LocalisedLogo : MonoBehaviour
 {
-    private const string _klogoPath = @"Textures/UI/Menus/";
+    private const string _kLogoPath = @"Textures/UI/Menus/";
 
     private const string _kLogoName = "DJSPB_logo_";
 
@@ -19,18 +19,18 @@ public class LocalisedLogo : MonoBehaviour
         {
             default:
                 {
-                    logo.mainTexture = Resources.Load(_klogoPath + resolution + _kLogoName + "EN", typeof(Texture)) as Texture;
+                    logo.mainTexture = Resources.Load(_kLogoPath + resolution + _kLogoName + "EN", typeof(Texture)) as Texture;
                     break;
                 }
             case "Spanish":
             case "LatSpanish":
                 {
-                    logo.mainTexture = Resources.Load(_klogoPath + resolution + _kLogoName + "ES", typeof(Texture)) as Texture;
+                    logo.mainTexture = Resources.Load(_kLogoPath + resolution + _kLogoName + "ES", typeof(Texture)) as Texture;
                     break;
                 }      
             case "French":
                 {
-                    logo.mainTexture = Resources.Load(_klogoPath + resolution + _kLogoName + "FR", typeof(Texture)) as Texture;
+                    logo.mainTexture = Resources.Load(_kLogoPath + resolution + _kLogoName + "FR", typeof(Texture)) as Texture;
                     break;
                 }
         }

@@ -12,8 +12,7 @@ public static class SystemTime
 	{
 		get
 		{
-			long ticks = DateTime.Now.Ticks;
-			return (double)ticks * 1E-07;
+			return DateTime.Now.Ticks * 1E-07;
 		}
 	}
 
