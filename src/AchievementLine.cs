@@ -19,8 +19,8 @@ public class AchievementLine : MonoBehaviour {
 	public void Claim() {
 		if (Achievement != null && !Achievement.IsClaimedLocally() && Achievement.IsUnlockedLocally()) {
 			Achievement.ClaimLocally();
-			GamePlatformServicesData.Achievement object_data = GamePlatformServicesManager.Instance.GetAchievementDataById(Achievement.Identifier);
-			PlayerProfile.Instance.AddVirtualCurrency(object_data.HardCurrencyReward, false);
+			GamePlatformServicesData.Achievement achievementData = GamePlatformServicesManager.Instance.GetAchievementDataById(Achievement.Identifier);
+			PlayerProfile.Instance.AddVirtualCurrency(achievementData.HardCurrencyReward, false);
 			
 			SellariaAudioManager.PlayEvent("AudioObjectEvent_Collectible_SFX_Coin_Collect", null);
 		}
