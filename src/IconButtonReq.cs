@@ -17,7 +17,7 @@ public class IconButtonReq : MonoBehaviour
 	TutorialItem _tutorialItem;
 	UIButtonMessage _message;
 	IconButtonGroup _group;
-	CarrouselGroup _group2;
+	CarrouselGroup _carrouselGroup;
 	int _index;
 	
 	int _localQuantity;
@@ -46,7 +46,7 @@ public class IconButtonReq : MonoBehaviour
 	public void InitIconButton(object group, int index)
 	{
 		_group = group as IconButtonGroup;
-		_group2 = group as CarrouselGroup;
+		_carrouselGroup = group as CarrouselGroup;
 		_index = index;
 		
 		StoreData.StoreItemData itemData = DB.Instance.StoreData.GetStoreItemData(GetItemEnum());
@@ -98,7 +98,7 @@ public class IconButtonReq : MonoBehaviour
 			}
 			else
 			{
-				_group2.AllButton[index].Variation = Variation[variation];
+				_carrouselGroup.AllButton[index].Variation = Variation[variation];
 			}
 				
 		}
@@ -108,7 +108,7 @@ public class IconButtonReq : MonoBehaviour
 	{
 		// Carousel buttons are always shaded at zero owned, grid buttons only when
 		// ShadeOnNullQuantity is set; the shaded colour is 25% grey at 25% alpha.
-		if ((_group != null && _group.ShadeOnNullQuantity) || _group2 != null)
+		if ((_group != null && _group.ShadeOnNullQuantity) || _carrouselGroup != null)
 		{
 			if (Sprite != null)
 			{
@@ -160,15 +160,15 @@ public class IconButtonReq : MonoBehaviour
 		}
 		else 
 		{
-			_group2.MainSendClickButton(_index);
+			_carrouselGroup.MainSendClickButton(_index);
 		}
 	}
 	
 	StoreData.StoreItemEnum GetItemEnum()
 	{
-		if(_group2 != null)
+		if(_carrouselGroup != null)
 		{
-			return _group2.AllButton[_index].ItemTypeEnum.ToEnum<StoreData.StoreItemEnum>();
+			return _carrouselGroup.AllButton[_index].ItemTypeEnum.ToEnum<StoreData.StoreItemEnum>();
 		}
 		else
 		{
@@ -178,9 +178,9 @@ public class IconButtonReq : MonoBehaviour
 	
 	string GetTutorialKey()
 	{
-		if(_group2 != null)
+		if(_carrouselGroup != null)
 		{
-			return _group2.AllButton[_index].TutorialKey;
+			return _carrouselGroup.AllButton[_index].TutorialKey;
 		}
 		else
 		{
