@@ -117,7 +117,6 @@ public class LevelSelectButton : MonoBehaviour
 		Background.MakePixelPerfect();
 		BackgroundLocked.MakePixelPerfect();
 		
-		int levelCompleted = PlayerProfile.Instance.LastCompletedLevel;
 		// Records the state at init so UpdateButton can tell a newly unlocked level and animate
 		// it.
 		_wasLocked = !UnlockLevel();

@@ -35,7 +35,6 @@ public class SellariaMoviePlayer : MonoBehaviour
     bool videoIsPlaying = false;
     bool initialised = false;
     static AndroidJavaObject bridge;
-    static System.Action ex;
 
     void Update()
     {
@@ -74,7 +73,6 @@ public class SellariaMoviePlayer : MonoBehaviour
             }
             else
             {
-                float s = UnityEngine.Time.time;
                 path = MoveToTempDir(path);
                 if (string.IsNullOrEmpty(path))
                 {
