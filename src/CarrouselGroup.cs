@@ -139,7 +139,7 @@ public class CarrouselGroup : MonoBehaviour
 			}
 			else
 			{
-				point = (Vector2)Input.GetTouch(0).position;
+				point = Input.GetTouch(0).position;
 			}
 		}
 		

@@ -44,7 +44,7 @@ public class UpgradeGroup : MonoBehaviour {
 
 		offset = heightPixels;
 		offset /= Mathf.Max(AllUpgrade.Length-1, 1);
-		float maxYPos = (float)(heightPixels>>1);
+		float maxYPos = heightPixels>>1;
 
 		for(int i = 0; i < AllUpgrade.Length; i++)
 		{
