@@ -34,28 +34,28 @@ public class PopUp : MonoBehaviour
     public void CreatePopupButtons(string okButton, string cancelButton, string alternateButton)
     {
 
-        int value = 1;
+        int buttonCount = 1;
 
         if (!string.IsNullOrEmpty(cancelButton))
         {
-            ++value;
+            ++buttonCount;
             if (!string.IsNullOrEmpty(alternateButton))
             {
-                ++value;
+                ++buttonCount;
             }
         }
 
         // With one button OK sits at Center; with two or three it moves Left so Cancel can take
         // Right and the alternate takes Center.
-        ButtonPosition bp = value == 1 ? ButtonPosition.Center : ButtonPosition.Left;
+        ButtonPosition bp = buttonCount == 1 ? ButtonPosition.Center : ButtonPosition.Left;
 
         CreateButton(okButton, "OnOkClicked", bp);
 
-        if (value >= 2)
+        if (buttonCount >= 2)
         {
             CreateButton(cancelButton, "OnCancelClicked", ButtonPosition.Right);
 
-            if (value == 3)
+            if (buttonCount == 3)
             {
                 CreateButton(alternateButton, "OnAlternateClicked", ButtonPosition.Center);
             }
