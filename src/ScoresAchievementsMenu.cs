@@ -289,9 +289,9 @@ public class ScoresAchievementsMenu : Menu
 	/// </summary>
 	private void ClearAchievementGrid()
 	{
-		foreach (GameObject _achievementLine in _gridAchievements)
+		foreach (GameObject achievementLine in _gridAchievements)
 		{
-			DestroyImmediate(_achievementLine);
+			DestroyImmediate(achievementLine);
 		}
 		_gridAchievements.Clear();
 	}
@@ -341,9 +341,9 @@ public class ScoresAchievementsMenu : Menu
 	#region SCORES
 	private void ClearScoreGrid()
 	{
-		foreach (GameObject _scoreLine in _gridScores)
+		foreach (GameObject scoreLine in _gridScores)
 		{
-			DestroyImmediate(_scoreLine);
+			DestroyImmediate(scoreLine);
 		}
 		_gridScores.Clear();
 	}

@@ -90,7 +90,7 @@ public class TutorialCutscene : MonoBehaviour
 
 	void Update()
 	{
-		bool _stepIn = _lastState != _currentState;
+		bool stepIn = _lastState != _currentState;
 		_lastState = _currentState;
 		_currentTime += Time.deltaTime;
 
@@ -112,7 +112,7 @@ public class TutorialCutscene : MonoBehaviour
 			_currentState = State.FadeIn;
 			break;
 		case State.FadeIn:
-			if (_stepIn)
+			if (stepIn)
 			{
 				_currentTime = 0f;
 			}
@@ -126,7 +126,7 @@ public class TutorialCutscene : MonoBehaviour
 			}
 			break;
 		case State.DisplayImmunity:
-			if (_stepIn)
+			if (stepIn)
 			{
 				_currentTime = 0f;
 				_panel.alpha = 1f;
@@ -137,7 +137,7 @@ public class TutorialCutscene : MonoBehaviour
 			}
 			break;
 		case State.Display:
-			if (_stepIn)
+			if (stepIn)
 			{
 				_skip = false;
 				if (_col != null)
@@ -185,7 +185,7 @@ public class TutorialCutscene : MonoBehaviour
 			_currentState = State.DisplayImmunity;
 			break;
 		case State.FadeOut:
-			if (_stepIn)
+			if (stepIn)
 			{
 				_currentTime = 0f;
 			}
