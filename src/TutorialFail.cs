@@ -3,7 +3,7 @@ using UnityEngine;
 public class TutorialFail : TutorialSingleBase
 {
     static TutorialFail _instance;
-	bool IsWaiting = false;
+	bool _isWaiting = false;
 
     /// <summary>
     /// Skipped entirely once the first-death flag is saved, so the gift is given only once.
@@ -55,7 +55,7 @@ public class TutorialFail : TutorialSingleBase
 	public static bool TutorialNextStep()
 	{
 		bool called = false;
-		if (_instance != null && _instance.IsWaiting)
+		if (_instance != null && _instance._isWaiting)
 		{
 			called = true;
 			_instance.CallTransition ();
@@ -65,12 +65,12 @@ public class TutorialFail : TutorialSingleBase
 
 	public void WaitForTransition()
 	{
-		IsWaiting = true;
+		_isWaiting = true;
 	}
 
 	void CallTransition()
 	{
-		IsWaiting = false;
+		_isWaiting = false;
 		NextStep ();
 	}
 

@@ -3,7 +3,7 @@ using UnityEngine;
 public class TutorialForceShop : TutorialSingleBase
 {
     static TutorialForceShop _instance;
-    bool IsWaiting = false;
+    bool _isWaiting = false;
     int _currentCash = 0;
 
     public override void Init()
@@ -113,18 +113,18 @@ public class TutorialForceShop : TutorialSingleBase
 
     public static void TutorialNextStep()
     {
-        if (_instance != null && _instance.IsWaiting)
+        if (_instance != null && _instance._isWaiting)
             _instance.CallTransition();
     }
 
     public void WaitForTransition()
     {
-        IsWaiting = true;
+        _isWaiting = true;
     }
 
     void CallTransition()
     {
-        IsWaiting = false;
+        _isWaiting = false;
         NextStep();
     }
 

@@ -6,7 +6,7 @@ using UnityEngine;
 public class TutorialPowerup : TutorialSingleBase
 {
 	static TutorialPowerup _instance = null;
-	bool IsWaiting;
+	bool _isWaiting;
 
 	public override void Init()
 	{
@@ -22,7 +22,7 @@ public class TutorialPowerup : TutorialSingleBase
 		}	
 
 		AddWaitGlobalFlagStep           (PlayerProfile.TutorialFlags.Tutorial_FirstPowerup_ReceiveFirstPowerup);
-		// Does not auto-advance. It only arms IsWaiting, and TutorialNextStep must be called from
+		// Does not auto-advance. It only arms _isWaiting, and TutorialNextStep must be called from
 		// outside to move on.
 		AddFonctionStep                 (WaitForTransition, false);
 		AddAnalyticTutorialStart        ();
@@ -130,7 +130,7 @@ public class TutorialPowerup : TutorialSingleBase
 	/// </summary>
 	public static void TutorialNextStep()
 	{
-		if(_instance != null && _instance.IsWaiting && _instance.GetGlobalFlag(PlayerProfile.TutorialFlags.Tutorial_ForceShop_InTutorial) == false && PlayerProfile.Instance.NumberOfOwnedItems(StoreData.StoreItemEnum.Powerup_PogoStick) == 0)
+		if(_instance != null && _instance._isWaiting && _instance.GetGlobalFlag(PlayerProfile.TutorialFlags.Tutorial_ForceShop_InTutorial) == false && PlayerProfile.Instance.NumberOfOwnedItems(StoreData.StoreItemEnum.Powerup_PogoStick) == 0)
 		{
 			_instance.CallTransition();
 		}
@@ -138,12 +138,12 @@ public class TutorialPowerup : TutorialSingleBase
 
 	public void WaitForTransition()
 	{
-		IsWaiting = true;
+		_isWaiting = true;
 	}
 
 	void CallTransition()
 	{
-		IsWaiting = false;
+		_isWaiting = false;
 		NextStep();
 	}
 }
