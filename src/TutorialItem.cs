@@ -186,7 +186,7 @@ public class TutorialItem : MonoBehaviour
 	public void ButtonClickOverride()
 	{
 		// Copied first because the callback may call Restore, which clears the flag.
-		bool save = _buttonMessage_ExecuteOriginalButton;
+		bool callOriginalButton = _buttonMessage_ExecuteOriginalButton;
 		if (_buttonMessage_RestoreAfterPress)
 		{
 			_buttonMessage.target = _buttonMessage_target;
@@ -201,7 +201,7 @@ public class TutorialItem : MonoBehaviour
 			_buttonMessage_Callback = null;
 			tmpCB();
 		}
-		if (save)
+		if (callOriginalButton)
 		{
 			SendOriginalButton();
 		}

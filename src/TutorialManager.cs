@@ -20,25 +20,25 @@ public class TutorialManager : MonoBehaviour
     /// Empty keys are ignored. A repeated key replaces the earlier item, so the last one registered
     /// wins.
     /// </summary>
-    public void RegisterItem(string Key, TutorialItem go)
+    public void RegisterItem(string Key, TutorialItem item)
     {
         if (string.IsNullOrEmpty(Key))
             return;
 
         if (_database.ContainsKey(Key))
         {
-            _database[Key] = go;
+            _database[Key] = item;
         }
         else
         {
-            _database.Add(Key, go);
+            _database.Add(Key, item);
         }
     }
 
     /// <summary>
     /// Unlike items, a repeated tutorial key keeps the first tutorial and drops the later one.
     /// </summary>
-    public void RegisterTutorial(string Key, TutorialSingleBase go)
+    public void RegisterTutorial(string Key, TutorialSingleBase tutorial)
     {
         if (_tutorialList.ContainsKey(Key))
         {
@@ -46,7 +46,7 @@ public class TutorialManager : MonoBehaviour
         }
         else
         {
-            _tutorialList.Add(Key, go);
+            _tutorialList.Add(Key, tutorial);
         }
     }
 
