@@ -45,7 +45,7 @@ public class TutorialCutscene : MonoBehaviour
 	/// <summary>
 	/// Silently ignored until an instance has run Awake; queued entries play in order.
 	/// </summary>
-	public static void ShowCutscene(string TextName, TutorialSingleBase.Script.CharImage character, OnCloseImage closeCallback = null)
+	public static void ShowCutscene(string textName, TutorialSingleBase.Script.CharImage character, OnCloseImage closeCallback = null)
 	{
         if (_instance == null)
 		{
@@ -54,7 +54,7 @@ public class TutorialCutscene : MonoBehaviour
 
 		_instance.gameObject.SetActive(true);
 
-        _instance.ShowCutsceneInner(TextName, character, closeCallback);
+        _instance.ShowCutsceneInner(textName, character, closeCallback);
 	}
 
 	void Awake()
@@ -237,7 +237,7 @@ public class TutorialCutscene : MonoBehaviour
 		_skip = true;
 	}
 
-	void ShowCutsceneInner(string TextName, TutorialSingleBase.Script.CharImage character, OnCloseImage closeCallback)
+	void ShowCutsceneInner(string textName, TutorialSingleBase.Script.CharImage character, OnCloseImage closeCallback)
 	{
 		// At 16 queued entries further requests are dropped, including their callbacks.
 		if (_currentImageNumber >= MAX_TEXT)
@@ -245,7 +245,7 @@ public class TutorialCutscene : MonoBehaviour
 			return ;
 		}
 
-		_textList[_currentImageNumber].TextName = TextName;
+		_textList[_currentImageNumber].TextName = textName;
         _textList[_currentImageNumber].character = character;
         _textList[_currentImageNumber].CBOnClose = closeCallback; ;
         _currentImageNumber++;

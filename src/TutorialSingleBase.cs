@@ -83,9 +83,9 @@ public abstract class TutorialSingleBase : MonoBehaviour
 				Debug.Log("Tutorial is over name: " + TutorialName);
 
 				//  Remove items from tutoriale
-				foreach(string ItemName in _listModifiedItem)
+				foreach(string itemName in _listModifiedItem)
 				{
-					TutorialItem itm = GetItem(ItemName);
+					TutorialItem itm = GetItem(itemName);
 					if(itm != null)
 					{
 						itm.MassRestore();
@@ -118,22 +118,22 @@ public abstract class TutorialSingleBase : MonoBehaviour
 		}
 	}
 
-	public void AddStartOtherTutorialStep(string namex)
+	public void AddStartOtherTutorialStep(string tutorialName)
 	{
 		AddStep_Inner(null,	StartOtherTutorial,	null,
             0,//TimeInState
-            namex, //stringData
+            tutorialName, //stringData
             0,//floatData
             false,
             null//objectData
         );
 	}
 
-	public void AddDisplayStep(string namex, bool ToDisplay)
+	public void AddDisplayStep(string item, bool ToDisplay)
 	{
 		AddStep_Inner(null,	DisplayStep,		null,
             0,//TimeInState
-            namex, //stringData
+            item, //stringData
             0,//floatData
             ToDisplay,
             null//objectData
@@ -407,13 +407,13 @@ public abstract class TutorialSingleBase : MonoBehaviour
 	/// </summary>
 	public TutorialItem GetItem(string itemName)
 	{
-		TutorialItem Item = TutorialManager.Instance.GetItem(itemName);
-		if(Item != null)
+		TutorialItem item = TutorialManager.Instance.GetItem(itemName);
+		if(item != null)
 		{
 			if(!_listModifiedItem.Contains(itemName))
 				_listModifiedItem.Add(itemName);
 		}
-		return Item;
+		return item;
 	}
 	#endregion
 		
