@@ -45,7 +45,7 @@ public class TutorialCutscene : MonoBehaviour
 	/// <summary>
 	/// Silently ignored until an instance has run Awake; queued entries play in order.
 	/// </summary>
-	public static void ShowCutscene(string TextName, TutorialSingleBase.Script.CharImage character, OnCloseImage closeCallback = null)
+	public static void ShowCutscene(string textName, TutorialSingleBase.Script.CharImage character, OnCloseImage closeCallback = null)
 	{
         if (_instance == null)
 		{
@@ -54,7 +54,7 @@ public class TutorialCutscene : MonoBehaviour
 
 		_instance.gameObject.SetActive(true);
 
-        _instance.ShowCutsceneInner(TextName, character, closeCallback);
+        _instance.ShowCutsceneInner(textName, character, closeCallback);
 	}
 
 	void Awake()
@@ -90,7 +90,7 @@ public class TutorialCutscene : MonoBehaviour
 
 	void Update()
 	{
-		bool _stepIn = _lastState != _currentState;
+		bool stepIn = _lastState != _currentState;
 		_lastState = _currentState;
 		_currentTime += Time.deltaTime;
 
@@ -112,7 +112,7 @@ public class TutorialCutscene : MonoBehaviour
 			_currentState = State.FadeIn;
 			break;
 		case State.FadeIn:
-			if (_stepIn)
+			if (stepIn)
 			{
 				_currentTime = 0f;
 			}
@@ -126,7 +126,7 @@ public class TutorialCutscene : MonoBehaviour
 			}
 			break;
 		case State.DisplayImmunity:
-			if (_stepIn)
+			if (stepIn)
 			{
 				_currentTime = 0f;
 				_panel.alpha = 1f;
@@ -137,7 +137,7 @@ public class TutorialCutscene : MonoBehaviour
 			}
 			break;
 		case State.Display:
-			if (_stepIn)
+			if (stepIn)
 			{
 				_skip = false;
 				if (_col != null)
@@ -185,7 +185,7 @@ public class TutorialCutscene : MonoBehaviour
 			_currentState = State.DisplayImmunity;
 			break;
 		case State.FadeOut:
-			if (_stepIn)
+			if (stepIn)
 			{
 				_currentTime = 0f;
 			}
@@ -237,7 +237,7 @@ public class TutorialCutscene : MonoBehaviour
 		_skip = true;
 	}
 
-	void ShowCutsceneInner(string TextName, TutorialSingleBase.Script.CharImage character, OnCloseImage closeCallback)
+	void ShowCutsceneInner(string textName, TutorialSingleBase.Script.CharImage character, OnCloseImage closeCallback)
 	{
 		// At 16 queued entries further requests are dropped, including their callbacks.
 		if (_currentImageNumber >= MAX_TEXT)
@@ -245,7 +245,7 @@ public class TutorialCutscene : MonoBehaviour
 			return ;
 		}
 
-		_textList[_currentImageNumber].TextName = TextName;
+		_textList[_currentImageNumber].TextName = textName;
         _textList[_currentImageNumber].character = character;
         _textList[_currentImageNumber].CBOnClose = closeCallback; ;
         _currentImageNumber++;
