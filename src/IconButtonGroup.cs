@@ -62,8 +62,8 @@ public class IconButtonGroup : MonoBehaviour
 			// Shrinks the grid only when it would overflow; it is never enlarged past 1.
 			if (screenWidth < Column*width || screenHeight< rowNumber*height)
 			{
-				float widthScale = (float)screenWidth/ (float)(Column*width);
-				float heightScale = (float)screenHeight/ (float)(rowNumber*height);
+				float widthScale = (float)screenWidth/ (Column*width);
+				float heightScale = (float)screenHeight/ (rowNumber*height);
 				scale = Mathf.Min(widthScale, heightScale);
 			}
 		}

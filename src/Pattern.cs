@@ -313,7 +313,7 @@ public class Pattern : MonoBehaviour
 				if (data.HasCollisionBox)
 				{
 					// For platforms the cached reference is used instead of a component lookup.
-					CollisionBoxBehaviour collisionBoxBehaviour = (!(platform != null)) ? obj.GetComponent<CollisionBoxBehaviour>() : platform.CollisionBoxBehaviour;
+					CollisionBoxBehaviour collisionBoxBehaviour = platform == null ? obj.GetComponent<CollisionBoxBehaviour>() : platform.CollisionBoxBehaviour;
 					collisionBoxBehaviour.CollideWith = data.CollideWith;
 					collisionBoxBehaviour.IgnoreAll = data.IgnoreAll;
 					collisionBoxBehaviour.Center = data.Center;
@@ -322,7 +322,7 @@ public class Pattern : MonoBehaviour
 				}
 				if (data.Sprite != null)
 				{
-					SpriteRenderer spriteRenderer = (!(platform != null)) ? obj.GetComponent<SpriteRenderer>() : platform.SpriteRenderer;
+					SpriteRenderer spriteRenderer = platform == null ? obj.GetComponent<SpriteRenderer>() : platform.SpriteRenderer;
 					spriteRenderer.sprite = data.Sprite;
 				}
 				if (platform != null)
